@@ -1,0 +1,29 @@
+using System.Windows;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.Outlook;
+using Torlevia_Outlook_AddIn_Plugins.Properties;
+using Torlevia_Outlook_AddIn_Plugins.Utils;
+using Torlevia_Outlook_AddIn_Plugins.Languages;
+
+namespace Torlevia_Outlook_AddIn_Plugins
+{
+    class PluginInit
+    {       
+        private readonly object outlookAddIn;
+
+        /// <summary>
+        /// Shows the not-compatible message every time and always returns false; OAversion is not
+        /// compared with anything.
+        /// </summary>
+        public bool CheckVersionCompatibility(string OAversion)
+        {
+            string messageTitle = LanguageHelper.GetText("MessageTitle");
+            MessageBox.Show( LanguageHelper.GetText("ShowMessageOutlookAddInIsNotCompatible"), messageTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+            return false;			
+        }
+
+        public void Run()
+        {
+        }
+    }
+}

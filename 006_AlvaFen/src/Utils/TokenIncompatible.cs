@@ -1,0 +1,11 @@
+using System;
+
+namespace AlvaFen.Utils {
+    /// <summary>
+    /// Marker exception with no message or data; its type alone carries the meaning.
+    /// </summary>
+    public class TokenIncompatible : System.Exception {
+        public TokenIncompatible() {
+        }
+    }
+}

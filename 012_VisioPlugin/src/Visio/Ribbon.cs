@@ -1,0 +1,26 @@
+using System.Runtime.InteropServices;
+using AlvaFen.Addins;
+using AlvaFen.Core;
+
+namespace VisioPlugin.Visio
+{
+	/// <summary>
+	/// The Ribbon class.
+	/// </summary>
+	[ComVisible(true)]
+	public class Ribbon : CommonAddinRibbon
+	{
+		public Ribbon(int version) : base(version){ 
+		}
+
+		/// <summary>
+		/// Opens the document manager for the given document on an STA thread, as its window
+		/// requires.
+		/// </summary>
+		public override void ShowDocManager(OfficeDocument doc)
+		{
+			DocumentManager.MainWindow.ShowInSTAThread(doc);
+		}
+
+	}
+}
