@@ -8,7 +8,7 @@ using System.Globalization;
 namespace AlvaFen
 {
     using Core;
-    using Core.AccessManager;
+    using static Core.AccessManager;
     using Forms;
     using Languages;
     using Messaging;

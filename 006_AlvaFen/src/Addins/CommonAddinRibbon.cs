@@ -6,7 +6,6 @@ using Microsoft.Office.Core;
 
 using AlvaFen;
 using AlvaFen.Utils;
-using AlvaFen.Views;
 
 namespace AlvaFen.Addins
 {

@@ -6,7 +6,6 @@ namespace AlvaFen.Remapping
 
     using AlvaFen.Database.EntityModel;
     using AlvaFen.Entities;
-    using AlvaFen.Helper;
 
 
     /// <summary>

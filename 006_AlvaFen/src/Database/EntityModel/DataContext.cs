@@ -1,4 +1,3 @@
-using DbLinq.Util;
 using System;
 using System.Data;
 using System.Data.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.ComponentModel;
 using DbLinq.Data.Linq;
-using DbLinq.Data.Linq.SqlClient;
 using System.Data.Linq.Mapping;
 using DbLinq.Sqlite;
 using System.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using DbLinq.Data.Linq;
-using DbLinq.Factory;
 using DbLinq.Sqlite;
 using NLog;
 using AlvaFen.Database.EntityModel;

@@ -1,7 +1,4 @@
-using DbLinq.Data.Linq.Sqlite;
 using AlvaFen.Database.EntityModel;
-using AlvaFen.Database.LinqToSQL;
-using AlvaFen.Database.Model;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -15,11 +12,11 @@ namespace AlvaFen.Database.Torlevia
 {
     public partial class TorleviaStorage : SQLiteStorage
     {
-        public IEnumerable<Model.DroppableField> GetDroppableFields()
+        public IEnumerable<DroppableField> GetDroppableFields()
         {
             // Reads the FIELD rows of the given entities. GROUP BY collapses fields that map to
             // the same table column and type into one row.
-            Func<List<string>, List<Model.DroppableField>> SqlResultHandling = entities =>
+            Func<List<string>, List<DroppableField>> SqlResultHandling = entities =>
             {
                 var sql = String.Format(@"SELECT ID, `ENTITY_NAME`, `TYPE`, `USE_LANG`, `NAME`
 									FROM FIELD

@@ -4,13 +4,9 @@ using System.Data.SQLite;
 using System.Linq;
 using DbLinq.Data.Linq;
 using NLog;
-using AlvaFen.Common;
 using AlvaFen.Database.EntityModel;
 using AlvaFen.Entities;
-using AlvaFen.Exceptions;
-using AlvaFen.Win32;
 using Reminder = AlvaFen.Database.EntityModel.Reminder;
-using AlvaFen.Diagnostics;
 
 namespace AlvaFen.Database.Torlevia
 {

@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Collections.Generic;
 using System.Linq;
 using DbLinq.Data.Linq;
-using AlvaFen.FileRepository;
 using AlvaFen.Database.EntityModel;
 using System.Security.Cryptography;
 using System.Web.UI.WebControls;

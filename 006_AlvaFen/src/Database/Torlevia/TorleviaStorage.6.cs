@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using DbLinq.Data.Linq;
 using AlvaFen.Database.EntityModel;
-using AlvaFen.Database.SystemData;
 
 namespace AlvaFen.Database.Torlevia
 {

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ClientsApp.UI.ControlsAndHelpers;
 using AlvaFen.Database.EntityModel;
 using System.Data.SQLite;
 using System.Text;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using NLog;
 
