@@ -48,8 +48,8 @@ namespace TemplateFields
 
         public static string FieldPanePosition
         {
-            get { return AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.OfficePaneWidth); }
-            set { AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.OfficePaneWidth, value);}
+            get { return AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.FieldPanePosition); }
+            set { AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.FieldPanePosition, value);}
 
         }
 
@@ -60,14 +60,14 @@ namespace TemplateFields
                 bool val = false;
                 // Reads the registry on each call. A missing or unparsable value yields false.
                 if (!(fieldPaneVisibility is bool))
-                    Boolean.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.OfficePaneVisible), out val);
+                    Boolean.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.FieldPaneVisibility), out val);
                 else
                     return (bool)fieldPaneVisibility;
                 return val;
             }
             // Written via bool.ToString ("True"/"False"), the format the FieldPane setter compares
             // against.
-            set { AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.OfficePaneVisible, value.ToString()); }
+            set { AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.FieldPaneVisibility, value.ToString()); }
         }
 
 

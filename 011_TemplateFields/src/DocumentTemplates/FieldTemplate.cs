@@ -1,6 +1,5 @@
 using System;
 
-using TemplateFields.BLL;
 using TemplateFields.Controls;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -11,11 +10,7 @@ using Microsoft.Office.Interop.Word;
 using AlvaFen;
 using AlvaFen.Utils;
 using AlvaFen.Core;
-using AlvaFen.Controls;
-using AlvaFen.Localization.KeysValues;
-using AlvaFen.Localization;
 using AlvaFen.Addins;
-using AlvaFen.Cache;
 
 namespace TemplateFields.DocumentTemplates
 {

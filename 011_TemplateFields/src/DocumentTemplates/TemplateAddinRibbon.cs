@@ -10,7 +10,6 @@ using AlvaFen.Addins;
 using System.Windows.Forms;
 using System.Xml;
 using AlvaFen.Utils;
-using AlvaFen.Launcher;
 using System.Drawing;
 using System.Reflection;
 using TemplateFields.DocumentTemplates;
@@ -58,7 +57,7 @@ namespace TemplateFields.DocumentTemplates
                 _fieldPane = value;
                 // value must be non-null. The initial visibility comes from the registry string;
                 // only "True", as written by bool.ToString, shows the pane.
-                _fieldPane.Visible = AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.OfficePaneVisible) == "True";
+                _fieldPane.Visible = AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.FieldPaneVisibility) == "True";
                 _fieldPane.VisibleChanged += _fieldPane_VisibleChanged;
                 InvalidateRibbon();
             }
@@ -101,6 +100,117 @@ namespace TemplateFields.DocumentTemplates
             };
         }
 
+
+        /// <summary>
+        /// Fill and clear need template fields in the active document; the document buttons need
+        /// an open document. Any failure while checking leaves the control disabled.
+        /// </summary>
+        public override bool GetEnabled(IRibbonControl control)
+        {
+            try
+            {
+                switch (control.Id)
+                {
+                    case "btnFillTemplate":
+                    case "btnCleanFieldTeamplates":
+                        return IsDocumentOpened() && FieldTemplate != null && FieldTemplate.IsFillEnabled();
+                    case "btnSaveToTorleviaRib":
+                    case "btnAttachToSaleStep":
+                        return IsDocumentOpened();
+                    default:
+                        return base.GetEnabled(control);
+                }
+            }
+            catch (Exception e)
+            {
+                LocalContent.GetLogger().LogIt(e, LogLevel.Warn);
+            }
+            return false;
+        }
+
+        public void OnAction(IRibbonControl control)
+        {
+            // Every action is logged with its control ID before it is dispatched.
+            LocalContent.GetLogger().LogIt(MethodBase.GetCurrentMethod().Name + " > " + "[ACTION: " + control.Id + "]", LogLevel.Info);
+            switch (control.Id)
+            {
+                case "btnFillTemplate":
+                    FillTemplateFromEntity();
+                    break;
+
+                case "btnAttachToSaleStep":
+                    SaveToTorlevia(control, SaveTo.Stage);
+                    break;
+
+                case "btnCleanFieldTeamplates":
+                    ClearTemplateFields();
+                    break;
+
+                case "btnStartTorlevia":
+                    // IntPtr.Zero passes no owner window handle.
+                    AlvaFen.Utils.ProcessHooks.ShowTorlevia(IntPtr.Zero);
+                    break;
+
+                case "btnErrorReport":
+                    ShowErrorReport();
+                    break;
+
+                case "btnAboutPlugin":
+                    ShowAbout();
+                    break;
+
+                case "btnGetHelp":
+                    // The help target is a localized text entry, so each language can point to its
+                    // own help page.
+                    System.Windows.Forms.Help.ShowHelp(null, AlvaFen.LocalContent.GetLanguageHelper().GetText("urlHelp"));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The record is picked in the document manager's chooser; closing it without a choice
+        /// leaves the template as it is.
+        /// </summary>
+        private void FillTemplateFromEntity()
+        {
+            if (FieldTemplate == null)
+                return;
+            DocumentManager.Page.EntitySelection selection = DocumentManager.MainWindow.ShowInSTAThread(null, null, null, DocumentManager.MainWindow.FunctionTargetType.ChooseEntity);
+            if (selection == null || selection.SelectedItem == null)
+                return;
+            FieldTemplate.FillTemplate(selection.EntityName, selection.SelectedItem.ID);
+            InvalidateRibbon();
+        }
+
+        /// <summary>
+        /// The fields are removed only after the user confirms.
+        /// </summary>
+        private void ClearTemplateFields()
+        {
+            if (FieldTemplate == null)
+                return;
+            if (LocalContent.GetPopups().ShowMessageClearTemplates())
+            {
+                FieldTemplate.RemoveTemplateFields();
+                InvalidateRibbon();
+            }
+        }
+
+        private void ShowErrorReport()
+        {
+            AlvaFen.Forms.ErrorReport errorReport = new AlvaFen.Forms.ErrorReport();
+            errorReport.ShowDialog();
+        }
+
+        /// <summary>
+        /// Shows the host's version and the version of the add-in assembly that derives from this
+        /// ribbon.
+        /// </summary>
+        private void ShowAbout()
+        {
+            AlvaFen.Forms.formAbout formAbout = new AlvaFen.Forms.formAbout(outlookVersion.ToString(), GetType().Assembly.GetName().Version.ToString());
+            formAbout.ShowDialog();
+        }
 
         #region ToggleButton implementation
         public bool GetPressed(IRibbonControl control)

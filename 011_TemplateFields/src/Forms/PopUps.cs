@@ -2,7 +2,6 @@ using System.Windows;
 
 using AlvaFen.Forms;
 using AlvaFen.Languages;
-using AlvaFen.Localization.KeysValues;
 
 namespace TemplateFields.Forms
 {
