@@ -89,6 +89,77 @@ namespace ExcelPlugin
         }
 
         /// <summary>
+        /// Template field names of the active workbook, copied so names can be deleted while
+        /// walking them.
+        /// </summary>
+        protected System.Collections.Generic.List<Microsoft.Office.Interop.Excel.Name> TemplateFieldNames
+        {
+            get
+            {
+                return (from Microsoft.Office.Interop.Excel.Name x in wb.Names
+                        where IsTemplateFieldName(x.Name)
+                        select x).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Names the active cell after the dropped field and shows the field's name in it until
+        /// the template is filled. A cell holds at most one template field.
+        /// </summary>
+        protected override void AddNewField(DropEventArgs e)
+        {
+            Microsoft.Office.Interop.Excel.Range cell = _app.ActiveCell;
+            if (TemplateFieldNames.Any(x => x.RefersToRange.Worksheet.Name == cell.Worksheet.Name && x.RefersToRange.Address == cell.Address))
+            {
+                LocalContent.GetPopups().ShowMessageCellAlreadyContainsTemplateField();
+                return;
+            }
+            wb.Names.Add(GetFreeName(e.DroppedField), cell);
+            cell.Value2 = e.DroppedField.LocalizedName;
+        }
+
+        /// <summary>
+        /// Writes the chosen record's values into the named cells. A checkbox field gets TRUE only
+        /// for the value "1"; a field without a value is emptied.
+        /// </summary>
+        public override void FillTemplateBody(string entityName, string Id)
+        {
+            System.Collections.Generic.IEnumerable<AlvaFen.Database.EntityModel.Field> fields = null;
+            System.Collections.Generic.Dictionary<string, object> values = null;
+            LoadFieldValues(entityName, Id, ref fields, ref values);
+
+            foreach (Microsoft.Office.Interop.Excel.Name name in TemplateFieldNames)
+            {
+                // The name holds the field id with '-' written as '\', followed by the counter.
+                string torleviaFieldName = GetTorleviaFieldId(name.Name).Replace('\\', '-');
+                string fieldEntityName = torleviaFieldName.Split('.')[0];
+                string fieldColumnName = torleviaFieldName.Split('.')[1];
+                string valueKey = fieldEntityName + "." + fieldColumnName;
+
+                AlvaFen.Database.EntityModel.Field droppedField =
+                    fields.Where(x => x.ColumnName == fieldColumnName && x.EntityName == fieldEntityName).FirstOrDefault();
+
+                string textValue = values.ContainsKey(valueKey) ? values[valueKey].ToString() : string.Empty;
+                if (droppedField != null && droppedField.Type == "CHECKBOX")
+                    name.RefersToRange.Value2 = textValue == "1";
+                else
+                    name.RefersToRange.Value2 = textValue;
+            }
+        }
+
+        /// <summary>
+        /// Empties every template field cell and deletes its name.
+        /// </summary>
+        public override void RemoveTemplateFields()
+        {
+            foreach (Microsoft.Office.Interop.Excel.Name name in TemplateFieldNames)
+            {
+                name.RefersToRange.Value2 = null;
+                name.Delete();
+            }
+        }
+
+        /// <summary>
         /// Iterates non-used naming key for dropped field
         /// </summary>
         /// <param name="field"></param>

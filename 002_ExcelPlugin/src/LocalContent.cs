@@ -1,6 +1,4 @@
 using AlvaFen;
-using AlvaFen.Core.Settings;
-using AlvaFen.Core.Settings.XmlLib;
 using TemplateFields;
 
 namespace ExcelPlugin

@@ -20,6 +20,14 @@ namespace ExcelPlugin
         public PluginInit(object ThisAddIn)
         {
             Globals.ThisAddIn = ThisAddIn;
+            dynamic addIn = ThisAddIn;
+            // The host's language fixes the one the texts are shown in.
+            AlvaFen.LocalContent.GetLCID((int)addIn.lcid);
+            Globals.CustomTaskPanes = addIn.CustomTaskPanes;
+            Globals.application.WorkbookActivate += application_WorkbookActivate;
+            Globals.application.WorkbookDeactivate += application_WorkbookDeactivate;
+            Globals.application.WorkbookBeforeClose += application_WorkbookBeforeClose;
+            Globals.application.WorkbookBeforeSave += application_WorkbookBeforeSave;
         }
 
         /// <summary>
@@ -109,6 +117,26 @@ namespace ExcelPlugin
                 _pane = pairedpanes.Where(x => x.Wb.Name == Wb.Name).Select(x => x.Pane).FirstOrDefault();
             }
             initializeFieldPanel(_pane);
+        }
+
+        /// <summary>
+        /// Points Globals and the ribbon at the pane's field panel. A panel gets its field template
+        /// and its data bind only the first time, so a pane shown again keeps its fields.
+        /// </summary>
+        private void initializeFieldPanel(Microsoft.Office.Tools.CustomTaskPane pane)
+        {
+            Globals.FieldPane = pane;
+            Globals.FieldContainer = (TemplateFields.Controls.FieldPanelContainer)pane.Control;
+            Globals.FieldPanelControl = Globals.FieldContainer.FieldPanel;
+            if (Globals.FieldPanelControl.FieldtemplateStore == null)
+            {
+                ExcelFieldTemplate excelFieldTemplate = new ExcelFieldTemplate(Globals.application);
+                excelFieldTemplate.AfterFieldAdded += excelFieldTemplate_AfterFieldAdded;
+                Globals.FieldPanelControl.FieldtemplateStore = excelFieldTemplate;
+                Globals.FieldPanelControl.BindData();
+            }
+            Globals.Ribbon.FieldPane = pane;
+            Globals.Ribbon.FieldTemplate = Globals.FieldPanelControl.FieldtemplateStore;
         }
 
         public Microsoft.Office.Tools.CustomTaskPane AddPane()

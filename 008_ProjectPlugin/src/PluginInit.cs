@@ -1,11 +1,7 @@
 using System;
 using AlvaFen.Addins;
 using AlvaFen.Core;
-using AlvaFen.Core.Auth;
-using AlvaFen.Core.Logger;
-using AlvaFen.Core.Translation;
 using AlvaFen.Database;
-using Logger;
 using Microsoft.Office.Core;
 using ProjectPlugin.Project;
 using System.Security.AccessControl;
@@ -23,6 +19,11 @@ namespace ProjectPlugin
         public PluginInit(object ThisAddIn)
         {
             Globals.ThisAddIn = ThisAddIn;
+            // The host's language fixes the one the texts are shown in.
+            AlvaFen.LocalContent.GetLCID(LocalContent.GetLCID());
+            Globals.application.PaneActivate += application_PaneActivate;
+            Globals.application.ProjectBeforeClose += application_ProjectBeforeClose;
+            Globals.application.NewProject += application_NewProject;
         }
 
         /// <summary>

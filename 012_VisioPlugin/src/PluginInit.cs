@@ -14,6 +14,8 @@ namespace VisioPlugin
 		public PluginInit(object ThisAddIn)
 		{
 			Globals.ThisAddIn = ThisAddIn;			
+			// The host's language fixes the one the texts are shown in.
+			AlvaFen.LocalContent.GetLCID(LocalContent.GetLCID());
 		}
 
 		public void ThisAddIn_Startup(object sender, System.EventArgs e)

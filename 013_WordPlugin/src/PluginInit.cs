@@ -4,7 +4,6 @@ using System;
 using System.Windows.Forms;
 using TemplateFields;
 using TemplateFields.Controls;
-using TemplateFields.FullFunction;
 
 namespace WordPlugin
 {
@@ -17,6 +16,11 @@ namespace WordPlugin
             // Must run before anything reads Globals.application, which stays null until this is
             // set.
             Globals.ThisAddIn = ThisAddIn;
+            // The host's language fixes the one the texts are shown in.
+            AlvaFen.LocalContent.GetLCID((int)ThisAddIn.lcid);
+            Globals.CustomTaskPanes = ThisAddIn.CustomTaskPanes;
+            Globals.application.WindowActivate += application_WindowActivate;
+            ((ApplicationEvents4_Event)Globals.application).Quit += PluginInit_Quit;
         }
         private void PluginInit_Quit()
         {
@@ -54,6 +58,38 @@ namespace WordPlugin
             {
                 LocalContent.GetLogger().LogIt(ex, NLog.LogLevel.Error);
             }
+        }
+        /// <summary>
+        /// Finds the window's pane or creates one, then points the current document, Globals and
+        /// the ribbon at it. A new pane's panel gets its field template and data bind once.
+        /// </summary>
+        private void activateTemplatePane(Window Wn)
+        {
+            customtaskpane = GetActiveCustomTaskPane(Wn);
+            if (customtaskpane == null)
+            {
+                customtaskpane = Globals.CustomTaskPanes.Add(new FieldPanelContainer(), AlvaFen.LocalContent.GetLanguageHelper().GetControlText("tpnTemplateFields"));
+                customtaskpane.Width = LocalContent.DeafultOfficePaneWidth;
+                customtaskpane.VisibleChanged += customtaskpane_VisibleChanged;
+                FieldPanelControl fieldPanelControl = ((FieldPanelContainer)customtaskpane.Control).FieldPanel;
+                WordFieldTemplate wordFieldTemplate = new WordFieldTemplate(Globals.application);
+                wordFieldTemplate.AfterFieldAdded += wordFieldTemplate_AfterFieldAdded;
+                fieldPanelControl.FieldtemplateStore = wordFieldTemplate;
+                fieldPanelControl.BindData();
+            }
+            Globals.FieldPane = customtaskpane;
+            Globals.FieldContainer = (FieldPanelContainer)customtaskpane.Control;
+            Globals.FieldPanelControl = Globals.FieldContainer.FieldPanel;
+
+            // Removed before added, so a document activated again gets each event once.
+            Globals.currentDocument = Globals.application.ActiveDocument;
+            ((DocumentEvents2_Event)Globals.currentDocument).Close -= currentDocument_CloseEvent;
+            ((DocumentEvents2_Event)Globals.currentDocument).Close += currentDocument_CloseEvent;
+            Globals.currentDocument.ContentControlBeforeDelete -= currentDocument_ContentControlBeforeDelete;
+            Globals.currentDocument.ContentControlBeforeDelete += currentDocument_ContentControlBeforeDelete;
+
+            Globals.Ribbon.FieldTemplate = Globals.FieldPanelControl.FieldtemplateStore;
+            Globals.Ribbon.FieldPane = customtaskpane;
         }
         private void customtaskpane_VisibleChanged(object sender, EventArgs e)
         {

@@ -1,7 +1,6 @@
 using AlvaFen;
 using AlvaFen.Addins;
-using AlvaFen.Core.AccessManager;
-using AlvaFen.Core.Helper;
+using static AlvaFen.Core.AccessManager;
 using AlvaFen.Database.Torlevia;
 using System.Runtime.InteropServices;
 using TemplateFields.DocumentTemplates;
@@ -31,6 +30,20 @@ namespace ExcelPlugin.Excel
             // A workbook counts as open only when the field panel also has a database id; with no
             // id the document commands stay unavailable.
             return Globals.application.Workbooks.Count > 0 && !string.IsNullOrEmpty(Globals.FieldPanelControl.DbId);
+        }
+
+        /// <summary>
+        /// Wraps the active workbook; the template variant also checks the file type, which saving
+        /// to a record skips.
+        /// </summary>
+        public override OfficeDocument GetOfficeDocument()
+        {
+            var workbook = Globals.application.ActiveWorkbook;
+            if (workbook == null)
+                return null;
+            if (IgnoreTemplateCheck)
+                return new ExcelDocument(workbook);
+            return new ExcelDocumentTemplate(workbook);
         }
 
         /// <summary>

@@ -8,6 +8,9 @@ namespace PowerPointPlugin
         public PluginInit(object ThisAddIn)
         {
             Globals.ThisAddIn = ThisAddIn;
+            // The host's language fixes the one the texts are shown in.
+            AlvaFen.LocalContent.GetLCID(LocalContent.GetLCID());
+            Globals.application.WindowActivate += application_WindowActivate;
         }
 
         /// <summary>

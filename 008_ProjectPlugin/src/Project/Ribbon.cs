@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 using DocumentManager;
 using AlvaFen.Addins;
-using AlvaFen.Core.AccessManager;
+using static AlvaFen.Core.AccessManager;
 using AlvaFen.Database.Torlevia;
 
 namespace ProjectPlugin.Project
@@ -20,6 +20,16 @@ namespace ProjectPlugin.Project
         {
             // Any loaded project counts as an open document. With zero projects this is false.
             return Globals.application.Projects.Count > 0;
+        }
+
+        /// <summary>
+        /// Wraps the active project, or gives null when none is open.
+        /// </summary>
+        public override OfficeDocument GetOfficeDocument()
+        {
+            if (Globals.application.Projects.Count == 0)
+                return null;
+            return new MSProjectDocument(Globals.application, Globals.application.ActiveProject);
         }
 
         public override void ShowDocManager(OfficeDocument doc)

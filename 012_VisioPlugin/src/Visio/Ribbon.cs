@@ -14,6 +14,16 @@ namespace VisioPlugin.Visio
 		}
 
 		/// <summary>
+		/// Wraps the active drawing, or gives null when none is open.
+		/// </summary>
+		public override OfficeDocument GetOfficeDocument()
+		{
+			if (Globals.application.ActiveDocument == null)
+				return null;
+			return new VisioDocument(Globals.application.ActiveDocument);
+		}
+
+		/// <summary>
 		/// Opens the document manager for the given document on an STA thread, as its window
 		/// requires.
 		/// </summary>

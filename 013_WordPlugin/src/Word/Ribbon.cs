@@ -4,15 +4,12 @@ using StageChooser;
 using System.Runtime.InteropServices;
 using TemplateFields.Controls;
 using TemplateFields.DocumentTemplates;
-using Windows = System.Windows;
 
 namespace WordPlugin.Word
 {
     [ComVisible(true)]
     public class Ribbon : TemplateAddinRibbon
     {
-        Windows.Application app;
-
         public Ribbon(int version)
             : base(version)
         {
@@ -23,6 +20,19 @@ namespace WordPlugin.Word
         {
             // True only with an open document and a database id set on the field panel.
             return Globals.application.Documents.Count > 0 && !string.IsNullOrEmpty(Globals.FieldPanelControl.DbId);
+        }
+
+        /// <summary>
+        /// Wraps the active document; the template variant also checks the file type, which saving
+        /// to a record skips.
+        /// </summary>
+        public override OfficeDocument GetOfficeDocument()
+        {
+            if (Globals.application.Documents.Count == 0)
+                return null;
+            if (IgnoreTemplateCheck)
+                return new WordDocument(Globals.application.ActiveDocument);
+            return new WordDocumentTemplate(Globals.application.ActiveDocument);
         }
 
         public override void ShowStageChooser(OfficeDocument doc)

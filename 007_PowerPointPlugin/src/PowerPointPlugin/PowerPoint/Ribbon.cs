@@ -18,6 +18,16 @@ namespace PowerPointPlugin.PowerPoint
             return Globals.application.Presentations.Count > 0;
         }
 
+        /// <summary>
+        /// Wraps the active presentation, or gives null when none is open.
+        /// </summary>
+        public override AlvaFen.Addins.OfficeDocument GetOfficeDocument()
+        {
+            if (Globals.application.Presentations.Count == 0)
+                return null;
+            return new AlvaFen.Addins.PowerPointDocument(Globals.application.ActivePresentation);
+        }
+
         public override void ShowDocManager(AlvaFen.Addins.OfficeDocument doc)
         {
             // The two nulls and the default target type leave the manager without a preset
