@@ -1,0 +1,221 @@
+// Stands in for DbLinq: the [Table]/[Column] mapping of an entity class, and value conversion.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Linq.Mapping;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace DbLinq.Data.Linq
+{
+	/// <summary>
+	/// One [Column] member: its column name, its member name as queries name it, and the field
+	/// (Storage) or member that holds the value.
+	/// </summary>
+	internal sealed class ColumnMapping
+	{
+		public string Name;
+		public string MemberName;
+		public Type Type;
+		public bool IsPrimaryKey;
+		public bool IsDbGenerated;
+		public AutoSync AutoSync;
+		public FieldInfo Field;
+		public PropertyInfo Property;
+
+		public object GetValue(object entity)
+		{
+			return Field != null ? Field.GetValue(entity) : Property.GetValue(entity, null);
+		}
+
+		/// <summary>
+		/// Writes through the Storage field when there is one, so no change notification fires. A
+		/// null for a non-nullable value type leaves the type's default.
+		/// </summary>
+		public void SetValue(object entity, object value)
+		{
+			if (value == null && Type.IsValueType && Nullable.GetUnderlyingType(Type) == null)
+				value = Activator.CreateInstance(Type);
+			if (Field != null)
+				Field.SetValue(entity, value);
+			else
+				Property.SetValue(entity, value, null);
+		}
+	}
+
+	internal sealed class EntityMapping
+	{
+		private static readonly ConcurrentDictionary<Type, EntityMapping> cache = new ConcurrentDictionary<Type, EntityMapping>();
+
+		public Type EntityType;
+		public string TableName;
+		public List<ColumnMapping> Columns = new List<ColumnMapping>();
+		public List<ColumnMapping> PrimaryKey;
+		private Dictionary<string, ColumnMapping> byMember = new Dictionary<string, ColumnMapping>();
+
+		public static EntityMapping Get(Type entityType)
+		{
+			return cache.GetOrAdd(entityType, t => new EntityMapping(t));
+		}
+
+		private EntityMapping(Type entityType)
+		{
+			EntityType = entityType;
+			var table = (TableAttribute)entityType.GetCustomAttributes(typeof(TableAttribute), true).FirstOrDefault();
+			if (table == null)
+				throw new InvalidOperationException(entityType.FullName + " has no [Table] attribute.");
+			TableName = string.IsNullOrEmpty(table.Name) ? entityType.Name : table.Name;
+
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = entityType; t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (MemberInfo member in t.GetProperties(flags).Cast<MemberInfo>().Concat(t.GetFields(flags)))
+				{
+					var column = (ColumnAttribute)member.GetCustomAttributes(typeof(ColumnAttribute), true).FirstOrDefault();
+					if (column == null || byMember.ContainsKey(member.Name))
+						continue;
+
+					var map = new ColumnMapping
+					{
+						Name = string.IsNullOrEmpty(column.Name) ? member.Name : column.Name,
+						MemberName = member.Name,
+						IsPrimaryKey = column.IsPrimaryKey,
+						IsDbGenerated = column.IsDbGenerated,
+						AutoSync = column.AutoSync,
+					};
+					if (member is FieldInfo)
+					{
+						map.Field = (FieldInfo)member;
+						map.Type = map.Field.FieldType;
+					}
+					else
+					{
+						map.Property = (PropertyInfo)member;
+						map.Type = map.Property.PropertyType;
+						if (!string.IsNullOrEmpty(column.Storage))
+							map.Field = FindField(entityType, column.Storage);
+					}
+					Columns.Add(map);
+					byMember[member.Name] = map;
+				}
+			}
+			PrimaryKey = Columns.Where(c => c.IsPrimaryKey).ToList();
+		}
+
+		private static FieldInfo FindField(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (field != null)
+					return field;
+			}
+			throw new InvalidOperationException("Storage field " + name + " not found on " + type.FullName + ".");
+		}
+
+		/// <summary>
+		/// The column a member access in a query names, or null if the member is not mapped.
+		/// </summary>
+		public ColumnMapping FindColumn(MemberInfo member)
+		{
+			ColumnMapping map;
+			if (member.DeclaringType != null && member.DeclaringType.IsAssignableFrom(EntityType) && byMember.TryGetValue(member.Name, out map))
+				return map;
+			return null;
+		}
+
+		/// <summary>
+		/// Identity of a row for the context's identity map; null when no primary key is mapped.
+		/// </summary>
+		public string GetKey(object entity)
+		{
+			if (PrimaryKey.Count == 0)
+				return null;
+			var key = new StringBuilder(EntityType.FullName);
+			foreach (ColumnMapping column in PrimaryKey)
+				key.Append('\u0001').Append(Convert.ToString(column.GetValue(entity), CultureInfo.InvariantCulture));
+			return key.ToString();
+		}
+
+		public object[] Snapshot(object entity)
+		{
+			var values = new object[Columns.Count];
+			for (int i = 0; i < Columns.Count; i++)
+			{
+				object value = Columns[i].GetValue(entity);
+				var bytes = value as byte[];
+				values[i] = bytes != null ? bytes.Clone() : value;
+			}
+			return values;
+		}
+
+		public static bool SameValue(object a, object b)
+		{
+			var ba = a as byte[];
+			var bb = b as byte[];
+			if (ba != null && bb != null)
+				return ba.SequenceEqual(bb);
+			return Equals(a, b);
+		}
+
+		/// <summary>
+		/// Reads column i of the current row as the member type wants it.
+		/// </summary>
+		public static object Read(IDataReader reader, int i, Type memberType)
+		{
+			if (reader.IsDBNull(i))
+				return null;
+			object raw;
+			try
+			{
+				raw = reader.GetValue(i);
+			}
+			catch (FormatException)
+			{
+				// A DATETIME column holding a julian day number: the provider cannot parse it as
+				// text, so it is read as the number it is.
+				raw = reader.GetDouble(i);
+			}
+			return ToMemberType(raw, memberType);
+		}
+
+		public static object ToMemberType(object raw, Type memberType)
+		{
+			if (raw == null || raw is DBNull)
+				return null;
+			Type type = Nullable.GetUnderlyingType(memberType) ?? memberType;
+			if (type.IsInstanceOfType(raw))
+				return raw;
+
+			if (type == typeof(DateTime))
+			{
+				if (raw is string)
+					return DateTime.Parse((string)raw, CultureInfo.InvariantCulture);
+				// Numbers in a date column are julian day numbers (what SQLite's julianday() gives).
+				return DateTime.FromOADate(Convert.ToDouble(raw, CultureInfo.InvariantCulture) - 2415018.5);
+			}
+			if (type == typeof(string))
+			{
+				if (raw is byte[])
+					return Encoding.UTF8.GetString((byte[])raw);
+				if (raw is DateTime)
+					return ((DateTime)raw).ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture);
+				return Convert.ToString(raw, CultureInfo.InvariantCulture);
+			}
+			if (type == typeof(byte[]) && raw is string)
+				return Encoding.UTF8.GetBytes((string)raw);
+			return Convert.ChangeType(raw, type, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// A member value as a command parameter value.
+		/// </summary>
+		public static object ToDbValue(object value)
+		{
+			return value ?? DBNull.Value;
+		}
+	}
+}
