@@ -6,6 +6,7 @@ namespace AlvaFen.Remapping
 
     using AlvaFen.Database.EntityModel;
     using AlvaFen.Entities;
+    using Reminder = AlvaFen.Database.EntityModel.Reminder;
 
 
     /// <summary>

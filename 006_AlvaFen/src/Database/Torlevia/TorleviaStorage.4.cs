@@ -225,6 +225,21 @@ namespace AlvaFen.Database.Torlevia
             }
         }
 
+        /// <summary>
+        /// The sales units the user is a member of, deleted ones included. The list is read before
+        /// the context is disposed.
+        /// </summary>
+        public List<UpTimeSalesUnit> GetSalesUnits(int userId)
+        {
+            using (var MyCompanyDataContext = new TorleviaStorageEm(cControler.GetSqlConnectionSafe))
+            {
+                MyCompanyDataContext.ObjectTrackingEnabled = false;
+                MyCompanyDataContext.DeferredLoadingEnabled = false;
+                List<string> salesUnitIDs = MyCompanyDataContext.UpTimeSalesUnitMembers.Where(x => x.ClientID == userId).Select(x => x.SalesUnitID).ToList();
+                return MyCompanyDataContext.UpTimeSalesUnit.ToList().Where(x => salesUnitIDs.Contains(x.ID)).ToList();
+            }
+        }
+
         public IEnumerable<UpTimeSalesUnit> GetActiveSalesUnits(int currentUserID)
         {
             var salesUnits = GetSalesUnits(currentUserID);

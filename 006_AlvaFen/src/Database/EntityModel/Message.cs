@@ -1,0 +1,250 @@
+using System;
+using System.ComponentModel;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace AlvaFen.Database.EntityModel
+{
+	/// <summary>
+	/// Maps to MESSAGE: a topic posted to an address book entry or an opportunity.
+	/// </summary>
+	[Table(Name="main.MESSAGE")]
+	public class Message : INotifyPropertyChanging, INotifyPropertyChanged
+	{
+		static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
+
+		string _addressBookID;
+
+		DateTime _created;
+
+		int? _delegatedClientID;
+
+		string _iD;
+
+		int _isDeleted;
+
+		DateTime _modified;
+
+		string _opPtYID;
+
+		int _ownerID;
+
+		int? _revision;
+
+		string _subject;
+
+		public Message()
+		{
+		}
+
+		[Column(Storage="_addressBookID", Name="ADDRESSBOOK_ID", DbType="TEXT", AutoSync=AutoSync.Never)]
+		[DebuggerNonUserCode()]
+		public string AddressBookID
+		{
+			get
+			{
+				return _addressBookID;
+			}
+			set
+			{
+				if ((_addressBookID != value))
+				{
+					SendPropertyChanging();
+					_addressBookID = value;
+					SendPropertyChanged("AddressBookID");
+				}
+			}
+		}
+
+		[Column(Storage="_created", Name="CREATED", DbType="DATETIME", AutoSync=AutoSync.Never, CanBeNull=false)]
+		[DebuggerNonUserCode()]
+		public DateTime Created
+		{
+			get
+			{
+				return _created;
+			}
+			set
+			{
+				if ((_created != value))
+				{
+					SendPropertyChanging();
+					_created = value;
+					SendPropertyChanged("Created");
+				}
+			}
+		}
+
+		[Column(Storage="_delegatedClientID", Name="DELEGATED_CLIENT_ID", DbType="INTEGER", AutoSync=AutoSync.Never)]
+		[DebuggerNonUserCode()]
+		public int? DelegatedClientID
+		{
+			get
+			{
+				return _delegatedClientID;
+			}
+			set
+			{
+				if ((_delegatedClientID != value))
+				{
+					SendPropertyChanging();
+					_delegatedClientID = value;
+					SendPropertyChanged("DelegatedClientID");
+				}
+			}
+		}
+
+		[Column(Storage="_iD", Name="ID", DbType="TEXT", IsPrimaryKey=true, AutoSync=AutoSync.Never, CanBeNull=false)]
+		[DebuggerNonUserCode()]
+		public string ID
+		{
+			get
+			{
+				return _iD;
+			}
+			set
+			{
+				if ((_iD != value))
+				{
+					SendPropertyChanging();
+					_iD = value;
+					SendPropertyChanged("ID");
+				}
+			}
+		}
+
+		[Column(Storage="_isDeleted", Name="IS_DELETED", DbType="INTEGER", AutoSync=AutoSync.Never, CanBeNull=false)]
+		[DebuggerNonUserCode()]
+		public int IsDeleted
+		{
+			get
+			{
+				return _isDeleted;
+			}
+			set
+			{
+				if ((_isDeleted != value))
+				{
+					SendPropertyChanging();
+					_isDeleted = value;
+					SendPropertyChanged("IsDeleted");
+				}
+			}
+		}
+
+		[Column(Storage="_modified", Name="MODIFIED", DbType="DATETIME", AutoSync=AutoSync.Never, CanBeNull=false)]
+		[DebuggerNonUserCode()]
+		public DateTime Modified
+		{
+			get
+			{
+				return _modified;
+			}
+			set
+			{
+				if ((_modified != value))
+				{
+					SendPropertyChanging();
+					_modified = value;
+					SendPropertyChanged("Modified");
+				}
+			}
+		}
+
+		[Column(Storage="_opPtYID", Name="OPPTY_ID", DbType="TEXT", AutoSync=AutoSync.Never)]
+		[DebuggerNonUserCode()]
+		public string OpPtYID
+		{
+			get
+			{
+				return _opPtYID;
+			}
+			set
+			{
+				if ((_opPtYID != value))
+				{
+					SendPropertyChanging();
+					_opPtYID = value;
+					SendPropertyChanged("OpPtYID");
+				}
+			}
+		}
+
+		[Column(Storage="_ownerID", Name="OWNER_ID", DbType="INTEGER", AutoSync=AutoSync.Never, CanBeNull=false)]
+		[DebuggerNonUserCode()]
+		public int OwnerID
+		{
+			get
+			{
+				return _ownerID;
+			}
+			set
+			{
+				if ((_ownerID != value))
+				{
+					SendPropertyChanging();
+					_ownerID = value;
+					SendPropertyChanged("OwnerID");
+				}
+			}
+		}
+
+		[Column(Storage="_revision", Name="REVISION", DbType="INTEGER", AutoSync=AutoSync.Never)]
+		[DebuggerNonUserCode()]
+		public int? Revision
+		{
+			get
+			{
+				return _revision;
+			}
+			set
+			{
+				if ((_revision != value))
+				{
+					SendPropertyChanging();
+					_revision = value;
+					SendPropertyChanged("Revision");
+				}
+			}
+		}
+
+		[Column(Storage="_subject", Name="SUBJECT", DbType="TEXT", AutoSync=AutoSync.Never)]
+		[DebuggerNonUserCode()]
+		public string Subject
+		{
+			get
+			{
+				return _subject;
+			}
+			set
+			{
+				if ((_subject != value))
+				{
+					SendPropertyChanging();
+					_subject = value;
+					SendPropertyChanged("Subject");
+				}
+			}
+		}
+
+		public event PropertyChangingEventHandler PropertyChanging;
+
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected virtual void SendPropertyChanging()
+		{
+			if ((PropertyChanging != null))
+			{
+				PropertyChanging(this, emptyChangingEventArgs);
+			}
+		}
+
+		protected virtual void SendPropertyChanged(string propertyName)
+		{
+			if ((PropertyChanged != null))
+			{
+				PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace AlvaFen.Enums
+{
+    /// <summary>
+    /// Values of UPTIME_ADDRESSBOOK.TYPE.
+    /// </summary>
+    public enum TorleviaContactType
+    {
+        Contact = 0,
+        Account = 1
+    }
+}
