@@ -1,0 +1,353 @@
+// Stands in for the Excel application: in-memory workbooks backed by files, with one sheet of cells, names and custom properties.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.Excel;
+
+namespace Microsoft.Office.StandIn
+{
+	/// <summary>
+	/// Excel: Open deactivates the active workbook and activates the new one; Save raises
+	/// WorkbookBeforeSave; Close raises WorkbookBeforeClose (which may cancel), then
+	/// WorkbookDeactivate while the workbook still counts as open, removes it and activates the
+	/// last remaining workbook.
+	/// </summary>
+	public class ExcelApplication : Microsoft.Office.Interop.Excel.Application
+	{
+		private readonly List<OpenWorkbook> workbooks = new List<OpenWorkbook>();
+		private readonly WorkbookCount workbookCount;
+		private OpenWorkbook active;
+
+		public ExcelApplication()
+		{
+			workbookCount = new WorkbookCount(workbooks);
+		}
+
+		public event AppEvents_WorkbookActivateEventHandler WorkbookActivate;
+		public event AppEvents_WorkbookDeactivateEventHandler WorkbookDeactivate;
+		public event AppEvents_WorkbookBeforeCloseEventHandler WorkbookBeforeClose;
+		public event AppEvents_WorkbookBeforeSaveEventHandler WorkbookBeforeSave;
+
+		/// <summary>Null when no workbook is open.</summary>
+		public Workbook ActiveWorkbook
+		{
+			get { return active; }
+		}
+
+		public Workbooks Workbooks
+		{
+			get { return workbookCount; }
+		}
+
+		/// <summary>The active workbook's selected cell; null when no workbook is open.</summary>
+		public Microsoft.Office.Interop.Excel.Range ActiveCell
+		{
+			get { return active == null ? null : active.ActiveCell; }
+		}
+
+		public IList<OpenWorkbook> OpenWorkbooks
+		{
+			get { return workbooks.AsReadOnly(); }
+		}
+
+		public OpenWorkbook Open(string path)
+		{
+			var workbook = new OpenWorkbook(path);
+			workbooks.Add(workbook);
+			Activate(workbook);
+			return workbook;
+		}
+
+		public void Activate(OpenWorkbook workbook)
+		{
+			if (!workbooks.Contains(workbook))
+				throw new InvalidOperationException("The workbook is not open.");
+			if (active == workbook)
+				return;
+			if (active != null)
+				RaiseDeactivate(active);
+			active = workbook;
+			var handler = WorkbookActivate;
+			if (handler != null)
+				handler(workbook);
+		}
+
+		/// <summary>Returns false when a WorkbookBeforeSave handler cancels the save.</summary>
+		public bool Save(OpenWorkbook workbook)
+		{
+			bool cancel = false;
+			var handler = WorkbookBeforeSave;
+			if (handler != null)
+				handler(workbook, false, ref cancel);
+			return !cancel;
+		}
+
+		/// <summary>Returns false when a WorkbookBeforeClose handler cancels the close.</summary>
+		public bool Close(OpenWorkbook workbook)
+		{
+			if (!workbooks.Contains(workbook))
+				throw new InvalidOperationException("The workbook is not open.");
+			bool cancel = false;
+			var handler = WorkbookBeforeClose;
+			if (handler != null)
+				handler(workbook, ref cancel);
+			if (cancel)
+				return false;
+			if (active == workbook)
+			{
+				RaiseDeactivate(workbook);
+				active = null;
+			}
+			workbooks.Remove(workbook);
+			if (active == null && workbooks.Count > 0)
+				Activate(workbooks[workbooks.Count - 1]);
+			return true;
+		}
+
+		/// <summary>Closes every workbook, the active one first; stops (false) when one close is cancelled.</summary>
+		public bool Quit()
+		{
+			while (workbooks.Count > 0)
+				if (!Close(active ?? workbooks[workbooks.Count - 1]))
+					return false;
+			return true;
+		}
+
+		private void RaiseDeactivate(OpenWorkbook workbook)
+		{
+			var handler = WorkbookDeactivate;
+			if (handler != null)
+				handler(workbook);
+		}
+
+		private class WorkbookCount : Workbooks
+		{
+			private readonly List<OpenWorkbook> workbooks;
+
+			public WorkbookCount(List<OpenWorkbook> workbooks)
+			{
+				this.workbooks = workbooks;
+			}
+
+			public int Count
+			{
+				get { return workbooks.Count; }
+			}
+		}
+	}
+
+	/// <summary>A workbook: its file's bytes, one sheet of cell values in memory, names and custom properties.</summary>
+	public class OpenWorkbook : FileBackedDocument, Workbook
+	{
+		private readonly Dictionary<string, object> cells = new Dictionary<string, object>();
+		private readonly WorkbookNames names;
+		private readonly DocumentPropertyCollection customProperties = new DocumentPropertyCollection();
+		private string activeCell = "$A$1";
+
+		internal OpenWorkbook(string path)
+			: base(path)
+		{
+			names = new WorkbookNames(this);
+		}
+
+		public XlFileFormat FileFormat
+		{
+			get
+			{
+				switch (Extension)
+				{
+					case ".xlsm": return XlFileFormat.xlOpenXMLWorkbookMacroEnabled;
+					case ".xlsb": return XlFileFormat.xlExcel12;
+					case ".xltx": return XlFileFormat.xlOpenXMLTemplate;
+					case ".xltm": return XlFileFormat.xlOpenXMLTemplateMacroEnabled;
+					case ".xlam": return XlFileFormat.xlOpenXMLAddIn;
+					case ".xls": return XlFileFormat.xlWorkbookNormal;
+					case ".xlt": return XlFileFormat.xlTemplate;
+					case ".xla": return XlFileFormat.xlAddIn;
+					case ".csv": return XlFileFormat.xlCSV;
+					case ".txt": return XlFileFormat.xlCurrentPlatformText;
+					case ".xml": return XlFileFormat.xlXMLSpreadsheet;
+					case ".htm":
+					case ".html": return XlFileFormat.xlHtml;
+					case ".mht":
+					case ".mhtml": return XlFileFormat.xlWebArchive;
+					case ".slk": return XlFileFormat.xlSYLK;
+					case ".dif": return XlFileFormat.xlDIF;
+					case ".ods": return XlFileFormat.xlOpenDocumentSpreadsheet;
+					default: return XlFileFormat.xlOpenXMLWorkbook;
+				}
+			}
+		}
+
+		public Names Names
+		{
+			get { return names; }
+		}
+
+		public DocumentProperties CustomDocumentProperties
+		{
+			get { return customProperties; }
+		}
+
+		/// <summary>Writes the workbook file's bytes to Filename.</summary>
+		public void SaveCopyAs(object Filename)
+		{
+			CopyTo(Filename as string);
+		}
+
+		public Microsoft.Office.Interop.Excel.Range ActiveCell
+		{
+			get { return new CellRange(this, activeCell); }
+		}
+
+		/// <summary>Selects a cell by its A1 address ("B2" or "$B$2").</summary>
+		public void Select(string address)
+		{
+			activeCell = CellRange.Normalize(address);
+		}
+
+		internal Dictionary<string, object> Cells
+		{
+			get { return cells; }
+		}
+	}
+
+	public class CellRange : Microsoft.Office.Interop.Excel.Range
+	{
+		private readonly OpenWorkbook workbook;
+
+		internal CellRange(OpenWorkbook workbook, string address)
+		{
+			this.workbook = workbook;
+			Address = address;
+		}
+
+		internal OpenWorkbook Workbook
+		{
+			get { return workbook; }
+		}
+
+		/// <summary>Absolute A1 address, e.g. "$B$2".</summary>
+		public string Address { get; private set; }
+
+		public object Value2
+		{
+			get
+			{
+				object value;
+				return workbook.Cells.TryGetValue(Address, out value) ? value : null;
+			}
+			set
+			{
+				if (value == null)
+					workbook.Cells.Remove(Address);
+				else
+					workbook.Cells[Address] = value;
+			}
+		}
+
+		internal static string Normalize(string address)
+		{
+			var m = Regex.Match(address ?? string.Empty, @"^(?:[^!]*!)?\$?([A-Za-z]{1,3})\$?([1-9][0-9]*)$");
+			if (!m.Success)
+				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
+			return "$" + m.Groups[1].Value.ToUpperInvariant() + "$" + m.Groups[2].Value;
+		}
+	}
+
+	/// <summary>
+	/// A workbook's defined names. A name starts with a letter, '_' or '\' and holds letters,
+	/// digits, '_', '.' and '\'; adding an existing name redefines it.
+	/// </summary>
+	public class WorkbookNames : Names
+	{
+		private readonly OpenWorkbook workbook;
+		private readonly List<DefinedName> names = new List<DefinedName>();
+
+		internal WorkbookNames(OpenWorkbook workbook)
+		{
+			this.workbook = workbook;
+		}
+
+		public int Count
+		{
+			get { return names.Count; }
+		}
+
+		/// <param name="RefersTo">A cell of this workbook, or a formula such as "=Sheet1!$B$2".</param>
+		public Name Add(object Name, object RefersTo)
+		{
+			string name = Name as string;
+			if (name == null || !Regex.IsMatch(name, @"^[\p{L}_\\][\p{L}\p{Nd}_.\\]*$"))
+				throw new COMException("The syntax of this name isn't correct.", -2146827284);
+			string address;
+			var cell = RefersTo as CellRange;
+			if (cell != null && cell.Workbook == workbook)
+				address = cell.Address;
+			else if (RefersTo is string)
+				address = CellRange.Normalize(((string)RefersTo).TrimStart('='));
+			else
+				throw new COMException("Invalid procedure call or argument", HResults.InvalidArgument);
+
+			var existing = Find(name);
+			if (existing != null)
+				names.Remove(existing);
+			var defined = new DefinedName(this, name, new CellRange(workbook, address));
+			names.Add(defined);
+			return defined;
+		}
+
+		/// <summary>By name (ignoring case) or by 1-based position.</summary>
+		public Name Item(object Index)
+		{
+			DefinedName found = null;
+			if (Index is string)
+				found = Find((string)Index);
+			else if (Index is int && (int)Index >= 1 && (int)Index <= names.Count)
+				found = names[(int)Index - 1];
+			if (found == null)
+				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
+			return found;
+		}
+
+		internal void Remove(DefinedName name)
+		{
+			names.Remove(name);
+		}
+
+		private DefinedName Find(string name)
+		{
+			return names.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return names.ToList().GetEnumerator();
+		}
+	}
+
+	public class DefinedName : Name
+	{
+		private readonly WorkbookNames owner;
+
+		internal DefinedName(WorkbookNames owner, string name, CellRange refersTo)
+		{
+			this.owner = owner;
+			Name = name;
+			RefersToRange = refersTo;
+		}
+
+		public string Name { get; private set; }
+
+		public Microsoft.Office.Interop.Excel.Range RefersToRange { get; private set; }
+
+		public void Delete()
+		{
+			owner.Remove(this);
+		}
+	}
+}

@@ -1,0 +1,157 @@
+// Stands in for the VSTO task-pane types (Microsoft.Office.Tools.CustomTaskPaneCollection, CustomTaskPane), kept in memory.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace Microsoft.Office.Tools
+{
+	/// <summary>
+	/// The task panes of one add-in. A pane added without a window belongs to the window that the
+	/// host reports as active at that moment.
+	/// </summary>
+	public class CustomTaskPaneCollection : IEnumerable<CustomTaskPane>, IDisposable
+	{
+		private readonly List<CustomTaskPane> panes = new List<CustomTaskPane>();
+		private readonly Func<object> activeWindow;
+
+		public CustomTaskPaneCollection()
+			: this(null)
+		{
+		}
+
+		/// <param name="activeWindow">Gives the host's active window (null when it has none).</param>
+		public CustomTaskPaneCollection(Func<object> activeWindow)
+		{
+			this.activeWindow = activeWindow;
+		}
+
+		public int Count
+		{
+			get { return panes.Count; }
+		}
+
+		public CustomTaskPane this[int index]
+		{
+			get { return panes[index]; }
+		}
+
+		public CustomTaskPane Add(UserControl control, string title)
+		{
+			if (control == null)
+				throw new ArgumentNullException("control");
+			var pane = new CustomTaskPane(this, control, title, activeWindow == null ? null : activeWindow());
+			panes.Add(pane);
+			return pane;
+		}
+
+		public bool Remove(CustomTaskPane customTaskPane)
+		{
+			return panes.Remove(customTaskPane);
+		}
+
+		public void RemoveAt(int index)
+		{
+			panes.RemoveAt(index);
+		}
+
+		public void Dispose()
+		{
+			foreach (var pane in panes.ToArray())
+				pane.Dispose();
+			panes.Clear();
+		}
+
+		public IEnumerator<CustomTaskPane> GetEnumerator()
+		{
+			return panes.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+	}
+
+	/// <summary>
+	/// A task pane: hidden when created; VisibleChanged is raised whenever Visible changes. A pane
+	/// whose window has been closed fails on Window with the COM error "object required".
+	/// </summary>
+	public class CustomTaskPane : IDisposable
+	{
+		private readonly CustomTaskPaneCollection owner;
+		private readonly UserControl control;
+		private readonly object window;
+		private bool visible;
+		private int width;
+		private bool disposed;
+
+		internal CustomTaskPane(CustomTaskPaneCollection owner, UserControl control, string title, object window)
+		{
+			this.owner = owner;
+			this.control = control;
+			this.window = window;
+			this.width = control.Width;
+		}
+
+		public event EventHandler VisibleChanged;
+
+		public UserControl Control
+		{
+			get { CheckDisposed(); return control; }
+		}
+
+		public object Window
+		{
+			get
+			{
+				CheckDisposed();
+				var standInWindow = window as Microsoft.Office.StandIn.IClosableWindow;
+				if (standInWindow != null && standInWindow.IsClosed)
+					throw new COMException("Object required", -2146827864);
+				return window;
+			}
+		}
+
+		public bool Visible
+		{
+			get { CheckDisposed(); return visible; }
+			set
+			{
+				CheckDisposed();
+				if (visible == value)
+					return;
+				visible = value;
+				var handler = VisibleChanged;
+				if (handler != null)
+					handler(this, EventArgs.Empty);
+			}
+		}
+
+		public int Width
+		{
+			get { CheckDisposed(); return width; }
+			set
+			{
+				CheckDisposed();
+				width = value;
+				control.Width = value;
+			}
+		}
+
+		public void Dispose()
+		{
+			if (disposed)
+				return;
+			owner.Remove(this);
+			disposed = true;
+		}
+
+		private void CheckDisposed()
+		{
+			if (disposed)
+				throw new ObjectDisposedException("CustomTaskPane");
+		}
+	}
+}
