@@ -49,9 +49,7 @@ namespace Microsoft.Office.Interop.Excel
 
 	public interface Names : IEnumerable
 	{
-		int Count { get; }
 		Name Add(object Name, object RefersTo);
-		Name Item(object Index);
 	}
 
 	public interface Name
@@ -61,11 +59,17 @@ namespace Microsoft.Office.Interop.Excel
 		void Delete();
 	}
 
-	/// <summary>A single cell of the workbook's sheet.</summary>
+	/// <summary>A single cell.</summary>
 	public interface Range
 	{
 		string Address { get; }
 		object Value2 { get; set; }
+		Worksheet Worksheet { get; }
+	}
+
+	public interface Worksheet
+	{
+		string Name { get; }
 	}
 
 	public enum XlFileFormat

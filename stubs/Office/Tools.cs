@@ -41,7 +41,7 @@ namespace Microsoft.Office.Tools
 		{
 			if (control == null)
 				throw new ArgumentNullException("control");
-			var pane = new CustomTaskPane(this, control, title, activeWindow == null ? null : activeWindow());
+			var pane = new CustomTaskPane(this, control, activeWindow == null ? null : activeWindow());
 			panes.Add(pane);
 			return pane;
 		}
@@ -87,7 +87,7 @@ namespace Microsoft.Office.Tools
 		private int width;
 		private bool disposed;
 
-		internal CustomTaskPane(CustomTaskPaneCollection owner, UserControl control, string title, object window)
+		internal CustomTaskPane(CustomTaskPaneCollection owner, UserControl control, object window)
 		{
 			this.owner = owner;
 			this.control = control;

@@ -56,7 +56,6 @@ namespace Microsoft.Office.Interop.Word
 
 	public interface Window
 	{
-		Document Document { get; }
 	}
 
 	public interface Selection

@@ -140,18 +140,23 @@ namespace Microsoft.Office.StandIn
 		}
 	}
 
-	/// <summary>A workbook: its file's bytes, one sheet of cell values in memory, names and custom properties.</summary>
+	/// <summary>
+	/// A workbook: its file's bytes, and in memory its worksheets' cell values, names and custom
+	/// properties. It starts with one worksheet, "Sheet1", whose cell A1 is selected.
+	/// </summary>
 	public class OpenWorkbook : FileBackedDocument, Workbook
 	{
-		private readonly Dictionary<string, object> cells = new Dictionary<string, object>();
+		private readonly List<string> sheets = new List<string> { "Sheet1" };
+		private readonly Dictionary<string, object> cells = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private readonly WorkbookNames names;
 		private readonly DocumentPropertyCollection customProperties = new DocumentPropertyCollection();
-		private string activeCell = "$A$1";
+		private CellRange activeCell;
 
 		internal OpenWorkbook(string path)
 			: base(path)
 		{
 			names = new WorkbookNames(this);
+			activeCell = new CellRange(this, "Sheet1", "$A$1");
 		}
 
 		public XlFileFormat FileFormat
@@ -201,13 +206,35 @@ namespace Microsoft.Office.StandIn
 
 		public Microsoft.Office.Interop.Excel.Range ActiveCell
 		{
-			get { return new CellRange(this, activeCell); }
+			get { return activeCell; }
 		}
 
-		/// <summary>Selects a cell by its A1 address ("B2" or "$B$2").</summary>
+		public IList<string> Worksheets
+		{
+			get { return sheets.AsReadOnly(); }
+		}
+
+		public void AddWorksheet(string name)
+		{
+			if (string.IsNullOrEmpty(name) || sheets.Contains(name, StringComparer.OrdinalIgnoreCase))
+				throw new InvalidOperationException("Invalid or duplicate worksheet name.");
+			sheets.Add(name);
+		}
+
+		/// <summary>Selects a cell by its A1 address ("B2", "$B$2", or "Sheet2!B2" for another worksheet).</summary>
 		public void Select(string address)
 		{
-			activeCell = CellRange.Normalize(address);
+			activeCell = Cell(address);
+		}
+
+		/// <summary>The cell at an A1 address; without a worksheet name it is on the active cell's worksheet.</summary>
+		internal CellRange Cell(string address)
+		{
+			var m = Regex.Match(address ?? string.Empty, @"^(?:'?([^!']+)'?!)?\$?([A-Za-z]{1,3})\$?([1-9][0-9]*)$");
+			string sheet = m.Success && m.Groups[1].Success ? sheets.FirstOrDefault(x => string.Equals(x, m.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) : activeCell.Worksheet.Name;
+			if (!m.Success || sheet == null)
+				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
+			return new CellRange(this, sheet, "$" + m.Groups[2].Value.ToUpperInvariant() + "$" + m.Groups[3].Value);
 		}
 
 		internal Dictionary<string, object> Cells
@@ -219,10 +246,12 @@ namespace Microsoft.Office.StandIn
 	public class CellRange : Microsoft.Office.Interop.Excel.Range
 	{
 		private readonly OpenWorkbook workbook;
+		private readonly string sheet;
 
-		internal CellRange(OpenWorkbook workbook, string address)
+		internal CellRange(OpenWorkbook workbook, string sheet, string address)
 		{
 			this.workbook = workbook;
+			this.sheet = sheet;
 			Address = address;
 		}
 
@@ -234,28 +263,40 @@ namespace Microsoft.Office.StandIn
 		/// <summary>Absolute A1 address, e.g. "$B$2".</summary>
 		public string Address { get; private set; }
 
+		public Worksheet Worksheet
+		{
+			get { return new WorksheetRef(sheet); }
+		}
+
 		public object Value2
 		{
 			get
 			{
 				object value;
-				return workbook.Cells.TryGetValue(Address, out value) ? value : null;
+				return workbook.Cells.TryGetValue(Key, out value) ? value : null;
 			}
 			set
 			{
 				if (value == null)
-					workbook.Cells.Remove(Address);
+					workbook.Cells.Remove(Key);
 				else
-					workbook.Cells[Address] = value;
+					workbook.Cells[Key] = value;
 			}
 		}
 
-		internal static string Normalize(string address)
+		private string Key
 		{
-			var m = Regex.Match(address ?? string.Empty, @"^(?:[^!]*!)?\$?([A-Za-z]{1,3})\$?([1-9][0-9]*)$");
-			if (!m.Success)
-				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
-			return "$" + m.Groups[1].Value.ToUpperInvariant() + "$" + m.Groups[2].Value;
+			get { return sheet + "!" + Address; }
+		}
+
+		private class WorksheetRef : Worksheet
+		{
+			public WorksheetRef(string name)
+			{
+				Name = name;
+			}
+
+			public string Name { get; private set; }
 		}
 	}
 
@@ -278,40 +319,24 @@ namespace Microsoft.Office.StandIn
 			get { return names.Count; }
 		}
 
-		/// <param name="RefersTo">A cell of this workbook, or a formula such as "=Sheet1!$B$2".</param>
+		/// <param name="RefersTo">A cell of this workbook, or a reference such as "=Sheet1!$B$2".</param>
 		public Name Add(object Name, object RefersTo)
 		{
 			string name = Name as string;
 			if (name == null || !Regex.IsMatch(name, @"^[\p{L}_\\][\p{L}\p{Nd}_.\\]*$"))
 				throw new COMException("The syntax of this name isn't correct.", -2146827284);
-			string address;
 			var cell = RefersTo as CellRange;
-			if (cell != null && cell.Workbook == workbook)
-				address = cell.Address;
-			else if (RefersTo is string)
-				address = CellRange.Normalize(((string)RefersTo).TrimStart('='));
-			else
+			if (cell == null && RefersTo is string)
+				cell = workbook.Cell(((string)RefersTo).TrimStart('='));
+			if (cell == null || cell.Workbook != workbook)
 				throw new COMException("Invalid procedure call or argument", HResults.InvalidArgument);
 
 			var existing = Find(name);
 			if (existing != null)
 				names.Remove(existing);
-			var defined = new DefinedName(this, name, new CellRange(workbook, address));
+			var defined = new DefinedName(this, name, cell);
 			names.Add(defined);
 			return defined;
-		}
-
-		/// <summary>By name (ignoring case) or by 1-based position.</summary>
-		public Name Item(object Index)
-		{
-			DefinedName found = null;
-			if (Index is string)
-				found = Find((string)Index);
-			else if (Index is int && (int)Index >= 1 && (int)Index <= names.Count)
-				found = names[(int)Index - 1];
-			if (found == null)
-				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
-			return found;
 		}
 
 		internal void Remove(DefinedName name)
@@ -334,7 +359,7 @@ namespace Microsoft.Office.StandIn
 	{
 		private readonly WorkbookNames owner;
 
-		internal DefinedName(WorkbookNames owner, string name, CellRange refersTo)
+		internal DefinedName(WorkbookNames owner, string name, Microsoft.Office.Interop.Excel.Range refersTo)
 		{
 			this.owner = owner;
 			Name = name;
