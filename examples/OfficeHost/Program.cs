@@ -1,0 +1,313 @@
+// Example host: does the part of the Office add-in loader (absent here) for one stand-in Office
+// application, then calls the ribbon callbacks named on its command line and prints the results.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Microsoft.Office.Core;
+using Microsoft.Office.StandIn;
+using Microsoft.Office.Tools;
+
+namespace OfficeHost
+{
+	/// <summary>
+	/// The host add-in object a PluginInit receives; the add-in reads application, lcid and
+	/// CustomTaskPanes from it.
+	/// </summary>
+	public class HostAddIn
+	{
+		public object application { get; set; }
+		public int lcid { get; set; }
+		public CustomTaskPaneCollection CustomTaskPanes { get; set; }
+	}
+
+	internal static class Program
+	{
+		private const string Usage =
+			"usage: OfficeHost <excel|word|powerpoint|msproject|visio> [--open <file>] [--lcid <n>]\n" +
+			"                  [--office-version <v>] [--addin-version <v>] [--addins <dir>] [callback ...]\n" +
+			"  callback: \"GetCustomUI\" or \"<Callback> <controlId> [argument]\",\n" +
+			"            e.g. \"GetLabel btnSaveToTorlevia\", \"GetEnabled btnSaveToTorlevia\", \"OnAction btnStartTorlevia\"";
+
+		/// <summary>A stand-in application and what the loader needs to know of it.</summary>
+		private class Host
+		{
+			public object Application;
+			public Func<object> ActiveWindow;
+			public Action<string> Open;
+			public string RibbonId;
+		}
+
+		private static int Main(string[] args)
+		{
+			if (args.Length == 0)
+			{
+				Console.Error.WriteLine(Usage);
+				return 64;
+			}
+			string appName = args[0];
+			string open = null, addinsDir = null;
+			string officeVersion = "15.0", addinVersion = "6.0.0";
+			int lcid = 1033;
+			var callbacks = new List<string>();
+			for (int i = 1; i < args.Length; i++)
+			{
+				bool hasValue = i + 1 < args.Length;
+				if (args[i] == "--open" && hasValue)
+					open = args[++i];
+				else if (args[i] == "--lcid" && hasValue)
+					lcid = int.Parse(args[++i]);
+				else if (args[i] == "--office-version" && hasValue)
+					officeVersion = args[++i];
+				else if (args[i] == "--addin-version" && hasValue)
+					addinVersion = args[++i];
+				else if (args[i] == "--addins" && hasValue)
+					addinsDir = args[++i];
+				else if (args[i].StartsWith("--"))
+				{
+					Console.Error.WriteLine(Usage);
+					return 64;
+				}
+				else
+					callbacks.Add(args[i]);
+			}
+
+			Host host = CreateHost(appName);
+			if (host == null)
+			{
+				Console.Error.WriteLine("Unknown Office application: " + appName);
+				Console.Error.WriteLine(Usage);
+				return 64;
+			}
+
+			// What the loader reads for this application, and whether it may load the add-in.
+			var runtimeSettings = new RuntimeSettings.RuntimeSettings();
+			Dictionary<string, string> settings = runtimeSettings.GetRuntimeSettings(appName, addinVersion, officeVersion);
+			Console.WriteLine("Runtime settings: " + string.Join(", ", settings.Select(x => x.Key + "=" + x.Value)));
+			if (!runtimeSettings.CheckCompatibility(lcid))
+			{
+				Console.WriteLine("Not compatible (add-in " + addinVersion + ", Office " + officeVersion + "): the add-in is not loaded.");
+				return 2;
+			}
+
+			string dllPath = FindAddin(settings["dllname"], addinsDir);
+			if (dllPath == null)
+			{
+				Console.Error.WriteLine(settings["dllname"] + " not found; build it or name its folder with --addins.");
+				return 3;
+			}
+
+			object init;
+			object ribbon;
+			var ribbonUI = new RibbonUI();
+			XDocument customUI;
+			try
+			{
+				Assembly addin = LoadAddin(dllPath);
+				Console.WriteLine("Loaded " + dllPath);
+				Type initType = addin.GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
+				var addIn = new HostAddIn
+				{
+					application = host.Application,
+					lcid = lcid,
+					CustomTaskPanes = new CustomTaskPaneCollection(host.ActiveWindow)
+				};
+				init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+				int version = int.Parse(officeVersion.Split('.')[0]);
+				ribbon = initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, new object[] { version });
+				Console.WriteLine("Ribbon: " + ribbon.GetType().FullName);
+
+				// As Office does: the custom UI is read once, then its onLoad callback gets the ribbon.
+				customUI = XDocument.Parse(((IRibbonExtensibility)ribbon).GetCustomUI(host.RibbonId));
+				string onLoad = (string)customUI.Root.Attribute("onLoad");
+				if (onLoad != null)
+					ribbon.GetType().GetMethod(onLoad).Invoke(ribbon, new object[] { ribbonUI });
+
+				CallIfPresent(init, "ThisAddIn_Startup");
+				if (open != null)
+				{
+					host.Open(open);
+					Console.WriteLine("Opened " + open);
+				}
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("The add-in did not start: " + Unwrap(ex));
+				return 1;
+			}
+
+			bool allDone = true;
+			foreach (string callback in callbacks)
+				allDone &= RunCallback(ribbon, customUI, host.RibbonId, callback);
+			Console.WriteLine("Ribbon invalidated " + ribbonUI.InvalidateCount + " time(s).");
+
+			try
+			{
+				CallIfPresent(init, "ThisAddIn_Shutdown");
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("Shutdown failed: " + Unwrap(ex));
+				allDone = false;
+			}
+			return allDone ? 0 : 1;
+		}
+
+		private static Host CreateHost(string appName)
+		{
+			switch (appName.ToLowerInvariant())
+			{
+				case "excel":
+					{
+						var app = new ExcelApplication();
+						return new Host { Application = app, Open = p => app.Open(p), RibbonId = "Microsoft.Excel.Workbook" };
+					}
+				case "word":
+					{
+						var app = new WordApplication();
+						return new Host { Application = app, ActiveWindow = () => app.ActiveWindow, Open = p => app.Open(p), RibbonId = "Microsoft.Word.Document" };
+					}
+				case "powerpoint":
+					{
+						var app = new PowerPointApplication();
+						return new Host { Application = app, ActiveWindow = () => app.ActiveWindow, Open = p => app.Open(p), RibbonId = "Microsoft.PowerPoint.Presentation" };
+					}
+				case "msproject":
+					{
+						var app = new ProjectApplication();
+						return new Host { Application = app, Open = p => app.Open(p), RibbonId = "Microsoft.Project.Project" };
+					}
+				case "visio":
+					{
+						var app = new VisioApplication();
+						return new Host { Application = app, Open = p => app.Open(p), RibbonId = "Microsoft.Visio.Drawing" };
+					}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The add-in from --addins, from beside the host, or else the newest build of it in a part's
+		/// bin folder of this checkout.
+		/// </summary>
+		private static string FindAddin(string dllName, string addinsDir)
+		{
+			if (addinsDir != null)
+				return File.Exists(Path.Combine(addinsDir, dllName)) ? Path.GetFullPath(Path.Combine(addinsDir, dllName)) : null;
+			string hostDir = AppDomain.CurrentDomain.BaseDirectory;
+			if (File.Exists(Path.Combine(hostDir, dllName)))
+				return Path.Combine(hostDir, dllName);
+			for (var dir = new DirectoryInfo(hostDir); dir != null; dir = dir.Parent)
+			{
+				if (!File.Exists(Path.Combine(dir.FullName, "CrmClient.slnx")))
+					continue;
+				return dir.GetDirectories()
+					.Select(part => Path.Combine(part.FullName, "bin"))
+					.Where(Directory.Exists)
+					.SelectMany(bin => Directory.GetFiles(bin, dllName, SearchOption.AllDirectories))
+					.OrderByDescending(File.GetLastWriteTimeUtc)
+					.FirstOrDefault();
+			}
+			return null;
+		}
+
+		/// <summary>The add-in's own references are resolved from its folder.</summary>
+		private static Assembly LoadAddin(string dllPath)
+		{
+			string folder = Path.GetDirectoryName(dllPath);
+			AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+			{
+				string candidate = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+				return File.Exists(candidate) ? Assembly.LoadFrom(candidate) : null;
+			};
+			return Assembly.LoadFrom(dllPath);
+		}
+
+		private static void CallIfPresent(object init, string name)
+		{
+			MethodInfo method = init.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method != null)
+				method.Invoke(init, new object[] { null, EventArgs.Empty });
+		}
+
+		/// <summary>
+		/// Calls one callback the way Office does: a control declared in the custom UI is served by
+		/// the method its attribute names (OnAction -> onAction="..."); a control the UI does not
+		/// declare is handed to the method of the given name.
+		/// </summary>
+		private static bool RunCallback(object ribbon, XDocument customUI, string ribbonId, string command)
+		{
+			string[] parts = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0)
+				return true;
+			string callback = parts[0];
+			try
+			{
+				if (callback == "GetCustomUI")
+				{
+					Console.WriteLine(((IRibbonExtensibility)ribbon).GetCustomUI(parts.Length > 1 ? parts[1] : ribbonId));
+					return true;
+				}
+				if (parts.Length < 2)
+				{
+					Console.WriteLine(callback + ": needs a control id");
+					return false;
+				}
+				string id = parts[1];
+				string attribute = char.ToLowerInvariant(callback[0]) + callback.Substring(1);
+				string methodName = callback;
+				XElement control = customUI.Descendants().FirstOrDefault(x => (string)x.Attribute("id") == id);
+				if (control != null)
+				{
+					methodName = (string)control.Attribute(attribute);
+					if (methodName == null)
+					{
+						Console.WriteLine(callback + " " + id + ": the control names no " + attribute + " callback");
+						return true;
+					}
+				}
+				MethodInfo method = ribbon.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
+				if (method == null)
+				{
+					Console.WriteLine(callback + " " + id + ": the ribbon has no method " + methodName);
+					return false;
+				}
+				object[] arguments = method.GetParameters()
+					.Select(p => p.ParameterType == typeof(IRibbonControl) ? new RibbonControl(id)
+						: p.ParameterType == typeof(bool) ? (object)(parts.Length > 2 ? bool.Parse(parts[2]) : true)
+						: parts.Length > 2 ? parts[2] : id)
+					.ToArray();
+				object result = method.Invoke(ribbon, arguments);
+				Console.WriteLine(callback + " " + id + " -> " + Describe(result, method.ReturnType));
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(command + " failed: " + Unwrap(ex));
+				return false;
+			}
+		}
+
+		private static string Describe(object result, Type returnType)
+		{
+			if (returnType == typeof(void))
+				return "done";
+			if (result == null)
+				return "null";
+			var bitmap = result as Bitmap;
+			if (bitmap != null)
+				return "Bitmap " + bitmap.Width + "x" + bitmap.Height;
+			return result.ToString();
+		}
+
+		private static string Unwrap(Exception ex)
+		{
+			while (ex is TargetInvocationException && ex.InnerException != null)
+				ex = ex.InnerException;
+			return ex.GetType().FullName + ": " + ex.Message;
+		}
+	}
+}
