@@ -68,9 +68,7 @@ namespace ExcelPlugin
         {
             // Only names that pass IsTemplateFieldName are counted; other workbook names are
             // ignored.
-            return (from Microsoft.Office.Interop.Excel.Name x in wb.Names
-                    where IsTemplateFieldName(x.Name)
-                    select x).Count();
+            return TemplateFieldNames.Count;
         }
 
         /// <summary>

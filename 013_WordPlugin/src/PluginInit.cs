@@ -61,7 +61,7 @@ namespace WordPlugin
         }
         /// <summary>
         /// Finds the window's pane or creates one, then points the current document, Globals and
-        /// the ribbon at it. A new pane's panel gets its field template and data bind once.
+        /// the ribbon at it. A panel gets its field template and its data bind only the first time.
         /// </summary>
         private void activateTemplatePane(Window Wn)
         {
@@ -71,15 +71,17 @@ namespace WordPlugin
                 customtaskpane = Globals.CustomTaskPanes.Add(new FieldPanelContainer(), AlvaFen.LocalContent.GetLanguageHelper().GetControlText("tpnTemplateFields"));
                 customtaskpane.Width = LocalContent.DeafultOfficePaneWidth;
                 customtaskpane.VisibleChanged += customtaskpane_VisibleChanged;
-                FieldPanelControl fieldPanelControl = ((FieldPanelContainer)customtaskpane.Control).FieldPanel;
-                WordFieldTemplate wordFieldTemplate = new WordFieldTemplate(Globals.application);
-                wordFieldTemplate.AfterFieldAdded += wordFieldTemplate_AfterFieldAdded;
-                fieldPanelControl.FieldtemplateStore = wordFieldTemplate;
-                fieldPanelControl.BindData();
             }
             Globals.FieldPane = customtaskpane;
             Globals.FieldContainer = (FieldPanelContainer)customtaskpane.Control;
             Globals.FieldPanelControl = Globals.FieldContainer.FieldPanel;
+            if (Globals.FieldPanelControl.FieldtemplateStore == null)
+            {
+                WordFieldTemplate wordFieldTemplate = new WordFieldTemplate(Globals.application);
+                wordFieldTemplate.AfterFieldAdded += wordFieldTemplate_AfterFieldAdded;
+                Globals.FieldPanelControl.FieldtemplateStore = wordFieldTemplate;
+                Globals.FieldPanelControl.BindData();
+            }
 
             // Removed before added, so a document activated again gets each event once.
             Globals.currentDocument = Globals.application.ActiveDocument;

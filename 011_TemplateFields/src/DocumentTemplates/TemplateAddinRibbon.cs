@@ -173,13 +173,10 @@ namespace TemplateFields.DocumentTemplates
         /// </summary>
         private void FillTemplateFromEntity()
         {
-            if (FieldTemplate == null)
-                return;
             DocumentManager.Page.EntitySelection selection = DocumentManager.MainWindow.ShowInSTAThread(null, null, null, DocumentManager.MainWindow.FunctionTargetType.ChooseEntity);
             if (selection == null || selection.SelectedItem == null)
                 return;
             FieldTemplate.FillTemplate(selection.EntityName, selection.SelectedItem.ID);
-            InvalidateRibbon();
         }
 
         /// <summary>
@@ -187,8 +184,6 @@ namespace TemplateFields.DocumentTemplates
         /// </summary>
         private void ClearTemplateFields()
         {
-            if (FieldTemplate == null)
-                return;
             if (LocalContent.GetPopups().ShowMessageClearTemplates())
             {
                 FieldTemplate.RemoveTemplateFields();

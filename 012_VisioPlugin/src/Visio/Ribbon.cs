@@ -18,9 +18,10 @@ namespace VisioPlugin.Visio
 		/// </summary>
 		public override OfficeDocument GetOfficeDocument()
 		{
-			if (Globals.application.ActiveDocument == null)
+			var document = Globals.application.ActiveDocument;
+			if (document == null)
 				return null;
-			return new VisioDocument(Globals.application.ActiveDocument);
+			return new VisioDocument(document);
 		}
 
 		/// <summary>
