@@ -2,7 +2,7 @@ using DocumentManager.Page;
 using NLog;
 using AlvaFen;
 using AlvaFen.Addins;
-using AlvaFen.Core.AccessManager;
+using static AlvaFen.Core.AccessManager;
 using AlvaFen.Database.Torlevia;
 using AlvaFen.Utils;
 using System;
@@ -19,7 +19,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Diagnostics;
 using System.Windows.Media.Animation;
-using DocumentManager.Global;
 using System.Windows.Threading;
 
 namespace DocumentManager
@@ -63,7 +62,10 @@ namespace DocumentManager
         {
             Document,
             Topic,
-            ChooseEntity
+            ChooseEntity,
+            All,
+            Bookmark,
+            Opportunity
         }
         protected enum PipChooserResult
         {
@@ -690,7 +692,7 @@ namespace DocumentManager
         private void firstInit()
         {
             Mouse.OverrideCursor = Cursors.Wait;
-            lastselectedEntity = LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Settings_RememberState_String_key);
+            lastselectedEntity = LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.LastSelectedItem);
             // A search text always opens on Addressbook, whatever entity was remembered.
             if (string.IsNullOrEmpty(lastselectedEntity) || !string.IsNullOrEmpty(searchtext))
             {
@@ -782,7 +784,7 @@ namespace DocumentManager
                     // Access is only probed here and released again, the same as at startup.
                     LocalContent.RemoveDBAccess(true);
                     // Unlike firstInit, a search text does not force Addressbook here.
-                    lastselectedEntity = LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Settings_RememberState_String_key);
+                    lastselectedEntity = LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.LastSelectedItem);
                     if (string.IsNullOrEmpty(lastselectedEntity))
                         lastselectedEntity = "Addressbook";
                 
@@ -824,7 +826,7 @@ namespace DocumentManager
                 return;
             selecteditem = ti.Tag.ToString();
             // The chosen Tag is stored so the next window opens on the same entity.
-            LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Settings_RememberState_String_key, selecteditem);
+            LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.LastSelectedItem, selecteditem);
             if (pm != null)
                 pm.RootPage(selecteditem);
         }

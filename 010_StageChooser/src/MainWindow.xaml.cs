@@ -1,8 +1,6 @@
-using LoadingControl.Logic;
 using AlvaFen;
 using AlvaFen.Addins;
 using AlvaFen.Database.EntityModel;
-using AlvaFen.Storage;
 using AlvaFen.Utils;
 using System;
 using System.Collections.Generic;

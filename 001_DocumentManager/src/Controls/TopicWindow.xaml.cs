@@ -6,7 +6,7 @@ using AlvaFen.Core;
 using AlvaFen.Database;
 using AlvaFen.Database.EntityModel;
 using AlvaFen.Database.Torlevia;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AlvaFen.Database.Torlevia.TorleviaStorage;
+using static AlvaFen.Database.Torlevia.TorleviaStorage;
 
 namespace DocumentManager.DataProvider
 {

@@ -2,8 +2,7 @@ using DocumentManager.DataProvider;
 using DocumentManager.DataVirtualization;
 using AlvaFen;
 using AlvaFen.Database.Torlevia;
-using AlvaFen.Entities.SqlHelpers;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using System;
 using System.Linq;
@@ -72,13 +71,13 @@ namespace DocumentManager.Page
         {
             // Column layout is stored per user as XML encoded in Base64, and then read back at
             // once so the in-memory list matches what was written.
-            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.UserPAddressBookCols, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
+            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.AddressBookVisibleColumns, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
             LoadSavedSettings();
         }
         protected override void LoadSavedSettings()
         {
             base.LoadSavedSettings();
-            addressbookColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.UserPAddressBookCols));
+            addressbookColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.AddressBookVisibleColumns));
             // A null result means no usable saved layout, so the default visible columns from the
             // resources are used instead.
             if (addressbookColumns == null)

@@ -2,9 +2,7 @@ using DocumentManager.DataProvider;
 using DocumentManager.DataVirtualization;
 using AlvaFen;
 using AlvaFen.Database.Torlevia;
-using AlvaFen.Entities.SqlHelpers;
-using AlvaFen.Entities.VirtualEntities;
-using AlvaFen.Exceptions;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using System;
 using System.Linq;
@@ -103,13 +101,13 @@ namespace DocumentManager.Page
         }
         protected override void SaveColumnSettings()
         {
-            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.UserPDocumentsCols, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
+            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.DocumentVisibleColumns, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
             LoadSavedSettings();
         }
         protected override void LoadSavedSettings()
         {
             base.LoadSavedSettings();
-            documentColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.UserPDocumentsCols));
+            documentColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.DocumentVisibleColumns));
             if (documentColumns == null)
                 documentColumns = FetchColumns(Properties.Resources.DefaultDocumentVisibleColumns);
         }

@@ -1,4 +1,4 @@
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 
 namespace DocumentManager.Page
 {

@@ -3,10 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using DocumentManager.Controls;
-using DocumentManager.DataModel;
 using DocumentManager.DataProvider;
 using AlvaFen;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 
 namespace DocumentManager.Page
 {

@@ -2,8 +2,7 @@ using DocumentManager.DataProvider;
 using DocumentManager.DataVirtualization;
 using AlvaFen;
 using AlvaFen.Database.Torlevia;
-using AlvaFen.Entities.SqlHelpers;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using System;
 using System.Threading.Tasks;
@@ -66,13 +65,13 @@ namespace DocumentManager.Page
         {
             // Saves the column layout as Base64-encoded XML under the pipeline key, then reloads
             // it so the in-memory list matches the registry.
-            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.UserPPipelineCols, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
+            LocalContent.GetRegistryHelper().WriteKeyValue(RegistryHelper.RegistryKeyType.PipelineVisibleColumns, new Base64Helper().EncodeTo64(CreateXdocument().ToString()));
             LoadSavedSettings();
         }
         protected override void LoadSavedSettings()
         {
             base.LoadSavedSettings();
-            pipelineColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.UserPPipelineCols));
+            pipelineColumns = FetchColumns(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.PipelineVisibleColumns));
             // A null result falls back to the default pipeline columns from the resources.
             if (pipelineColumns == null)
                 pipelineColumns = FetchColumns(Properties.Resources.DefaultPipelineVisibleColumns);

@@ -68,7 +68,7 @@ namespace DocumentManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to FullName;Created;LastModif;AccountID;Assignee;ModifiedBy;Relation;Summary.
+        ///   Looks up a localized string similar to Name;Type;Email;Phone;Company;Owner;Country;SalesUnit.
         /// </summary>
         internal static string DefaultAddressBookVisibleColumns {
             get {
@@ -77,7 +77,7 @@ namespace DocumentManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Code;Created;LastModif;Author;LastOpen;ModifiedBy;Description.
+        ///   Looks up a localized string similar to Name;Size;Modified;Owner.
         /// </summary>
         internal static string DefaultDocumentVisibleColumns {
             get {
@@ -86,7 +86,7 @@ namespace DocumentManager.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Topic;OpportunityType;Municipality;PriceBefDisc;LastModif;Country;OpportunityCode;Summary.
+        ///   Looks up a localized string similar to Name;Stage;Value;ClosingDate;Account;Contact;Owner;SalesUnit.
         /// </summary>
         internal static string DefaultPipelineVisibleColumns {
             get {

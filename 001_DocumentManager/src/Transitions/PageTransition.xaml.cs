@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Threading.Tasks;
 using System.Windows.Threading;
+using DocumentManager.Page;
 
 namespace DocumentManager.Transitions
 {
@@ -19,7 +20,7 @@ namespace DocumentManager.Transitions
         /// Shared by every PageTransition instance, since the field is static. The top of the stack
         /// is the page shown, or the page about to be shown.
         /// </summary>
-        public static Stack<UserControl> pages = new Stack<UserControl>();
+        public static Stack<NaviPage> pages = new Stack<NaviPage>();
         private static readonly object locker = new object();
         public enum SlideDirection
         {
@@ -59,7 +60,7 @@ namespace DocumentManager.Transitions
         /// Pushes the page at once, then waits until the visible page has slid out before showing
         /// the new one.
         /// </summary>
-        public void NextPage(UserControl newPage)
+        public void NextPage(NaviPage newPage)
         {
             Trace.TraceInformation("pushing new page");
             thSafePush(newPage);
@@ -82,7 +83,7 @@ namespace DocumentManager.Transitions
             }
         }
 
-        private void thSafePush(UserControl control)
+        private void thSafePush(NaviPage control)
         {
             lock (locker)
             {
@@ -137,7 +138,7 @@ namespace DocumentManager.Transitions
         /// Empties the whole history, so the new page becomes the only entry and PrevPage cannot
         /// return past it.
         /// </summary>
-        public void NewRootPage(UserControl newPage)
+        public void NewRootPage(NaviPage newPage)
         {
             thSafeClear();
             thSafePush(newPage);
