@@ -33,15 +33,23 @@ namespace DocumentManager
 
         #region File methods
         /// <summary>
-        /// Stores the path and checks the file. With useStoredPath the path given earlier is
-        /// checked again instead. Throws FileNotFoundException when there is no path or no file,
-        /// and FileIsTooLarge when the file is over MaxFileSize (30 MB).
+        /// Stores the path and checks the file; a null path stores that there is no file (as when
+        /// a record is only chosen) and is not checked. With useStoredPath the path given earlier
+        /// is checked again instead. Throws FileNotFoundException when there is no file, and
+        /// FileIsTooLarge when the file is over MaxFileSize (30 MB).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFilePath(string path, bool useStoredPath = false)
         {
             if (!useStoredPath)
+            {
                 _filepath = path;
+                if (path == null)
+                {
+                    _fileName = null;
+                    return null;
+                }
+            }
 
             if (string.IsNullOrEmpty(_filepath) || !GetFileHelper().FileExists(_filepath))
                 throw new FileNotFoundException("The file to save was not found.", _filepath);
@@ -63,14 +71,15 @@ namespace DocumentManager
 
         /// <summary>
         /// A non-null name is stored as the name the file is saved under (the file itself may sit
-        /// under a temporary name). Returns the stored name, null when none was given.
+        /// under a temporary name). Returns the stored name, else the name of the stored file,
+        /// null when there is no file.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetFileName(string name)
         {
             if (name != null)
                 _fileName = name;
-            return _fileName;
+            return _fileName ?? Path.GetFileName(_filepath);
         }
         #endregion
 

@@ -85,7 +85,7 @@ namespace DocumentManager.Controls
       string message = new ConversionsHelperBase().OutlookStringToInternal(tbxTopicBody.Text);
 
       // Включаем показ прелоадера внутри модали
-      loader.Visibility = Visibility.Visible;
+      loader.Visibility = System.Windows.Visibility.Visible;
 
       System.Threading.Tasks.Task.Factory.StartNew(() =>
       {

@@ -63,7 +63,7 @@ namespace DocumentManager.Page
             SortColumns(ref addressbookColumns);
         }
         protected override void OnRowMenuInit(object sender)
-        { ((ContextMenu)sender).Visibility = Visibility.Collapsed; }
+        { ((ContextMenu)sender).Visibility = System.Windows.Visibility.Collapsed; }
         protected override void OnRowMouseDblClick(DataGridRow row)
         {
         }

@@ -37,7 +37,7 @@ namespace DocumentManager.Page
             Task.Factory.StartNew(() =>
             Dispatchit(() =>
             {
-                actionGrid.Visibility = Visibility.Visible;
+                actionGrid.Visibility = System.Windows.Visibility.Visible;
                 tbxfileName.IsEnabled = true;
                 btnSave.Content = LocalContent.GetLanguageHelper().GetControlText("btnSave");
                 // Errors while building the collection are only logged, so the page stays open

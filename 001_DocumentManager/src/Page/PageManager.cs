@@ -84,7 +84,7 @@ namespace DocumentManager.Page
         private void rootPage(string selectedEntityName)
         {
             currentpageindex = 0;
-            CurrentPage = createNewPage(selectedEntityName, true, Visibility.Visible, null);
+            CurrentPage = createNewPage(selectedEntityName, true, System.Windows.Visibility.Visible, null);
             _ptransition.NewRootPage(CurrentPage);
             RefreshDataOnActivePage();
         }
@@ -123,7 +123,7 @@ namespace DocumentManager.Page
                 // is 0 and its first drill-down is 1.
                 currentpageindex += 1;
 
-                CurrentPage = createNewPage(selectedEntityName, true, Visibility.Visible, parrentObject);
+                CurrentPage = createNewPage(selectedEntityName, true, System.Windows.Visibility.Visible, parrentObject);
                 _ptransition.NextPage(CurrentPage);
             }
         }
@@ -143,7 +143,7 @@ namespace DocumentManager.Page
 
         }
 
-        private NaviPage createNewPage(string selectedEntityName, bool isActive, Visibility visibility, object parrentObject)
+        private NaviPage createNewPage(string selectedEntityName, bool isActive, System.Windows.Visibility visibility, object parrentObject)
         {
             NaviPage page = null;
 
