@@ -1,8 +1,9 @@
 // Stand-in for the desktop CRM application (the process "torlevia"), the host that the add-ins
 // talk to: it holds the pipeline databases in its local store folder, publishes the signed-in
 // user's token there and grants its lock over the named pipe. It is not a CRM: a pipeline
-// database is made from PipelineSchema.sql and holds only who the user is. Every pipeline is
-// reported expired and trial until a test's own call to SetLicence says otherwise.
+// database is made from PipelineSchema.sql and holds only who the user is and the user's rights.
+// Every pipeline is reported expired and trial until a test's own call to SetLicence says
+// otherwise.
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -112,9 +113,14 @@ namespace Desktop
             execute(connection, transaction,
                 "INSERT INTO UPTIME_SETTINGS (NAME, VALUE, CREATED, MODIFIED) VALUES ('ce_client_id', @value, @now, @now)",
                 new SQLiteParameter("@value", UserId.ToString()), new SQLiteParameter("@now", now));
+            // The user owns the pipeline: every right at its highest level (2, read and write).
+            string rightsId = Guid.NewGuid().ToString();
             execute(connection, transaction,
-                "INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, EMAIL, MASTER_RIGHT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@id, @name, '', '', '', 0, @now, @now)",
-                new SQLiteParameter("@id", UserId), new SQLiteParameter("@name", UserName), new SQLiteParameter("@now", now));
+                "INSERT INTO MASTER_RIGHTS (ID, UPTIME_CLIENT_ID, ACCESS_ACCOUNTS_AND_CONTACTS, ACCESS_PRIVATE_ACCOUNTS_AND_CONTACTS, ACCESS_DOCUMENTS_EXT, ACCESS_PUBLIC_OPPTYS) VALUES (@id, @client, 2, 2, 2, 2)",
+                new SQLiteParameter("@id", rightsId), new SQLiteParameter("@client", UserId.ToString()));
+            execute(connection, transaction,
+                "INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, EMAIL, MASTER_RIGHT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@id, @name, '', '', @rights, 0, @now, @now)",
+                new SQLiteParameter("@id", UserId), new SQLiteParameter("@name", UserName), new SQLiteParameter("@rights", rightsId), new SQLiteParameter("@now", now));
         }
 
         private static void execute(SQLiteConnection connection, SQLiteTransaction transaction, string sql, params SQLiteParameter[] parameters)

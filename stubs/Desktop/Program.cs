@@ -1,7 +1,8 @@
 // Stand-in for the desktop CRM application, run as its own program:
 //   mono Desktop.exe --user NAME [--user-id N] [--pipeline NAME]...
 // signs NAME in, creates a pipeline database for each --pipeline, publishes the token and serves
-// the lock pipe until stdin closes or Ctrl-C; the line "ping" pings the client holding the lock.
+// the lock pipe until stdin closes or Ctrl-C in a terminal; the line "ping" pings the client
+// holding the lock.
 // On the way out the token and the databases it created are removed.
 using System;
 using System.Collections.Generic;
