@@ -105,22 +105,22 @@ namespace Desktop
 
         private void recordUser(SQLiteConnection connection, SQLiteTransaction transaction, string dbGuid)
         {
-            DateTime now = DateTime.UtcNow;
+            // Dates are Julian day numbers, as in the schema.
             execute(connection, transaction,
-                "INSERT INTO UPTIME_LOCAL_SETTINGS (ID, NAME, VALUE, OWNER_ID, CREATED, MODIFIED) VALUES (@id, 'currentDatabaseId', @value, @owner, @now, @now)",
+                "INSERT INTO UPTIME_LOCAL_SETTINGS (ID, NAME, VALUE, OWNER_ID, CREATED, MODIFIED) VALUES (@id, 'currentDatabaseId', @value, @owner, julianday('now'), julianday('now'))",
                 new SQLiteParameter("@id", Guid.NewGuid().ToString()), new SQLiteParameter("@value", dbGuid),
-                new SQLiteParameter("@owner", UserId), new SQLiteParameter("@now", now));
+                new SQLiteParameter("@owner", UserId));
             execute(connection, transaction,
-                "INSERT INTO UPTIME_SETTINGS (NAME, VALUE, CREATED, MODIFIED) VALUES ('ce_client_id', @value, @now, @now)",
-                new SQLiteParameter("@value", UserId.ToString()), new SQLiteParameter("@now", now));
+                "INSERT INTO UPTIME_SETTINGS (NAME, VALUE, CREATED, MODIFIED) VALUES ('ce_client_id', @value, julianday('now'), julianday('now'))",
+                new SQLiteParameter("@value", UserId.ToString()));
             // The user owns the pipeline: every right at its highest level (2, read and write).
             string rightsId = Guid.NewGuid().ToString();
             execute(connection, transaction,
                 "INSERT INTO MASTER_RIGHTS (ID, UPTIME_CLIENT_ID, ACCESS_ACCOUNTS_AND_CONTACTS, ACCESS_PRIVATE_ACCOUNTS_AND_CONTACTS, ACCESS_DOCUMENTS_EXT, ACCESS_PUBLIC_OPPTYS) VALUES (@id, @client, 2, 2, 2, 2)",
                 new SQLiteParameter("@id", rightsId), new SQLiteParameter("@client", UserId.ToString()));
             execute(connection, transaction,
-                "INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, EMAIL, MASTER_RIGHT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@id, @name, '', '', @rights, 0, @now, @now)",
-                new SQLiteParameter("@id", UserId), new SQLiteParameter("@name", UserName), new SQLiteParameter("@rights", rightsId), new SQLiteParameter("@now", now));
+                "INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, EMAIL, MASTER_RIGHT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@id, @name, '', '', @rights, 0, julianday('now'), julianday('now'))",
+                new SQLiteParameter("@id", UserId), new SQLiteParameter("@name", UserName), new SQLiteParameter("@rights", rightsId));
         }
 
         private static void execute(SQLiteConnection connection, SQLiteTransaction transaction, string sql, params SQLiteParameter[] parameters)
