@@ -1,0 +1,1 @@
+-- Schema of the add-in database (placeholder; the real script is written in another branch)
