@@ -49,6 +49,7 @@ namespace AlvaFen
         protected static AMFByteArrayConversions amf3byteConvertor = null;
         protected static FileIconLoader fileiconloader           = null;
         protected static ImageProcessing imageProcessing       = null;
+        protected static GlobalWindows globalWindows           = null;
 
         public static string CurrencySymbol                                                = null;
         /// <summary>
@@ -259,6 +260,14 @@ namespace AlvaFen
         {
             createInstance(ref imageProcessing);
             return imageProcessing;
+        }
+
+        [ExcludeFromCodeCoverage]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static GlobalWindows GetGlobalWindows()
+        {
+            createInstance(ref globalWindows);
+            return globalWindows;
         }
 
         /// <summary>

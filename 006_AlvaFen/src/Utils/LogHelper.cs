@@ -36,6 +36,11 @@ namespace AlvaFen.Utils
             Log(loglevel, message);
         }
 
+        public void LogIt(Exception ex)
+        {
+            LogIt(ex, LogLevel.Error);
+        }
+
         public void LogIt(Exception ex, LogLevel loglevel)
         {
             Log(loglevel, ex.Message + Environment.NewLine + ex.StackTrace + Environment.NewLine);

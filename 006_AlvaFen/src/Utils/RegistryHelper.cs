@@ -41,6 +41,9 @@ namespace AlvaFen.Utils
             AutoSyncDelayMinutes,
             FieldPaneVisibility,
             FieldPanePosition,
+            Replication_Interval,
+            Ask_for_DB_Mode,
+            UseDBFromActiveTeam,
         }
 
         public string ReadValue(RegistryKeyType keyType)

@@ -1,0 +1,142 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using AlvaFen.Languages;
+using AlvaFen.Utils;
+using AlvaFen.Utils.Enums;
+
+namespace AlvaFen.Forms
+{
+    /// <summary>
+    /// The synchronization options: which kinds of items are synchronized (contacts, calendar,
+    /// tasks) and, when shown, how often the CRM properties are replicated. The choices are kept
+    /// in the registry under the names the synchronization reads.
+    /// </summary>
+    public class ReplicationOption : Form
+    {
+        /// <summary>
+        /// True once the user has applied the options; false when the form was cancelled.
+        /// </summary>
+        public bool applied;
+
+        private readonly CheckBox chkSyncAddressBook = new CheckBox();
+        private readonly CheckBox chkSyncCalendar = new CheckBox();
+        private readonly CheckBox chkSyncTasks = new CheckBox();
+        private readonly ComboBox cmbReplicationInterval = new ComboBox();
+
+        /// <summary>
+        /// The form shown after the active pipeline changed: it says so above the options and
+        /// shows the replication part as well.
+        /// </summary>
+        public ReplicationOption(bool pipelineChanged)
+            : this(Enums.ShowHideReplication.Showform)
+        {
+            if (pipelineChanged)
+            {
+                var lblPipelineChanged = new Label
+                {
+                    Text = LocalContent.GetLanguageHelper().GetText("ShowMessagePipelineChanged"),
+                    Dock = DockStyle.Top,
+                    Height = 40
+                };
+                Controls.Add(lblPipelineChanged);
+                Height += lblPipelineChanged.Height;
+            }
+        }
+
+        public ReplicationOption(Enums.ShowHideReplication showHideReplication)
+        {
+            LanguageHelper lang = LocalContent.GetLanguageHelper();
+            RegistryHelper registry = LocalContent.GetRegistryHelper();
+
+            Name = "ReplicationOption";
+            Text = lang.GetControlText(Name);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterScreen;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ClientSize = new Size(360, 230);
+
+            var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(12) };
+            addOption(panel, chkSyncAddressBook, "chkSyncAddressBook", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncAddressBook));
+            addOption(panel, chkSyncCalendar, "chkSyncCalendar", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncCalendar));
+            addOption(panel, chkSyncTasks, "chkSyncTasks", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncTasks));
+
+            if (showHideReplication == Enums.ShowHideReplication.Showform)
+            {
+                panel.Controls.Add(new Label { Text = lang.GetControlText("lblReplicationInterval"), AutoSize = true, Margin = new Padding(3, 12, 3, 3) });
+                cmbReplicationInterval.DropDownStyle = ComboBoxStyle.DropDownList;
+                cmbReplicationInterval.Width = 200;
+                foreach (Enums.ReplicationIntervalType interval in Enum.GetValues(typeof(Enums.ReplicationIntervalType)))
+                {
+                    cmbReplicationInterval.Items.Add(new IntervalItem(interval, lang.GetControlText("ReplicationInterval" + interval)));
+                }
+                int stored;
+                int.TryParse(registry.ReadValue(RegistryHelper.RegistryKeyType.Replication_Interval), out stored);
+                cmbReplicationInterval.SelectedIndex = Enum.IsDefined(typeof(Enums.ReplicationIntervalType), stored) ? stored : 0;
+                panel.Controls.Add(cmbReplicationInterval);
+            }
+
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
+            var btnCancel = new Button { Name = "btnCancel", Text = lang.GetControlText("btnCancel"), DialogResult = DialogResult.Cancel };
+            var btnApply = new Button { Name = "btnApply", Text = lang.GetControlText("btnApply") };
+            btnApply.Click += btnApply_Click;
+            buttons.Controls.Add(btnCancel);
+            buttons.Controls.Add(btnApply);
+
+            Controls.Add(panel);
+            Controls.Add(buttons);
+            AcceptButton = btnApply;
+            CancelButton = btnCancel;
+        }
+
+        /// <summary>
+        /// A kind with no stored value is synchronized, as the synchronization itself assumes.
+        /// </summary>
+        private static void addOption(FlowLayoutPanel panel, CheckBox checkBox, string name, string storedValue)
+        {
+            bool enabled;
+            if (!bool.TryParse(storedValue ?? bool.TrueString, out enabled))
+                enabled = false;
+            checkBox.Name = name;
+            checkBox.Text = LocalContent.GetLanguageHelper().GetControlText(name);
+            checkBox.AutoSize = true;
+            checkBox.Checked = enabled;
+            panel.Controls.Add(checkBox);
+        }
+
+        private void btnApply_Click(object sender, EventArgs e)
+        {
+            RegistryHelper registry = LocalContent.GetRegistryHelper();
+            registry.WriteKeyValue(RegistryHelper.RegistryKeyType.SyncAddressBook, chkSyncAddressBook.Checked.ToString());
+            registry.WriteKeyValue(RegistryHelper.RegistryKeyType.SyncCalendar, chkSyncCalendar.Checked.ToString());
+            registry.WriteKeyValue(RegistryHelper.RegistryKeyType.SyncTasks, chkSyncTasks.Checked.ToString());
+            var interval = cmbReplicationInterval.SelectedItem as IntervalItem;
+            if (interval != null)
+            {
+                registry.WriteKeyValue(RegistryHelper.RegistryKeyType.Replication_Interval, ((int)interval.Interval).ToString());
+            }
+            applied = true;
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        private class IntervalItem
+        {
+            public IntervalItem(Enums.ReplicationIntervalType interval, string text)
+            {
+                Interval = interval;
+                Text = text;
+            }
+
+            public Enums.ReplicationIntervalType Interval { get; private set; }
+
+            private string Text { get; set; }
+
+            public override string ToString()
+            {
+                return Text;
+            }
+        }
+    }
+}
