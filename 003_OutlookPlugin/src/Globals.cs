@@ -25,12 +25,6 @@ namespace OutlookPlugin
         /// </summary>
         public static int Lcid = 0;
 
-        /// <summary>
-        /// Outlook stores "no date" as January 1, 4501, so date fields are compared against this
-        /// value to detect an unset date.
-        /// </summary>
-        public static readonly DateTime OutlookDateNotSet = new DateTime(4501, 1, 1, 0, 0, 0, DateTimeKind.Local);
-
         public static OutlookGUICustomizations outlookGuiCustomizations = null;
 
         public static FlashRControl flashControl = null;
@@ -39,6 +33,13 @@ namespace OutlookPlugin
         public static Microsoft.Office.Interop.Outlook.Application application = null;
 
         public static SyncDaemon syncDaemon = null;
+
+        internal static Synchronization.SyncManager syncManager = null;
+
+        /// <summary>
+        /// How often the CRM properties are replicated; Never until a first replication was made.
+        /// </summary>
+        public static AlvaFen.Utils.Enums.Enums.ReplicationIntervalType OnlyReplicatePropertiesOnLoad = Properties.Settings.Default.OnlyReplicatePropertiesOnLoad;
 
         /// <summary>
         /// These flags are plain static fields with no locking, so reads from other threads may see
@@ -208,6 +209,19 @@ namespace OutlookPlugin
         public static FoldersEventsHandler foldersEventHandler = null;
 
         public static bool IamCompatible = false;
+
+        /// <summary>
+        /// The open form of the given type, or null when none is open.
+        /// </summary>
+        public static System.Windows.Forms.Form GetCurrentInstance(Type formType)
+        {
+            return System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(x => x.GetType() == formType);
+        }
+
+        public static string GetCurrentOutlookPluginVersion()
+        {
+            return Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        }
 
     }
 }

@@ -54,6 +54,8 @@ namespace OutlookPlugin
                 });
 
                 Globals.guiDaemon = new GuiDeamon();
+
+                bindApplication();
             }
             catch (Exception exception)
             {
@@ -327,7 +329,7 @@ namespace OutlookPlugin
             // event, not user action.
             Globals.CCManager.NoPopUps = true;
 
-            var ccontroler = Globals.CCManager.GetControlerByDbId(folder.EntryID);
+            var ccontroler = Globals.CCManager.GetControlerByDbId(Actions.Actions.TryToFindDbID(folder));
             if (ccontroler == null) return;
             try
             {
@@ -354,7 +356,7 @@ namespace OutlookPlugin
             Globals.syncDaemon = new SyncDaemon();
             // A missing or non-boolean registry value leaves enableSync false, so sync only starts
             // on an explicit true.
-            bool.TryParse(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.SyncOutlookEnable), out enableSync);
+            bool.TryParse(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.AutoSyncEnabled), out enableSync);
             if (enableSync && !Globals.isPipelineChangeInterupted) Globals.syncDaemon.Start();
         }
 

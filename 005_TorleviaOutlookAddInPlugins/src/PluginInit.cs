@@ -12,6 +12,20 @@ namespace Torlevia_Outlook_AddIn_Plugins
         private readonly object outlookAddIn;
 
         /// <summary>
+        /// Takes Outlook and its language from the host's add-in object; a language without texts
+        /// here falls back to 1033.
+        /// </summary>
+        public PluginInit(object outlookAddIn)
+        {
+            this.outlookAddIn = outlookAddIn;
+            dynamic addIn = outlookAddIn;
+            Globals.application = addIn.application;
+            Globals.OutlookVersion = Globals.application.Version;
+            int lcid = addIn.lcid;
+            Globals.Lcid = LanguageHelper.ExistResourceText("Torlevia_Outlook_AddIn_Plugins.Languages.LanguagesXml." + lcid + ".xml") ? lcid : Globals.Lcid_default;
+        }
+
+        /// <summary>
         /// Shows the not-compatible message every time and always returns false; OAversion is not
         /// compared with anything.
         /// </summary>

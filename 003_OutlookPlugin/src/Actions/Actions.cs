@@ -22,6 +22,7 @@ using OutlookPlugin.Database.OfficeApp.OfficeItems;
 using AlvaFen.Entities.Interfaces;
 using DocumentManager;
 using OutlookPlugin.Database.OfficeAddin;
+using Task = System.Threading.Tasks.Task;
 
 namespace OutlookPlugin.Actions
 {
@@ -370,7 +371,7 @@ namespace OutlookPlugin.Actions
         /// <summary>
         /// Returns false for the drafts folder. Returns true for Post and Note folders without any
         /// database check, so mail folders always count as active. Other folders are active only
-        /// when their EntryID equals the active Lead, Opportunity or Contact folder id.
+        /// when their EntryID equals the active contacts, calendar or tasks folder id.
         /// </summary>
         private bool _isFolderActive(Outlook.MAPIFolder folder)
         {
@@ -421,9 +422,9 @@ namespace OutlookPlugin.Actions
             {
                 bool result = false;
                 List<string> folderEntryIDs = new List<string>();
-                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.Lead));
-                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.Opportunity));
-                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.Contact));
+                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.ContactFolder));
+                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.CalendarFolder));
+                folderEntryIDs.Add(cControler.DataSources.OAStorage.GetActiveFolderID(AlvaFen.Database.OfficeAddin.OAStorage.EntityType.TaskFolder));
 
                 bool exists = false;
                 for (int i = 0; i < folderEntryIDs.Count; i++)

@@ -65,14 +65,14 @@ namespace OutlookPlugin.Core
                 try
                 {
 
-                    string taskFolderId = cControler.DataSources.OAStorage.GetActiveFolderID(OAStorage.EntityType.Activity);
+                    string taskFolderId = cControler.DataSources.OAStorage.GetActiveFolderID(OAStorage.EntityType.TaskFolder);
 
                     // A missing folder ID leaves the field null rather than keeping a stale
                     // folder.
                     if (!String.IsNullOrEmpty(taskFolderId))
                         folderTask = ((OutlookStorage)(cControler.DataSources.OStorage)).GetFolder(taskFolderId);
 
-                    string calendarFolderId = cControler.DataSources.OAStorage.GetActiveFolderID(OAStorage.EntityType.CalendarEvent);
+                    string calendarFolderId = cControler.DataSources.OAStorage.GetActiveFolderID(OAStorage.EntityType.CalendarFolder);
 
                     if (!String.IsNullOrEmpty(calendarFolderId))
                         folderCalendar = ((OutlookStorage)(cControler.DataSources.OStorage)).GetFolder(calendarFolderId);

@@ -264,18 +264,18 @@ namespace OutlookPlugin.Outlook2010
                     Globals.outlookGuiCustomizations.SetPanePosition(position);
                     // The position is stored as the enum's integer value so it can be restored on
                     // the next start.
-                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Outlook_Position, ((int)position).ToString());
+                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.PanePosition, ((int)position).ToString());
                     break;
 
                 case "btnPaneToLeft":
                     Globals.outlookGuiCustomizations.SetPanePosition(MsoCTPDockPosition.msoCTPDockPositionLeft);
-                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Outlook_Position, ((int)MsoCTPDockPosition.msoCTPDockPositionLeft).ToString());
+                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.PanePosition, ((int)MsoCTPDockPosition.msoCTPDockPositionLeft).ToString());
 
                     break;
 
                 case "btnPaneToRight":
                     Globals.outlookGuiCustomizations.SetPanePosition(MsoCTPDockPosition.msoCTPDockPositionRight);
-                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Outlook_Position, ((int)MsoCTPDockPosition.msoCTPDockPositionRight).ToString());
+                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.PanePosition, ((int)MsoCTPDockPosition.msoCTPDockPositionRight).ToString());
 
                     break;
 
@@ -432,7 +432,7 @@ namespace OutlookPlugin.Outlook2010
                 case "btnPaneHide":
                     var visible = !Globals.outlookGuiCustomizations.isPaneVisible();
                     Globals.outlookGuiCustomizations.SetPaneVisibility(visible);
-                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Outlook_Visibility, visible.ToString());
+                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.PaneVisibility, visible.ToString());
                     break;
                 default:
                     break;
@@ -614,7 +614,7 @@ namespace OutlookPlugin.Outlook2010
                 // restart.
                 case "toggleBtnUHidePane":
                     Globals.outlookGuiCustomizations.SetPaneVisibility(pressed);
-                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Outlook_Visibility, pressed.ToString());
+                    AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.PaneVisibility, pressed.ToString());
                     break;
 
                 // The registry flag is written before the daemon starts or stops so that
@@ -623,14 +623,14 @@ namespace OutlookPlugin.Outlook2010
                 case "btnAutoSync":
                     if (pressed)
                     {
-                        AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Daemon_Sync_Enable, "true");
+                        AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.AutoSyncEnabled, "true");
                         Globals.syncDaemon = new OutlookPlugin.Daemons.SyncDaemon();
 
                         Globals.syncDaemon.Start();
                     }
                     else
                     {
-                        AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Daemon_Sync_Enable, "false");
+                        AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.AutoSyncEnabled, "false");
                         Globals.syncDaemon.Stop();
                     }
                     break;
@@ -661,7 +661,7 @@ namespace OutlookPlugin.Outlook2010
                 case "btnAutoSync":
                     bool autoSync;
                     // A missing or unparsable value reads as false, so auto sync shows as off.
-                    bool.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.Daemon_Sync_Enable), out autoSync);
+                    bool.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(AlvaFen.Utils.RegistryHelper.RegistryKeyType.AutoSyncEnabled), out autoSync);
                     return autoSync;
 
                 default:

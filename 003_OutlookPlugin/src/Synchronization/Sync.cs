@@ -194,11 +194,11 @@ namespace OutlookPlugin.Synchronization
                (key) => bool.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(key) ?? bool.TrueString, out result);
 
             if (SyncType.Calendar == syncType)
-                action.Invoke(RegistryHelper.RegistryKeyType.CalendarSync);
+                action.Invoke(RegistryHelper.RegistryKeyType.SyncCalendar);
             else if (SyncType.Contacts == syncType)
-                action.Invoke(RegistryHelper.RegistryKeyType.ContactsSync);
+                action.Invoke(RegistryHelper.RegistryKeyType.SyncAddressBook);
             else if (SyncType.Tasks == syncType)
-                action.Invoke(RegistryHelper.RegistryKeyType.TasksSync);
+                action.Invoke(RegistryHelper.RegistryKeyType.SyncTasks);
             return result;
         }
         private void handleSync(System.Action syncAction)

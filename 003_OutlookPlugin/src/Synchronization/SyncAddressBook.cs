@@ -16,6 +16,7 @@ using AlvaFen.Database.EntityModel;
 using System.Threading;
 using OutlookPlugin.Database.Outlook;
 using NLog;
+using Task = System.Threading.Tasks.Task;
 
 namespace OutlookPlugin.Synchronization
 {

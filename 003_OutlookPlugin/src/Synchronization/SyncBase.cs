@@ -130,11 +130,11 @@ namespace OutlookPlugin.Synchronization
         protected void FolderCheck(OlDefaultFolders outlookFolderType)
         {
             if (outlookFolderType == OlDefaultFolders.olFolderContacts)
-                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.OutlookContact;
+                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.ContactFolder;
             else if (outlookFolderType == OlDefaultFolders.olFolderCalendar)
-                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.OutlookAppointment;
+                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.CalendarFolder;
             else if (outlookFolderType == OlDefaultFolders.olFolderTasks)
-                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.OutlookTask;
+                CurrentEntityType = AlvaFen.Database.OfficeAddin.OAStorage.EntityType.TaskFolder;
             folderEntryID = _dataSource.OAStorage.GetActiveFolderID(CurrentEntityType);
 
             if (string.IsNullOrEmpty(folderEntryID))

@@ -16,6 +16,8 @@ using AlvaFen.Database.EntityModel;
 using OutlookPlugin.Database.Outlook;
 using System.Threading;
 using NLog;
+using Task = System.Threading.Tasks.Task;
+using Reminder = AlvaFen.Database.EntityModel.Reminder;
 
 namespace OutlookPlugin.Synchronization
 {
@@ -90,9 +92,9 @@ namespace OutlookPlugin.Synchronization
 
         public void fromMappings()
         {
-            // Calendar mappings are stored under EntityType.Task; the same type is used when
+            // Calendar mappings are stored under EntityType.Appointment; the same type is used when
             // attaching and when RestoreOAppointment filters on EntityType 4.
-            IEnumerable<Mappings> mappings = _dataSource.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Task);
+            IEnumerable<Mappings> mappings = _dataSource.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Appointment);
             if (mappings.Count() > 0)
             {
                 mappingItems.AddRange(mappings.ToList());
@@ -159,7 +161,7 @@ namespace OutlookPlugin.Synchronization
                     {
                         calculate2.Invoke(_reminder, LocalContent.GetpGuid().NewGuid());
                     }
-                   AttachToMappings(OAStorage.EntityType.Task, item.ID, _id, false);
+                   AttachToMappings(OAStorage.EntityType.Appointment, item.ID, _id, false);
                 }
             }
 
@@ -255,14 +257,14 @@ namespace OutlookPlugin.Synchronization
                         // Runs for deletions too, right after DeleteItem, with the attendee fields
                         // left from the last non-deleted item or null.
                         _id = (_dataSource.OStorage as OutlookStorage).SaveAppointmentItem(item, folder, _id, currentOwnerID, organizerName, acceptedattenders, rejectedattenders, tentativedattenders, CurrentDbID);
-                        AttachToMappings(OAStorage.EntityType.Task, _id, item.ID, item.isDeleted);
+                        AttachToMappings(OAStorage.EntityType.Appointment, _id, item.ID, item.isDeleted);
                     }
                 }
                 else if (!item.isDeleted)
                 {
                     calulate.Invoke(item.ID);
                     _id = (_dataSource.OStorage as OutlookStorage).SaveAppointmentItem(item, folder, string.Empty, currentOwnerID, organizerName, acceptedattenders, rejectedattenders, tentativedattenders, CurrentDbID);
-                    AttachToMappings(OAStorage.EntityType.Task, _id, item.ID, item.isDeleted);
+                    AttachToMappings(OAStorage.EntityType.Appointment, _id, item.ID, item.isDeleted);
                 }
             }
         }

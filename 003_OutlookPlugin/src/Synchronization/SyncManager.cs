@@ -10,7 +10,7 @@ using OutlookPlugin.Outlook2010;
 
 namespace OutlookPlugin.Synchronization
 {
-    internal class SyncManager
+    internal partial class SyncManager : SyncManagerBase
     {
         /// <summary>
         /// Runs every initialized connector in turn and returns true only if all of them report

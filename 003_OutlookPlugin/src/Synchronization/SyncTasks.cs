@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OutlookPlugin.Core;
+using Reminder = AlvaFen.Database.EntityModel.Reminder;
 
 namespace OutlookPlugin.Synchronization
 {
@@ -92,7 +93,7 @@ namespace OutlookPlugin.Synchronization
 
         public void fromMappings()
         {
-            var query = _dataSource.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Activity);
+            var query = _dataSource.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Task);
             if (query.Count() > 0)
             {
                 mappingItems.AddRange(query.ToList()); ;
@@ -157,7 +158,7 @@ namespace OutlookPlugin.Synchronization
                     {
                         doSetReminder(_reminder, LocalContent.GetpGuid().NewGuid());
                     }
-                    AttachToMappings(OAStorage.EntityType.Activity, item.ID, _id);
+                    AttachToMappings(OAStorage.EntityType.Task, item.ID, _id);
                 }
             }
 
@@ -216,7 +217,7 @@ namespace OutlookPlugin.Synchronization
             var reminder = _dataSource.PStorage.GetReminder(null, mActivity.ID, currentOwnerID);
             var item = LocalContent.GetTorleviaToInternal().ToTask(mActivity, reminder);
             _id = ((OutlookStorage)_dataSource.OStorage).SaveTaskItem(item, folder, null, currentOwnerID, currentUserFullName, CurrentDbID);
-            ForAll(mappingItems, x => x.TorleviaEntityID == mActivity.ID && x.EntityType == (short)OAStorage.EntityType.Activity, x =>
+            ForAll(mappingItems, x => x.TorleviaEntityID == mActivity.ID && x.EntityType == (short)OAStorage.EntityType.Task, x =>
             {
                 x.Deleted = null;
                 x.OutlookEntityID = _id;
@@ -247,7 +248,7 @@ namespace OutlookPlugin.Synchronization
                         {
                             _id = ((OutlookStorage)_dataSource.OStorage).SaveTaskItem(item, folder, _id, currentOwnerID, currentUserFullName, CurrentDbID);
                         }
-                        AttachToMappings(OAStorage.EntityType.Activity, _id, item.ID, item.isDeleted);
+                        AttachToMappings(OAStorage.EntityType.Task, _id, item.ID, item.isDeleted);
                     }
                 }
                 else
@@ -256,7 +257,7 @@ namespace OutlookPlugin.Synchronization
                     if (!item.isDeleted)
                     {
                         _id = ((OutlookStorage)_dataSource.OStorage).SaveTaskItem(item, folder, string.Empty, currentOwnerID, currentUserFullName, CurrentDbID);
-                        AttachToMappings(OAStorage.EntityType.Activity, _id, item.ID, item.isDeleted);
+                        AttachToMappings(OAStorage.EntityType.Task, _id, item.ID, item.isDeleted);
                     }
                 }
             }

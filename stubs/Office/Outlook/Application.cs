@@ -6,6 +6,9 @@
 // The add-in's own declarations (AddressEntry, Attachment(s), ItemProperties, the event
 // delegates) are the ones in 003_OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
 // these sources are compiled together with them.
+// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
+// declarations; the Office stand-in assembly in the folder above leaves it out.
+#if OUTLOOK_STANDIN
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -431,3 +434,4 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 }
+#endif

@@ -1,5 +1,8 @@
 // Stand-in for the enumerations of the Outlook object model (Microsoft.Office.Interop.Outlook)
 // that the Outlook add-in reads and writes. Values are the numbers the add-in relies on.
+// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
+// declarations; the Office stand-in assembly in the folder above leaves it out.
+#if OUTLOOK_STANDIN
 namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlDefaultFolders
@@ -59,3 +62,4 @@ namespace Microsoft.Office.Interop.Outlook
         olOwnTask = 2
     }
 }
+#endif

@@ -272,6 +272,22 @@ namespace OutlookPlugin.Database.OfficeApp
       userProperty.Value = value;
     }
 
+    /// <summary>
+    /// Links the item itemID to the opportunity and address book entry given; the item is saved
+    /// only when a link changes.
+    /// </summary>
+    public void SetLinkProperties(string itemID, string opptyID, string addressBookID)
+    {
+      dynamic item = Globals.application.Session.GetItemFromID(itemID, GetStoreID());
+      UserProperties userProperties = item.UserProperties;
+      if (userProperties[CustomUserPropertyName.OpptyID] != null && userProperties[CustomUserPropertyName.OpptyID].Value == (opptyID ?? string.Empty)
+          && userProperties[CustomUserPropertyName.AddressBookID] != null && userProperties[CustomUserPropertyName.AddressBookID].Value == (addressBookID ?? string.Empty))
+        return;
+      SetUserProperty(CustomUserPropertyName.OpptyID, opptyID, userProperties, OlUserPropertyType.olText);
+      SetUserProperty(CustomUserPropertyName.AddressBookID, addressBookID, userProperties, OlUserPropertyType.olText);
+      item.Save();
+    }
+
     public string SaveAppointmentItem(AlvaFen.Entities.Appointment _appointment, MAPIFolder customFolder, string itemID, int currentOwnerID, string organizerName, string acceptedAttendes, string rejectedAttendes, string tentativeAttendes, string originatingDbID)
     {
       AppointmentItem item = null;
@@ -366,23 +382,23 @@ namespace OutlookPlugin.Database.OfficeApp
 
       item.DueDate = ch.InternalToOutlookDate(task.EndDate);
 
-      item.Complete = task.Status == (int)AlvaFen.Resources.Task.TaskStatus.Completed;
+      item.Complete = task.Status == (int)AlvaFen.Utils.Enums.Enums.TaskStatus.Completed;
       item.DateCompleted = ch.InternalToOutlookDate(task.CompletedAt);
 
       switch (task.Status)
       {
-        case (int)AlvaFen.Resources.Task.TaskStatus.InProgress:
+        case (int)AlvaFen.Utils.Enums.Enums.TaskStatus.InProgress:
           item.Status = OlTaskStatus.olTaskInProgress;
           break;
-        case (int)AlvaFen.Resources.Task.TaskStatus.Completed:
+        case (int)AlvaFen.Utils.Enums.Enums.TaskStatus.Completed:
           item.Status = OlTaskStatus.olTaskComplete;
           break;
         // Deferred maps to olTaskWaiting and Waiting to olTaskDeferred; the internal and Outlook
         // names are crossed here.
-        case (int)AlvaFen.Resources.Task.TaskStatus.Deferred:
+        case (int)AlvaFen.Utils.Enums.Enums.TaskStatus.Deferred:
           item.Status = OlTaskStatus.olTaskWaiting;
           break;
-        case (int)AlvaFen.Resources.Task.TaskStatus.Waiting:
+        case (int)AlvaFen.Utils.Enums.Enums.TaskStatus.Waiting:
           item.Status = OlTaskStatus.olTaskDeferred;
           break;
         default:

@@ -150,7 +150,7 @@ namespace OutlookPlugin.Forms.LinkedInfo
                     // here.
                     cControler.DataSources.PStorage.GetCurrency(opportunity.CurrencyID);
                     cControler.DataSources.PStorage.GetStage(opportunity.Stage);
-                    opportunityState = cControler.DataSources.PStorage.GetOpportunityState(opportunity);
+                    opportunityState = (TorleviaOpportunityState)cControler.DataSources.PStorage.GetOpportunityState(opportunity);
                 }
             }
             var languageHelper = LocalContent.GetLanguageHelper();

@@ -106,7 +106,7 @@ namespace OutlookPlugin.Forms.LinkedInfo
         {
             // EntryID is read before the COM object is released, because the wrapper cannot be
             // used after ReleaseComObject.
-            var opptyId = this.cController.DataSources.OAStorage.GetTorleviaEntityID(taskItem.EntryID, OAStorage.EntityType.Activity);
+            var opptyId = this.cController.DataSources.OAStorage.GetTorleviaEntityID(taskItem.EntryID, OAStorage.EntityType.Task);
             var task = this.cController.DataSources.PStorage.GetTaskById(opptyId);
             Marshal.ReleaseComObject(taskItem);
 
@@ -117,7 +117,7 @@ namespace OutlookPlugin.Forms.LinkedInfo
         {
             // EntryID is read before the COM object is released, because the wrapper cannot be
             // used after ReleaseComObject.
-            var opptyId = this.cController.DataSources.OAStorage.GetTorleviaEntityID(appointmentItem.EntryID, OAStorage.EntityType.Meeting);
+            var opptyId = this.cController.DataSources.OAStorage.GetTorleviaEntityID(appointmentItem.EntryID, OAStorage.EntityType.Appointment);
             var task = this.cController.DataSources.PStorage.GetAppointmentById(opptyId);
             Marshal.ReleaseComObject(appointmentItem);
 
@@ -158,7 +158,7 @@ namespace OutlookPlugin.Forms.LinkedInfo
         {
             // The contact's EntryID is read here, and the COM object is released only after the
             // lookup.
-            var pID = this.cController.DataSources.OAStorage.GetTorleviaEntityID(oContact.EntryID, OAStorage.EntityType.AddressBook);
+            var pID = this.cController.DataSources.OAStorage.GetTorleviaEntityID(oContact.EntryID, OAStorage.EntityType.Contact);
             var pContact = this.cController.DataSources.PStorage.GetContactById(pID);
 
             // The panel shows the contact's account, and only when the contact has one; otherwise

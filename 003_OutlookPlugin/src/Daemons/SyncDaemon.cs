@@ -1,0 +1,88 @@
+using System;
+using System.Threading;
+using AlvaFen.Utils;
+using NLog;
+
+namespace OutlookPlugin.Daemons
+{
+    /// <summary>
+    /// Automatic synchronization: a background thread that runs a silent synchronization of all
+    /// pipelines every AutoSyncDelayMinutes minutes (15 when not set) while no other
+    /// synchronization runs or waits, and replicates the CRM properties when that is due.
+    /// </summary>
+    public class SyncDaemon
+    {
+        private const int DefaultDelayMinutes = 15;
+
+        private readonly object stateLock = new object();
+        private Thread worker;
+        private ManualResetEvent stopSignal;
+
+        /// <summary>
+        /// True while a synchronization started by the daemon is running.
+        /// </summary>
+        public bool DaemonIsRunning { get; private set; }
+
+        public void Start()
+        {
+            lock (stateLock)
+            {
+                if (worker != null)
+                    return;
+                stopSignal = new ManualResetEvent(false);
+                worker = new Thread(run) { IsBackground = true, Priority = ThreadPriority.Lowest, Name = "SyncDaemon" };
+                worker.Start(stopSignal);
+            }
+        }
+
+        /// <summary>
+        /// Stops waiting for the next run; a run in progress finishes on its own.
+        /// </summary>
+        public void Stop()
+        {
+            lock (stateLock)
+            {
+                if (worker == null)
+                    return;
+                stopSignal.Set();
+                worker = null;
+            }
+        }
+
+        private void run(object signal)
+        {
+            var stop = (ManualResetEvent)signal;
+            while (!stop.WaitOne(TimeSpan.FromMinutes(delayMinutes())))
+            {
+                if (Globals.cancelSync || Globals.IsSyncRuning || Globals.IsSyncWaiting)
+                    continue;
+                try
+                {
+                    DaemonIsRunning = true;
+                    var syncManager = new Synchronization.SyncManager();
+                    if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(Globals.OnlyReplicatePropertiesOnLoad))
+                    {
+                        new Replication.ReplicateObjects(true).FetchAvailableObjects();
+                        syncManager.ReplicateThisObject(true);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    Globals.logHelper.LogIt(exception, LogLevel.Error);
+                }
+                finally
+                {
+                    DaemonIsRunning = false;
+                }
+            }
+        }
+
+        private static int delayMinutes()
+        {
+            int minutes;
+            if (!int.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.AutoSyncDelayMinutes), out minutes) || minutes <= 0)
+                minutes = DefaultDelayMinutes;
+            return minutes;
+        }
+    }
+}
