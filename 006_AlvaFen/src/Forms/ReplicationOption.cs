@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using AlvaFen.Languages;
 using AlvaFen.Utils;
-using AlvaFen.Utils.Enums;
 
 namespace AlvaFen.Forms
 {
@@ -29,7 +28,7 @@ namespace AlvaFen.Forms
         /// shows the replication part as well.
         /// </summary>
         public ReplicationOption(bool pipelineChanged)
-            : this(Enums.ShowHideReplication.Showform)
+            : this(AlvaFen.Utils.Enums.Enums.ShowHideReplication.Showform)
         {
             if (pipelineChanged)
             {
@@ -44,7 +43,7 @@ namespace AlvaFen.Forms
             }
         }
 
-        public ReplicationOption(Enums.ShowHideReplication showHideReplication)
+        public ReplicationOption(AlvaFen.Utils.Enums.Enums.ShowHideReplication showHideReplication)
         {
             LanguageHelper lang = LocalContent.GetLanguageHelper();
             RegistryHelper registry = LocalContent.GetRegistryHelper();
@@ -62,18 +61,18 @@ namespace AlvaFen.Forms
             addOption(panel, chkSyncCalendar, "chkSyncCalendar", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncCalendar));
             addOption(panel, chkSyncTasks, "chkSyncTasks", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncTasks));
 
-            if (showHideReplication == Enums.ShowHideReplication.Showform)
+            if (showHideReplication == AlvaFen.Utils.Enums.Enums.ShowHideReplication.Showform)
             {
                 panel.Controls.Add(new Label { Text = lang.GetControlText("lblReplicationInterval"), AutoSize = true, Margin = new Padding(3, 12, 3, 3) });
                 cmbReplicationInterval.DropDownStyle = ComboBoxStyle.DropDownList;
                 cmbReplicationInterval.Width = 200;
-                foreach (Enums.ReplicationIntervalType interval in Enum.GetValues(typeof(Enums.ReplicationIntervalType)))
+                foreach (AlvaFen.Utils.Enums.Enums.ReplicationIntervalType interval in Enum.GetValues(typeof(AlvaFen.Utils.Enums.Enums.ReplicationIntervalType)))
                 {
                     cmbReplicationInterval.Items.Add(new IntervalItem(interval, lang.GetControlText("ReplicationInterval" + interval)));
                 }
                 int stored;
                 int.TryParse(registry.ReadValue(RegistryHelper.RegistryKeyType.Replication_Interval), out stored);
-                cmbReplicationInterval.SelectedIndex = Enum.IsDefined(typeof(Enums.ReplicationIntervalType), stored) ? stored : 0;
+                cmbReplicationInterval.SelectedIndex = Enum.IsDefined(typeof(AlvaFen.Utils.Enums.Enums.ReplicationIntervalType), stored) ? stored : 0;
                 panel.Controls.Add(cmbReplicationInterval);
             }
 
@@ -123,13 +122,13 @@ namespace AlvaFen.Forms
 
         private class IntervalItem
         {
-            public IntervalItem(Enums.ReplicationIntervalType interval, string text)
+            public IntervalItem(AlvaFen.Utils.Enums.Enums.ReplicationIntervalType interval, string text)
             {
                 Interval = interval;
                 Text = text;
             }
 
-            public Enums.ReplicationIntervalType Interval { get; private set; }
+            public AlvaFen.Utils.Enums.Enums.ReplicationIntervalType Interval { get; private set; }
 
             private string Text { get; set; }
 

@@ -10,7 +10,7 @@ namespace AlvaFen.PopupForms
     /// <summary>
     /// Lets the user choose the sales unit a new record belongs to when more than one is active.
     /// </summary>
-    public class SalesUnitList : Form
+    public class SalesUnitList : System.Windows.Forms.Form
     {
         /// <summary>
         /// The ID of the chosen sales unit; null until the user confirms a choice.

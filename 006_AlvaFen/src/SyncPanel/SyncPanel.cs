@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using AlvaFen.Languages;
-using AlvaFen.Utils.Enums;
 
 namespace AlvaFen.SyncPanel
 {
@@ -43,11 +42,11 @@ namespace AlvaFen.SyncPanel
             Show(lang.GetText(replicated ? "SyncPanelReplicationFinished" : "SyncPanelReplicationStarted"), ToolTipIcon.Info);
         }
 
-        public void ShowStatus(Enums.SynchronizationStatus status)
+        public void ShowStatus(AlvaFen.Utils.Enums.Enums.SynchronizationStatus status)
         {
             LanguageHelper lang = LocalContent.GetLanguageHelper();
             string text = lang.GetText("SyncPanel" + status);
-            Show(text, status == Enums.SynchronizationStatus.Failed ? ToolTipIcon.Error : ToolTipIcon.Info);
+            Show(text, status == AlvaFen.Utils.Enums.Enums.SynchronizationStatus.Failed ? ToolTipIcon.Error : ToolTipIcon.Info);
         }
 
         private void Show(string text, ToolTipIcon icon)

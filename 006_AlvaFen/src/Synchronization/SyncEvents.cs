@@ -1,5 +1,4 @@
 using System;
-using AlvaFen.Utils.Enums;
 
 namespace AlvaFen.Synchronization
 {
@@ -10,11 +9,11 @@ namespace AlvaFen.Synchronization
     /// </summary>
     public class SyncEventArgs : EventArgs
     {
-        public SyncEventArgs(Enums.SynchronizationStatus status)
+        public SyncEventArgs(AlvaFen.Utils.Enums.Enums.SynchronizationStatus status)
         {
             Status = status;
         }
 
-        public Enums.SynchronizationStatus Status { get; private set; }
+        public AlvaFen.Utils.Enums.Enums.SynchronizationStatus Status { get; private set; }
     }
 }
