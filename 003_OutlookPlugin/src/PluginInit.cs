@@ -16,7 +16,6 @@ using Office = Microsoft.Office.Core;
 using OutlookPlugin.Outlook2010;
 using AlvaFen;
 using AlvaFen.Core;
-using AlvaFen.LocalDBModel;
 using AlvaFen.Messaging;
 using AlvaFen.Utils;
 using Exception = System.Exception;

@@ -18,10 +18,7 @@ using OutlookPlugin.Outlook2010;
 using AlvaFen.Remapping;
 using AlvaFen.PopupForms;
 using AlvaFen.Database.OfficeAddin;
-using OutlookPlugin.Database.OfficeApp.OfficeItems;
-using AlvaFen.Entities.Interfaces;
 using DocumentManager;
-using OutlookPlugin.Database.OfficeAddin;
 using Task = System.Threading.Tasks.Task;
 
 namespace OutlookPlugin.Actions

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using OutlookPlugin.Database.OfficeApp;
-using OutlookPlugin.Entities;
 using OutlookPlugin.Core;
 using AlvaFen;
 using AlvaFen.Entities;
@@ -14,7 +13,6 @@ using AlvaFen.Database.Torlevia;
 using AlvaFen.Database.OfficeAddin;
 using AlvaFen.Database.EntityModel;
 using System.Threading;
-using OutlookPlugin.Database.Outlook;
 using NLog;
 using Task = System.Threading.Tasks.Task;
 

@@ -1,6 +1,4 @@
 using System;
-using Osr.Cl.DB.Linq;
-using OutlookPlugin.Processors;
 using OutlookPlugin.Properties;
 using AlvaFen;
 using System.Drawing;
