@@ -121,6 +121,7 @@ namespace OutlookPlugin
 
         public void FolderSelectionChange()
         {
+            RibbonBase._ribbonBase._invalidate();
         }
 
         public void ItemSelectionChange()

@@ -99,8 +99,8 @@ namespace OutlookPlugin.Actions
                 mw.Owner = null;
                 mw.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
                 mw.Title = LocalContent.GetLanguageHelper().GetControlText(mw.Name);
-                mw.isActiveLocalizedText = LocalContent.GetLanguageHelper().GetControlText("isActiveLocalizedText");
-                mw.isTrialLocalizedText = LocalContent.GetLanguageHelper().GetControlText("isTrialLocalizedText");
+                mw.isActiveLocalizedText = LocalContent.GetLanguageHelper().GetText("isActiveLocalizedText");
+                mw.isTrialLocalizedText = LocalContent.GetLanguageHelper().GetText("isTrialLocalizedText");
                 mw.progressText = LocalContent.GetLanguageHelper().GetControlText("progressText");
                 mw.noImageText = LocalContent.GetLanguageHelper().GetText("noImageText");
 
@@ -160,7 +160,7 @@ namespace OutlookPlugin.Actions
                 // GetTempFileName creates an empty file on disk, even for items that do not match
                 // either branch below.
                 tempName = System.IO.Path.GetTempFileName();
-                if (functargettype == DocumentManager.MainWindow.FunctionTargetType.All)
+                if (functargettype == DocumentManager.MainWindow.FunctionTargetType.All || functargettype == DocumentManager.MainWindow.FunctionTargetType.Opportunity)
                 {
                     if (sel is Microsoft.Office.Interop.Outlook.MailItem)
                     {
@@ -175,7 +175,7 @@ namespace OutlookPlugin.Actions
                         attach.SaveAsFile(tempName);
                     }
                 }
-                else if (functargettype == DocumentManager.MainWindow.FunctionTargetType.Bookmark)
+                else if (functargettype == DocumentManager.MainWindow.FunctionTargetType.Bookmark || functargettype == DocumentManager.MainWindow.FunctionTargetType.Topic)
                 {
                     string fname = LocalContent.GetLanguageHelper().GetText("DefaultAttachmentFileName") + ".txt";
                     if (!string.IsNullOrEmpty(sel.Subject))
