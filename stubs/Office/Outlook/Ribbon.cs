@@ -1,0 +1,35 @@
+// Stand-in for the ribbon objects Outlook hands to the add-in's ribbon callbacks: the control a
+// callback receives and the ribbon given to the onLoad callback. They implement the add-in's own
+// declarations of IRibbonControl and IRibbonUI (003 src/Microsoft/Office/Core/Office.cs), which
+// are embedded interop types that a host cannot compile against: a host creates these by name.
+// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
+// declarations; the Office stand-in assembly in the folder above leaves it out.
+#if OUTLOOK_STANDIN
+using Microsoft.Office.Core;
+
+namespace Microsoft.Office.StandIn
+{
+    public class OutlookRibbonControl : IRibbonControl
+    {
+        public OutlookRibbonControl(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; private set; }
+    }
+
+    /// <summary>
+    /// Counts the add-in's requests to query its callbacks again.
+    /// </summary>
+    public class OutlookRibbonUI : IRibbonUI
+    {
+        public int InvalidateCount { get; private set; }
+
+        public void Invalidate()
+        {
+            InvalidateCount++;
+        }
+    }
+}
+#endif
