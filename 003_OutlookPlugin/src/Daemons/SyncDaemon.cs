@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using AlvaFen.Utils;
+using AlvaFen.Utils.Enums;
 using NLog;
 
 namespace OutlookPlugin.Daemons
@@ -60,7 +61,7 @@ namespace OutlookPlugin.Daemons
                 {
                     DaemonIsRunning = true;
                     var syncManager = new Synchronization.SyncManager();
-                    if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(Globals.OnlyReplicatePropertiesOnLoad))
+                    if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(replicationInterval()))
                     {
                         new Replication.ReplicateObjects(true).FetchAvailableObjects();
                         syncManager.ReplicateThisObject(true);
@@ -75,6 +76,19 @@ namespace OutlookPlugin.Daemons
                     DaemonIsRunning = false;
                 }
             }
+        }
+
+        /// <summary>
+        /// The interval chosen in the synchronization options; before any choice, the one the
+        /// first replication set.
+        /// </summary>
+        private static Enums.ReplicationIntervalType replicationInterval()
+        {
+            int interval;
+            if (int.TryParse(AlvaFen.LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.Replication_Interval), out interval)
+                && Enum.IsDefined(typeof(Enums.ReplicationIntervalType), interval))
+                return (Enums.ReplicationIntervalType)interval;
+            return Globals.OnlyReplicatePropertiesOnLoad;
         }
 
         private static int delayMinutes()
