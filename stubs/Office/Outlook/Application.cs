@@ -35,7 +35,7 @@ namespace Microsoft.Office.Interop.Outlook
         public Application(string version, string defaultStoreFilePath)
         {
             Version = version;
-            Session = new NameSpace(this, defaultStoreFilePath);
+            Session = new NameSpace(defaultStoreFilePath);
             Explorers = new Explorers(this);
             Inspectors = new Inspectors(this);
             Explorers.Add(Session.DefaultStore.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
@@ -105,14 +105,11 @@ namespace Microsoft.Office.Interop.Outlook
     {
         private readonly List<Store> stores = new List<Store>();
 
-        internal NameSpace(Application application, string defaultStoreFilePath)
+        internal NameSpace(string defaultStoreFilePath)
         {
-            Application = application;
             DefaultStore = AddStore(defaultStoreFilePath);
             ExchangeConnectionMode = OlExchangeConnectionMode.olNoExchange;
         }
-
-        public Application Application { get; private set; }
 
         /// <summary>
         /// A session without an Exchange account reports olNoExchange; a host may set the other
@@ -421,11 +418,6 @@ namespace Microsoft.Office.Interop.Outlook
         public int Count
         {
             get { return attachments.Count; }
-        }
-
-        public Attachment this[object Index]
-        {
-            get { return attachments[Convert.ToInt32(Index) - 1]; }
         }
 
         public IEnumerator GetEnumerator()

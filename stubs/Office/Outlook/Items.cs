@@ -65,11 +65,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         public Attachments Attachments { get; private set; }
 
-        internal NameSpace Session
-        {
-            get { return folder.Store.Session; }
-        }
-
         public void Save()
         {
             if (!saved)
@@ -343,11 +338,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         private readonly List<UserProperty> properties = new List<UserProperty>();
 
-        public int Count
-        {
-            get { return properties.Count; }
-        }
-
         /// <summary>
         /// By name (null when the item has no such property) or by position counted from 1.
         /// </summary>
@@ -395,11 +385,6 @@ namespace Microsoft.Office.Interop.Outlook
         internal ItemProperty(UserProperty user)
         {
             this.user = user;
-        }
-
-        public string Name
-        {
-            get { return user != null ? user.Name : builtIn.Name; }
         }
 
         public dynamic Value
@@ -608,11 +593,6 @@ namespace Microsoft.Office.Interop.Outlook
         internal Recipients(NameSpace session)
         {
             this.session = session;
-        }
-
-        public int Count
-        {
-            get { return recipients.Count; }
         }
 
         public Recipient Add(string Name)
