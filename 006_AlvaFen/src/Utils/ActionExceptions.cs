@@ -18,10 +18,6 @@ namespace AlvaFen.Utils
     /// </summary>
     public class TorleviaCacheException : Exception
     {
-        public TorleviaCacheException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
     }
 
     /// <summary>
