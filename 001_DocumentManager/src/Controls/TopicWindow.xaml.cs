@@ -6,7 +6,7 @@ using AlvaFen.Core;
 using AlvaFen.Database;
 using AlvaFen.Database.EntityModel;
 using AlvaFen.Database.Torlevia;
-using AlvaFen.Entities.VirtualEntities;
+using static AlvaFen.Entities.VirtualEntities;
 using AlvaFen.Utils;
 using System;
 using System.Collections.Generic;
@@ -85,7 +85,7 @@ namespace DocumentManager.Controls
       string message = new ConversionsHelperBase().OutlookStringToInternal(tbxTopicBody.Text);
 
       // Включаем показ прелоадера внутри модали
-      loader.Visibility = Visibility.Visible;
+      loader.Visibility = System.Windows.Visibility.Visible;
 
       System.Threading.Tasks.Task.Factory.StartNew(() =>
       {
