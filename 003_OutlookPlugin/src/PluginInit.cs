@@ -16,7 +16,6 @@ using Office = Microsoft.Office.Core;
 using OutlookPlugin.Outlook2010;
 using AlvaFen;
 using AlvaFen.Core;
-using AlvaFen.LocalDBModel;
 using AlvaFen.Messaging;
 using AlvaFen.Utils;
 using Exception = System.Exception;
@@ -54,6 +53,8 @@ namespace OutlookPlugin
                 });
 
                 Globals.guiDaemon = new GuiDeamon();
+
+                bindApplication();
             }
             catch (Exception exception)
             {
@@ -120,6 +121,7 @@ namespace OutlookPlugin
 
         public void FolderSelectionChange()
         {
+            RibbonBase._ribbonBase._invalidate();
         }
 
         public void ItemSelectionChange()
@@ -327,7 +329,7 @@ namespace OutlookPlugin
             // event, not user action.
             Globals.CCManager.NoPopUps = true;
 
-            var ccontroler = Globals.CCManager.GetControlerByDbId(folder.EntryID);
+            var ccontroler = Globals.CCManager.GetControlerByDbId(Actions.Actions.TryToFindDbID(folder));
             if (ccontroler == null) return;
             try
             {
@@ -354,7 +356,7 @@ namespace OutlookPlugin
             Globals.syncDaemon = new SyncDaemon();
             // A missing or non-boolean registry value leaves enableSync false, so sync only starts
             // on an explicit true.
-            bool.TryParse(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.SyncOutlookEnable), out enableSync);
+            bool.TryParse(LocalContent.GetRegistryHelper().ReadValue(RegistryHelper.RegistryKeyType.AutoSyncEnabled), out enableSync);
             if (enableSync && !Globals.isPipelineChangeInterupted) Globals.syncDaemon.Start();
         }
 
