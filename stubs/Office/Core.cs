@@ -18,6 +18,15 @@ namespace Microsoft.Office.Core
 		string Id { get; }
 	}
 
+	public enum MsoCTPDockPosition
+	{
+		msoCTPDockPositionLeft = 0,
+		msoCTPDockPositionTop = 1,
+		msoCTPDockPositionRight = 2,
+		msoCTPDockPositionBottom = 3,
+		msoCTPDockPositionFloating = 4
+	}
+
 	public enum MsoTriState
 	{
 		msoTrue = -1,

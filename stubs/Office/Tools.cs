@@ -85,6 +85,7 @@ namespace Microsoft.Office.Tools
 		private readonly object window;
 		private bool visible;
 		private int width;
+		private Microsoft.Office.Core.MsoCTPDockPosition dockPosition = Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionRight;
 		private bool disposed;
 
 		internal CustomTaskPane(CustomTaskPaneCollection owner, UserControl control, object window)
@@ -127,6 +128,12 @@ namespace Microsoft.Office.Tools
 				if (handler != null)
 					handler(this, EventArgs.Empty);
 			}
+		}
+
+		public Microsoft.Office.Core.MsoCTPDockPosition DockPosition
+		{
+			get { CheckDisposed(); return dockPosition; }
+			set { CheckDisposed(); dockPosition = value; }
 		}
 
 		public int Width
