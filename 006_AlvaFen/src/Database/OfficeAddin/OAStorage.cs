@@ -105,7 +105,7 @@ namespace AlvaFen.Database.OfficeAddin
                 stEm.ObjectTrackingEnabled = false;
                 // The query is deferred and runs only when the caller enumerates it, after this
                 // using block has disposed the context.
-                return from x in stEm.Mappings where x.EntityType == (int) entityType select x;
+                return (from x in stEm.Mappings where x.EntityType == (int) entityType select x).ToList();
             }
         }
 
@@ -130,7 +130,7 @@ namespace AlvaFen.Database.OfficeAddin
                 int condition = notDeletedItems ? 0 : 1;
                 // Passing false selects only rows marked deleted (IsDeleted == 1), not all rows of
                 // the type.
-                return from x in stEm.Mappings where x.EntityType == (int) entityType && x.IsDeleted == condition select x;
+                return (from x in stEm.Mappings where x.EntityType == (int) entityType && x.IsDeleted == condition select x).ToList();
             }
         }
 

@@ -260,7 +260,7 @@ namespace AlvaFen.Database.Torlevia
                     // The audit text is cleared on every update from the client.
                     opportanityS.OpPtYAudit = "";
                     opportanityS.OpportunityValueForeGIn = opportunityLead.OpportunityValueForeGIn;
-                    opportanityS.OwnerID = opportanityS.OwnerID;
+                    opportanityS.OwnerID = opportunityLead.OwnerID;
                 }
                 // The change is recorded under the opportunity's own ID for synchronisation.
                 return SubmitChangesWithCollaboration(opportunityLead.ID, "UPTIME_OPPTY", torleviaSm) ? opportunityLead.ID : string.Empty;
