@@ -121,7 +121,7 @@ namespace AlvaFen.Utils
         public static Process TorleviaProcess()
         {
             var name = "torlevia";
-            var processes = Process.GetProcesses().Where(x => x.ProcessName.ToLower() == name.ToLower()).Select(x => x);
+            var processes = Process.GetProcessesByName(name);
 
             var res = processes.FirstOrDefault();
             return res;

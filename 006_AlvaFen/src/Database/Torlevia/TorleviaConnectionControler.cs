@@ -89,7 +89,7 @@ namespace AlvaFen.Database.Torlevia
             if (sqlconnection == null)
                 // FailIfMissing: a database removed by the desktop application is not recreated
                 // empty by opening it.
-                sqlconnection = new SQLiteConnection("Data source=" + '"' + dbPath + '"' + ";FailIfMissing=True");
+                sqlconnection = new SQLiteConnection("Data source=" + '"' + dbPath + '"' + ";FailIfMissing=True;DateTimeFormat=JulianDay");
             return true;
         }
 

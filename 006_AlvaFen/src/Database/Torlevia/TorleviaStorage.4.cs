@@ -161,7 +161,7 @@ namespace AlvaFen.Database.Torlevia
                 // The query is returned unexecuted while the data context is disposed on return.
                 // Enumeration happens after the using block, against a context that has already
                 // been disposed.
-                return (MyCompanyDataContext.UpTimeStage.Select(x => x));
+                return (MyCompanyDataContext.UpTimeStage.Select(x => x)).ToList();
             }
         }
 
