@@ -6,7 +6,9 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using System.Xml.Linq;
+using FlashPlayer;
 using Microsoft.Office.Core;
 using Microsoft.Office.StandIn;
 using Microsoft.Office.Tools;
@@ -24,11 +26,31 @@ namespace OfficeHost
 		public CustomTaskPaneCollection CustomTaskPanes { get; set; }
 	}
 
+	/// <summary>
+	/// Outlook's host add-in object: beside the above, the container of the Flash player that shows
+	/// the desktop application's pane (the add-in sets it to null when the movie does not start),
+	/// and the reload of the add-in's form region that the add-in asks for once its databases are
+	/// connected. No inspector, so no form region, is open here: the request is reported.
+	/// </summary>
+	public class OutlookAddIn : HostAddIn
+	{
+		public UserControl flashContainer { get; set; }
+
+		public void ReloadTorleviaFormRegion()
+		{
+			Console.WriteLine("Form region reload requested.");
+		}
+	}
+
 	internal static class Program
 	{
 		private const string Usage =
 			"usage: OfficeHost <excel|word|powerpoint|msproject|visio> [--open <file>] [--lcid <n>]\n" +
 			"                  [--office-version <v>] [--addin-version <v>] [--addins <dir>] [callback ...]\n" +
+			"       OfficeHost outlook [--ribbon <ribbon id>] [--plugins] [--lcid <n>] [--office-version <v>]\n" +
+			"                  [--addin-version <v>] [--addins <dir>] [callback ...]\n" +
+			"  --ribbon: the ribbon id asked of GetCustomUI (default Microsoft.Outlook.Explorer);\n" +
+			"  --plugins: also loads the Outlook plug-ins (Torlevia_Outlook_AddIn_Plugins.dll)\n" +
 			"  callback: \"GetCustomUI\" or \"<Callback> <controlId> [argument]\",\n" +
 			"            e.g. \"GetLabel btnSaveToTorlevia\", \"GetEnabled btnSaveToTorlevia\", \"OnAction btnStartTorlevia\"";
 
@@ -49,7 +71,8 @@ namespace OfficeHost
 				return 64;
 			}
 			string appName = args[0];
-			string open = null, addinsDir = null;
+			string open = null, addinsDir = null, ribbonId = null;
+			bool plugins = false;
 			string officeVersion = "15.0", addinVersion = "6.0.0";
 			int lcid = 1033;
 			var callbacks = new List<string>();
@@ -66,6 +89,10 @@ namespace OfficeHost
 					addinVersion = args[++i];
 				else if (args[i] == "--addins" && hasValue)
 					addinsDir = args[++i];
+				else if (args[i] == "--ribbon" && hasValue)
+					ribbonId = args[++i];
+				else if (args[i] == "--plugins")
+					plugins = true;
 				else if (args[i].StartsWith("--"))
 				{
 					Console.Error.WriteLine(Usage);
@@ -99,6 +126,8 @@ namespace OfficeHost
 				Console.Error.WriteLine(settings["dllname"] + " not found; build it or name its folder with --addins.");
 				return 3;
 			}
+			if (host.Application == null) // Outlook: its application comes from the add-in
+				return RunOutlook(dllPath, settings, ribbonId ?? host.RibbonId, lcid, addinVersion, addinsDir, plugins, callbacks);
 
 			object init;
 			object ribbon;
@@ -141,7 +170,7 @@ namespace OfficeHost
 
 			bool allDone = true;
 			foreach (string callback in callbacks)
-				allDone &= RunCallback(ribbon, customUI, host.RibbonId, callback);
+				allDone &= RunCallback(ribbon, customUI, host.RibbonId, callback, id => new RibbonControl(id));
 			Console.WriteLine("Ribbon invalidated " + ribbonUI.InvalidateCount + " time(s).");
 
 			try
@@ -185,8 +214,124 @@ namespace OfficeHost
 						var app = new VisioApplication();
 						return new Host { Application = app, Open = p => app.Open(p), RibbonId = "Microsoft.Visio.Drawing" };
 					}
+				case "outlook":
+					// Outlook's stand-in is compiled into its add-in: RunOutlook creates it.
+					return new Host { RibbonId = "Microsoft.Outlook.Explorer" };
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Outlook's part of the loader. The add-in's Office types are its own (embedded interop types
+		/// and the Outlook stand-in compiled in), so the application, the ribbon UI and the ribbon
+		/// controls are created from its assembly. The add-in starts when Outlook's explorer is
+		/// created and stops with Stop().
+		/// </summary>
+		private static int RunOutlook(string dllPath, Dictionary<string, string> settings, string ribbonId, int lcid,
+			string addinVersion, string addinsDir, bool plugins, List<string> callbacks)
+		{
+			object init;
+			object ribbon;
+			object ribbonUI;
+			Func<string, object> newControl;
+			XDocument customUI;
+			try
+			{
+				Assembly addin = LoadAddin(dllPath);
+				Console.WriteLine("Loaded " + dllPath);
+				object application = Activator.CreateInstance(addin.GetType("Microsoft.Office.Interop.Outlook.Application", true));
+				MethodInfo activeWindow = application.GetType().GetMethod("ActiveWindow");
+				var flashContainer = new UserControl();
+				flashContainer.Controls.Add(new FlashPlayerControl { Dock = DockStyle.Fill });
+				var addIn = new OutlookAddIn
+				{
+					application = application,
+					lcid = lcid,
+					flashContainer = flashContainer,
+					CustomTaskPanes = new CustomTaskPaneCollection(() => activeWindow.Invoke(application, null))
+				};
+				Type initType = addin.GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
+				init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+				ribbon = initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, null);
+				Console.WriteLine("Ribbon: " + ribbon.GetType().FullName);
+
+				// An unknown ribbon id gets no custom UI; the callbacks are then called by name.
+				string xml = GetCustomUI(ribbon, ribbonId);
+				customUI = xml.Length == 0 ? new XDocument(new XElement("customUI")) : XDocument.Parse(xml);
+				ribbonUI = Activator.CreateInstance(addin.GetType("Microsoft.Office.StandIn.OutlookRibbonUI", true));
+				string onLoad = (string)customUI.Root.Attribute("onLoad");
+				if (onLoad != null)
+					ribbon.GetType().GetMethod(onLoad).Invoke(ribbon, new object[] { ribbonUI });
+				Type controlType = addin.GetType("Microsoft.Office.StandIn.OutlookRibbonControl", true);
+				newControl = id => Activator.CreateInstance(controlType, id);
+
+				initType.GetMethod("ExplorerCreated").Invoke(init, new object[] { true });
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("The add-in did not start: " + Unwrap(ex));
+				return 1;
+			}
+
+			bool allDone = !plugins || RunPlugins(lcid, addinVersion, addinsDir);
+			foreach (string callback in callbacks)
+				allDone &= RunCallback(ribbon, customUI, ribbonId, callback, newControl);
+			Console.WriteLine("Ribbon invalidated " + ribbonUI.GetType().GetProperty("InvalidateCount").GetValue(ribbonUI, null) + " time(s).");
+
+			try
+			{
+				init.GetType().GetMethod("Stop").Invoke(init, null);
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("Stop failed: " + Unwrap(ex));
+				allDone = false;
+			}
+			return allDone ? 0 : 1;
+		}
+
+		/// <summary>
+		/// The Outlook plug-ins, which RuntimeSettings does not name. They compile in an Outlook
+		/// stand-in of their own, so they are handed an application of their own types.
+		/// </summary>
+		private static bool RunPlugins(int lcid, string addinVersion, string addinsDir)
+		{
+			const string dllName = "Torlevia_Outlook_AddIn_Plugins.dll";
+			string dllPath = FindAddin(dllName, addinsDir);
+			if (dllPath == null)
+			{
+				Console.WriteLine(dllName + " not found; build it or name its folder with --addins.");
+				return false;
+			}
+			try
+			{
+				Assembly plugins = LoadAddin(dllPath);
+				Console.WriteLine("Loaded " + dllPath);
+				var addIn = new HostAddIn
+				{
+					application = Activator.CreateInstance(plugins.GetType("Microsoft.Office.Interop.Outlook.Application", true)),
+					lcid = lcid
+				};
+				Type initType = plugins.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit", true);
+				object init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+				try
+				{
+					object compatible = initType.GetMethod("CheckVersionCompatibility").Invoke(init, new object[] { addinVersion });
+					Console.WriteLine("Plug-ins compatible with add-in " + addinVersion + ": " + compatible);
+				}
+				catch (Exception ex)
+				{
+					Console.WriteLine("CheckVersionCompatibility failed: " + Unwrap(ex));
+				}
+				initType.GetMethod("Run").Invoke(init, null);
+				Console.WriteLine("Plug-ins run.");
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("The plug-ins did not start: " + Unwrap(ex));
+				return false;
+			}
 		}
 
 		/// <summary>
@@ -238,7 +383,7 @@ namespace OfficeHost
 		/// the method its attribute names (OnAction -> onAction="..."); a control the UI does not
 		/// declare is handed to the method of the given name.
 		/// </summary>
-		private static bool RunCallback(object ribbon, XDocument customUI, string ribbonId, string command)
+		private static bool RunCallback(object ribbon, XDocument customUI, string ribbonId, string command, Func<string, object> newControl)
 		{
 			string[] parts = command.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (parts.Length == 0)
@@ -248,7 +393,7 @@ namespace OfficeHost
 			{
 				if (callback == "GetCustomUI")
 				{
-					Console.WriteLine(((IRibbonExtensibility)ribbon).GetCustomUI(parts.Length > 1 ? parts[1] : ribbonId));
+					Console.WriteLine(GetCustomUI(ribbon, parts.Length > 1 ? parts[1] : ribbonId));
 					return true;
 				}
 				if (parts.Length < 2)
@@ -275,8 +420,9 @@ namespace OfficeHost
 					Console.WriteLine(callback + " " + id + ": the ribbon has no method " + methodName);
 					return false;
 				}
+				object ribbonControl = newControl(id);
 				object[] arguments = method.GetParameters()
-					.Select(p => p.ParameterType == typeof(IRibbonControl) ? new RibbonControl(id)
+					.Select(p => p.ParameterType.IsInstanceOfType(ribbonControl) ? ribbonControl
 						: p.ParameterType == typeof(bool) ? (object)(parts.Length > 2 ? bool.Parse(parts[2]) : true)
 						: parts.Length > 2 ? parts[2] : id)
 					.ToArray();
@@ -289,6 +435,14 @@ namespace OfficeHost
 				Console.WriteLine(command + " failed: " + Unwrap(ex));
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// By name: the Outlook add-in's IRibbonExtensibility is its own embedded type.
+		/// </summary>
+		private static string GetCustomUI(object ribbon, string ribbonId)
+		{
+			return (string)ribbon.GetType().GetMethod("GetCustomUI").Invoke(ribbon, new object[] { ribbonId });
 		}
 
 		private static string Describe(object result, Type returnType)
