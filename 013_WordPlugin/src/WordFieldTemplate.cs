@@ -157,7 +157,10 @@ namespace WordPlugin
                 AlvaFen.Database.EntityModel.Field droppedField =
                     fields.Where(x => x.ColumnName == fieldColumnName && x.EntityName == fieldEntityName).FirstOrDefault();
 
-                string textValue = values.ContainsKey(torleviaFieldName) ? values[torleviaFieldName].ToString() : string.Empty;
+                string valueKey = fieldEntityName + "." + fieldColumnName;
+                string textValue = values.ContainsKey(valueKey) ? values[valueKey].ToString() : string.Empty;
+                // A dropped control is locked; it is unlocked for the fill and locked again after.
+                cc.LockContents = false;
                 if (droppedField != null &&  droppedField.Type == "CHECKBOX")
                 {
                     // A checkbox is ticked only when the value's string form is exactly "1".
@@ -169,6 +172,7 @@ namespace WordPlugin
                     // editable range for later fills.
                     cc.Range.Text = textValue.Length > 0 ? textValue : " "; //it must be filled with something so that the empty cc contoll can be filled
                 }
+                cc.LockContents = true;
             }
         }
         private CustomXMLPart MappedXmlPart
