@@ -1,6 +1,9 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using Xunit;
 
 namespace CrmClient.Tests
@@ -45,6 +48,46 @@ namespace CrmClient.Tests
 					command.Parameters.AddWithValue("@p" + i, values[i]);
 				return command.ExecuteScalar();
 			}
+		}
+
+		/// <summary>
+		/// A new pipeline of the desktop whose licence is in force, so that the add-ins' controller
+		/// managers take it up; returns its dbGuid.
+		/// </summary>
+		public static string LicensedPipeline(Desktop.DesktopApplication desktop, string name)
+		{
+			string dbGuid = desktop.CreatePipeline(name);
+			desktop.SetLicence(dbGuid, false, false, DateTime.UtcNow.AddDays(30));
+			return dbGuid;
+		}
+
+		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+		/// <summary>
+		/// Calls a method the project keeps internal or private, by name (on a Type: a static one),
+		/// with the first overload taking that many arguments; its own exception comes through.
+		/// </summary>
+		public static object Call(object target, string method, params object[] args)
+		{
+			Type type = target as Type ?? target.GetType();
+			MethodInfo info = type.GetMethods(Any).First(x => x.Name == method && x.GetParameters().Length == args.Length);
+			try
+			{
+				return info.Invoke(target is Type ? null : target, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Makes an object of a type the project keeps internal.
+		/// </summary>
+		public static object New(Type type, params object[] args)
+		{
+			return Activator.CreateInstance(type, Any, null, args, null);
 		}
 	}
 }
