@@ -306,7 +306,7 @@ namespace OutlookPlugin.Remapping
 					OwnerID = ownerID,
 					Subject = new ConversionsHelper().OutlookStringToInternal(appoitmentItem.Subject),
 					Status = 1,
-					EndDate = appoitmentItem.Start.AddMinutes(appoitmentItem.ReminderMinutesBeforeStart * -1),
+					EndDate = appoitmentItem.StartUTC.AddMinutes(appoitmentItem.ReminderMinutesBeforeStart * -1),
 					MessageAppoitmentID = appoitmentItem.EntryID,
 					isDeleted = appoitmentItem.ReminderSet,
 					Created = appoitmentItem.CreationTime.ToUniversalTime(),

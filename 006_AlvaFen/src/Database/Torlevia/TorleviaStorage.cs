@@ -284,7 +284,7 @@ namespace AlvaFen.Database.Torlevia {
             using (var db = new TorleviaStorageEm(cControler.GetSqlConnectionSafe)) {
                 db.ObjectTrackingEnabled = false;
                 db.DeferredLoadingEnabled = false;
-                return db.Field.Where(x => x.IsDeleted == 0).Select(x => x);
+                return db.Field.Where(x => x.IsDeleted == 0).Select(x => x).ToList();
             }
         }
     }

@@ -1,0 +1,291 @@
+extern alias outlook;
+
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+using AlvaFen.Database.EntityModel;
+using AlvaFen.Database.OfficeAddin;
+using AlvaFen.Database.Torlevia;
+using AlvaFen.Remapping;
+using Desktop;
+using AccessTo = AlvaFen.Core.ConnectionControlerBase.AccessTo;
+using CrmTask = AlvaFen.Entities.Task;
+using CrmAppointment = AlvaFen.Entities.Appointment;
+using CrmContact = AlvaFen.Entities.Contact;
+using Ol = outlook::Microsoft.Office.Interop.Outlook;
+using Controler = outlook::OutlookPlugin.Core.ConnectionControler;
+
+namespace CrmClient.Tests
+{
+	/// <summary>
+	/// Issue 7: what the Outlook add-in's jobs rest on: the conversions between Outlook items and
+	/// pipeline rows, the storage calls of the synchronization, its mappings, and the linked-record
+	/// pages.
+	/// </summary>
+	[Collection(SharedState.Name)]
+	public class OutlookSyncTests
+	{
+		private static readonly Type outlookToInternal = typeof(Controler).Assembly.GetType("OutlookPlugin.Remapping.OutlookToInternal");
+
+		/// <summary>
+		/// The add-in's controller of a new pipeline of user 7, seeded first (given the database
+		/// file), with its pipeline and add-in databases open, as the synchronization holds it.
+		/// </summary>
+		private static Controler open(DesktopApplication desktop, Action<string> seed = null)
+		{
+			string db = TestHome.LicensedPipeline(desktop, "Sales");
+			if (seed != null)
+				seed(TorleviaConnectionControler.GetDBFilePath(db));
+			var controler = new Controler(db, "Sales");
+			Assert.True(controler.Init());
+			Assert.True(controler.GetDBAccess(AccessTo.DBStorage));
+			return controler;
+		}
+
+		private static Action<string> statements(params string[] sql)
+		{
+			return db => { foreach (string statement in sql) TestHome.Sql(db, statement); };
+		}
+
+		private static object newItem(Ol.OlDefaultFolders folder)
+		{
+			var application = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			return application.Session.DefaultStore.GetDefaultFolder(folder).Items.Add();
+		}
+
+		[Fact]
+		public void OutlookTaskSavedToThePipelineAndReadBack()
+		{
+			var item = (Ol.TaskItem)newItem(Ol.OlDefaultFolders.olFolderTasks);
+			item.Subject = "Call Acme";
+			item.Body = "About the offer";
+			item.Status = Ol.OlTaskStatus.olTaskInProgress;
+			item.Importance = Ol.OlImportance.olImportanceHigh;
+			item.DueDate = new DateTime(2030, 5, 6, 0, 0, 0, DateTimeKind.Local);
+			item.ReminderSet = true;
+			item.ReminderTime = new DateTime(2030, 5, 5, 9, 30, 0, DateTimeKind.Local);
+			item.UserProperties.Add("AssignedOpptyID", Ol.OlUserPropertyType.olText).Value = "O1";
+			item.Save();
+			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop);
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				// As SyncTasks saves an Outlook task it has no mapping for.
+				var task = (CrmTask)TestHome.Call(outlookToInternal, "ToTask", item, "alice", 7);
+				string id = Guid.NewGuid().ToString();
+				Reminder reminder;
+				Assert.Equal(id, storage.SetTask(new InternalToTorlevia().ToTask(task, id, out reminder), id, task.Modified));
+				Assert.NotEqual("", storage.SetReminder(reminder, Guid.NewGuid().ToString(), task.Modified));
+
+				// As the next synchronization reads the pipeline's changes.
+				MessageActivity row = Assert.Single(storage.GetTasks(lastSync, 0, 7));
+				CrmTask back = new TorleviaToInternal().ToTask(row, storage.GetReminder(null, id, 7));
+				Assert.Equal(Tuple.Create(id, "Call Acme", "About the offer", 2, 3, "O1", false), Tuple.Create(back.ID, back.Subject, back.Description, back.Status, back.Priority, back.OpptyID, back.isDeleted));
+				Assert.Equal(item.DueDate.ToUniversalTime(), back.EndDate);
+				Assert.Equal(item.ReminderTime.ToUniversalTime(), back._Reminder.EndDate);
+				Assert.Empty(storage.GetTasks(DateTime.UtcNow.AddMinutes(1), 0, 7));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		[Fact]
+		public void OutlookAppointmentSavedToThePipelineAndReadBack()
+		{
+			var item = (Ol.AppointmentItem)newItem(Ol.OlDefaultFolders.olFolderCalendar);
+			item.Subject = "Visit Acme";
+			item.Location = "Berlin";
+			item.Start = new DateTime(2030, 5, 6, 10, 0, 0, DateTimeKind.Local);
+			item.End = item.Start.AddHours(1);
+			item.ReminderSet = true;
+			item.ReminderMinutesBeforeStart = 15;
+			item.Save();
+			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop);
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				var appointment = (CrmAppointment)TestHome.Call(outlookToInternal, "ToAppointment", item, 7);
+				string id = Guid.NewGuid().ToString();
+				Reminder reminder;
+				Assert.Equal(id, storage.SetAppointment(new InternalToTorlevia().ToAppointment(appointment, id, out reminder), id, appointment.Modified));
+				Assert.NotEqual("", storage.SetReminder(reminder, Guid.NewGuid().ToString(), appointment.Modified));
+
+				MessageAppointment row = Assert.Single(storage.GetAppoitments(lastSync, 0, 7));
+				CrmAppointment back = new TorleviaToInternal().ToAppointment(row, storage.GetReminder(id, null, 7));
+				Assert.Equal(Tuple.Create(id, "Visit Acme", "Berlin", false), Tuple.Create(back.ID, back.Subject, back.Location, back.isDeleted));
+				Assert.Equal(item.StartUTC, back.StartDate);
+				Assert.Equal(item.EndUTC, back.EndDate);
+				// The reminder is kept as the time it rings, the same instant in every time zone.
+				Assert.Equal(item.StartUTC.AddMinutes(-15), back._Reminder.EndDate);
+				Assert.Empty(storage.GetAppoitments(DateTime.UtcNow.AddMinutes(1), 0, 7));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		/// <summary>
+		/// A contact whose company is an account of the pipeline is linked to it (and remembers the
+		/// link); another company stays the contact's own text.
+		/// </summary>
+		[Theory]
+		[InlineData("Acme", "A1")]
+		[InlineData("Unknown Ltd", null)]
+		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId)
+		{
+			var item = (Ol.ContactItem)newItem(Ol.OlDefaultFolders.olFolderContacts);
+			item.FirstName = "John";
+			item.LastName = "Doe";
+			item.CompanyName = company;
+			item.Email1Address = "john@acme.test";
+			item.MobileTelephoneNumber = "+49 170";
+			item.HomeTelephoneNumber = "+49 30";
+			item.Save();
+			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop, statements("INSERT INTO UPTIME_ADDRESSBOOK (ID, TYPE, ORGANIZATION, OWNER_ID, IS_DELETED, MODIFIED) VALUES ('A1', 1, 'Acme', 7, 0, julianday('2020-01-01'))"));
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				var contact = (CrmContact)TestHome.Call(outlookToInternal, "ToContact", item, storage, controler.dbID);
+				Assert.Equal(accountId, contact.AccountID);
+				Assert.Equal(accountId ?? "", (string)item.UserProperties["AssignedAccountID"].Value);
+				string id = Guid.NewGuid().ToString();
+				Assert.Equal(id, storage.SetAddressBook(new InternalToTorlevia().ToContact(contact), id, TorleviaStorage.AddressBookEntityType.Contact, 7, contact.Modified));
+
+				UpTimeAddressBook row = Assert.Single(storage.GetContacts(lastSync, 7));
+				CrmContact back = new TorleviaToInternal().ToContact(row, storage);
+				Assert.Equal(Tuple.Create(id, "John", "Doe", company, accountId), Tuple.Create(back.ID, back.FirstName, back.Lastname, back.Company, back.AccountID));
+				Assert.Equal(Tuple.Create("john@acme.test", "+49 170", "+49 30"), Tuple.Create(back.Email, back.PhoneMobile, back.PhoneHome));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		/// <summary>
+		/// The tasks a user synchronizes: their own, those delegated to them and those sent to them
+		/// or to a sales unit they belong to (or one above it); not other users' tasks.
+		/// </summary>
+		[Theory]
+		[InlineData(7, null, null, null, true)]
+		[InlineData(8, 7, null, null, true)]
+		[InlineData(8, null, 7, null, true)]
+		[InlineData(8, null, null, "ROOT", true)]
+		[InlineData(8, null, 9, "WEST", false)]
+		public void TasksOfAUserAreOwnedDelegatedOrSentToThem(int owner, int? delegated, int? recipient, string recipientUnit, bool synchronized)
+		{
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				string id = Guid.NewGuid().ToString();
+				Controler controler = open(desktop, db =>
+				{
+					statements("INSERT INTO UPTIME_SALES_UNIT (ID, SALES_UNIT_NAME, PARENT_ID, IS_DELETED) VALUES ('ROOT', 'Root', NULL, 0), ('EAST', 'East', 'ROOT', 0), ('WEST', 'West', NULL, 0)",
+						"INSERT INTO UPTIME_SALES_UNIT_MEMBERS (ID, CLIENT_ID, SALES_UNIT_ID, ROLE) VALUES ('m1', 7, 'EAST', 1)")(db);
+					TestHome.Sql(db, "INSERT INTO MESSAGE_ACTIVITY (ID, SUBJECT, OWNER_ID, DELEGATED_CLIENT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@p0, 'Call', @p1, @p2, 0, julianday('now'), julianday('now'))", id, owner, delegated ?? 0);
+					if (recipient.HasValue)
+						TestHome.Sql(db, "INSERT INTO RECIPIENT_CLIENT (ID, MESSAGE_ID, CLIENTS_ID) VALUES ('r1', @p0, @p1)", id, recipient.Value);
+					if (recipientUnit != null)
+						TestHome.Sql(db, "INSERT INTO RECIPIENT_SALES_UNIT (ID, MESSAGE_ID, SALES_UNIT_ID) VALUES ('r2', @p0, @p1)", id, recipientUnit);
+				});
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				Assert.Equal(synchronized, storage.GetTasks(DateTime.UtcNow.AddMinutes(-1), 0, 7).Any(x => x.ID == id));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		/// <summary>
+		/// A task deleted in the pipeline, or one the user no longer follows, comes to the
+		/// synchronization as deleted, so it is removed from Outlook.
+		/// </summary>
+		[Fact]
+		public void DeletedOrUnfollowedTasksComeBackDeleted()
+		{
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				string deleted = Guid.NewGuid().ToString(), unfollowed = Guid.NewGuid().ToString(), kept = Guid.NewGuid().ToString();
+				Controler controler = open(desktop, db => TestHome.Sql(db, "INSERT INTO MESSAGE_STATUS (ID, MESSAGE_ID, STATUS, OWNER_ID, MODIFIED) VALUES ('s1', @p0, 2, 7, julianday('now'))", unfollowed));
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				foreach (string id in new[] { deleted, unfollowed, kept })
+					storage.SetTask(new MessageActivity { Subject = "Call", OwnerID = 7, Created = DateTime.UtcNow }, id, DateTime.UtcNow);
+				Assert.True(storage.SetEntityToDel<MessageActivity>(deleted));
+				Assert.False(storage.SetEntityToDel<MessageActivity>("unknown"));
+
+				var tasks = storage.GetTasks(DateTime.UtcNow.AddMinutes(-1), 0, 7).ToDictionary(x => x.ID, x => new TorleviaToInternal().ToTask(x, null).isDeleted);
+				Assert.True(tasks[deleted]);
+				Assert.True(tasks[unfollowed]);
+				Assert.False(tasks[kept]);
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+				Assert.Equal(1L, TestHome.Sql(controler.connectionControlers.PConnection.dbPath, "SELECT count(*) FROM COLLABORATION WHERE TABLE_NAME = 'MESSAGE_ACTIVITY' AND FID = @p0 AND MODIFIED = 1", deleted));
+			}
+		}
+
+		/// <summary>
+		/// The synchronization keeps one folder per kind (made again when deleted) and one mapping
+		/// per item, by the entity types SyncBase, Sync* and LinkedInfoLoader use; a mapping
+		/// deleted in Outlook keeps the time the synchronization compares.
+		/// </summary>
+		[Fact]
+		public void FolderAndItemMappingsAsTheSynchronizationKeepsThem()
+		{
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop);
+				OAStorage mappings = controler.DataSources.OAStorage;
+				var folders = new[] { OAStorage.EntityType.ContactFolder, OAStorage.EntityType.CalendarFolder, OAStorage.EntityType.TaskFolder };
+				foreach (var folder in folders)
+					Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "F-" + folder, EntityType = (int)folder, IsDeleted = 0, TorleviaEntityID = "" }));
+				Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "F2-TaskFolder", EntityType = (int)OAStorage.EntityType.TaskFolder, IsDeleted = 0, TorleviaEntityID = "" }));
+				Assert.Equal(new[] { "F-ContactFolder", "F-CalendarFolder", "F2-TaskFolder" }, folders.Select(x => mappings.GetActiveFolderID(x)).ToArray());
+
+				Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "OT1", TorleviaEntityID = "T1", EntityType = (int)OAStorage.EntityType.Task }));
+				Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "OA1", TorleviaEntityID = "A1", EntityType = (int)OAStorage.EntityType.Appointment }));
+				Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "OC1", TorleviaEntityID = "C1", EntityType = (int)OAStorage.EntityType.Contact }));
+				Assert.Equal("T1", mappings.GetTorleviaEntityID("OT1", OAStorage.EntityType.Task));
+				Assert.Equal("A1", mappings.GetTorleviaEntityID("OA1", OAStorage.EntityType.Appointment));
+				Assert.Equal("C1", mappings.GetTorleviaEntityID("OC1", OAStorage.EntityType.Contact));
+				Assert.Null(mappings.GetTorleviaEntityID("OT1", OAStorage.EntityType.Appointment));
+
+				var deletedAt = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+				Assert.True(mappings.SetMappingsItemP(new Mappings { OutlookEntityID = "OT1", TorleviaEntityID = "T1", EntityType = (int)OAStorage.EntityType.Task, IsDeleted = 1, Deleted = deletedAt }));
+				Mappings task = Assert.Single(mappings.GetMappingsByEntityType(OAStorage.EntityType.Task));
+				// The time comes back as local time, as OutlookStorage reads it (ToUniversalTime).
+				Assert.Equal(Tuple.Create("OT1", 1, deletedAt), Tuple.Create(task.OutlookEntityID, task.IsDeleted, task.Deleted.Value.ToUniversalTime()));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		/// <summary>
+		/// The linked-record page of a mail's opportunity or lead, and of a contact's account (or
+		/// an item's contact): the template of the record's kind, filled with the record and the
+		/// records it links to.
+		/// </summary>
+		[Theory]
+		[InlineData("OpptyLeadInfo", "O1", "OpportunityTypeName", "Big deal|Qualify|Acme|Doe, John|john@acme.test|02.01.2030|East|alice")]
+		[InlineData("OpptyLeadInfo", "L1", "LeadTypeName", "Hot lead|East|alice")]
+		[InlineData("AddressBookInfo", "A1", "AccountTypeName", "Acme|Machinery|Berlin|Germany|info@acme.test|East|alice")]
+		[InlineData("AddressBookInfo", "C1", "ContactTypeName", "Doe, John|Buyer|john@acme.test|Acme|info@acme.test|East|alice")]
+		public void LinkedRecordPageShowsTheRecord(string page, string id, string kind, string values)
+		{
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop, statements(
+					"INSERT INTO UPTIME_SALES_UNIT (ID, SALES_UNIT_NAME, IS_DELETED) VALUES ('U1', 'East', 0)",
+					"INSERT INTO UPTIME_INDUSTRIES (ID, INDUSTRY_NAME) VALUES ('I1', 'Machinery')",
+					"INSERT INTO UPTIME_ADDRESSBOOK (ID, TYPE, ORGANIZATION, INDUSTRIES_ID, CITY, COUNTRY, PHONE1, EMAIL1, OWNER_ID, SALES_UNIT_ID, IS_DELETED) VALUES ('A1', 1, 'Acme', 'I1', 'Berlin', 'Germany', '+49 30 1', 'info@acme.test', 7, 'U1', 0)",
+					"INSERT INTO UPTIME_ADDRESSBOOK (ID, TYPE, FIRST_NAME, SURNAME, POSITION, ACCOUNT_ID, PHONE1, EMAIL1, OWNER_ID, SALES_UNIT_ID, IS_DELETED) VALUES ('C1', 0, 'John', 'Doe', 'Buyer', 'A1', '+49 30 2', 'john@acme.test', 7, 'U1', 0)",
+					"INSERT INTO UPTIME_STAGE (ID, STAGE_NAME, STAGE_ORDER, IS_DELETED) VALUES ('S1', 'Qualify', 1, 0), ('S2', 'Won', 2, 0)",
+					"INSERT INTO UPTIME_CURRENCY (ID, CODE, SYMBOL, IS_BASE, IS_DELETED) VALUES ('EUR', 'EUR', '€', 1, 0)",
+					"INSERT INTO UPTIME_OPPTY (ID, OPPORTUNITY_NAME, OPPORTUNITY_DESCRIPTION, STAGE, OPPORTUNITY_VALUE, CURRENCY_ID, CLOSING_DATE, RANKING, CUSTOMER_ACCOUNT, KEYCUSTOMER_CONTACT, OWNER_ID, SALES_UNIT_ID, IS_ARCHIVE, IS_DELETED) VALUES ('O1', 'Big deal', 'Two machines', 'S1', 1234.5, 'EUR', julianday('2030-01-02'), 45, 'A1', 'C1', 7, 'U1', 0, 0)",
+					"INSERT INTO UPTIME_OPPTY (ID, OPPORTUNITY_NAME, STAGE, RANKING, QUICK_EMAIL, QUICK_PHONE, OWNER_ID, SALES_UNIT_ID, IS_ARCHIVE, IS_DELETED) VALUES ('L1', 'Hot lead', '0', 100, 'lead@hot.test', '+49 40', 7, 'U1', 0, 0)"));
+				object info = TestHome.New(typeof(Controler).Assembly.GetType("OutlookPlugin.Forms.LinkedInfo." + page), controler.dbID, id);
+				string html = (string)TestHome.Call(info, "GetContent", controler);
+				Assert.DoesNotContain("{!#", html);
+				string kindName = AlvaFen.LocalContent.GetLanguageHelper().GetText(kind);
+				Assert.NotEqual("", kindName);
+				Assert.Contains(kindName, html);
+				foreach (string value in values.Split('|'))
+					Assert.Contains(System.Security.SecurityElement.Escape(value), html);
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+	}
+}
