@@ -1,8 +1,11 @@
 extern alias outlook;
 
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 using AlvaFen.Database.EntityModel;
@@ -49,52 +52,99 @@ namespace CrmClient.Tests
 			return db => { foreach (string statement in sql) TestHome.Sql(db, statement); };
 		}
 
-		private static object newItem(Ol.OlDefaultFolders folder)
+		/// <summary>
+		/// One pass of SyncTasks or SyncCalendar on the pipeline side: the mappings and the
+		/// pipeline's items read as LoadData reads them, Outlook's items as given (OutlookStorage
+		/// reads them with COM calls that Mono can't make; outlookSide stands for its marking of
+		/// the mappings of items gone from the folder), then the pipeline saved and the mappings
+		/// kept as SaveData does. Returns the pipeline's items the pass read.
+		/// </summary>
+		private static IList pass(string sync, Controler controler, IEnumerable outlookItems, Action<List<Mappings>> outlookSide = null)
 		{
-			var application = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
-			return application.Session.DefaultStore.GetDefaultFolder(folder).Items.Add();
+			object pass = TestHome.New(typeof(Controler).Assembly.GetType("OutlookPlugin.Synchronization." + sync), controler);
+			TestHome.Call(pass, "fromMappings");
+			TestHome.Call(pass, "fromTorlevia");
+			if (outlookSide != null)
+				outlookSide((List<Mappings>)pass.GetType().GetField("mappingItems").GetValue(pass));
+			var items = (IList)pass.GetType().GetProperty(sync == "SyncTasks" ? "oTaskItems" : "oAppoitmentItems").GetValue(pass);
+			foreach (object item in outlookItems)
+				items.Add(item);
+			TestHome.Call(pass, "SaveTorleviaData");
+			TestHome.Call(pass, "SaveMappingDataItems");
+			return (IList)pass.GetType().GetProperty(sync == "SyncTasks" ? "pTaskItems" : "pAppoitmentList").GetValue(pass);
 		}
 
-		[Fact]
-		public void OutlookTaskSavedToThePipelineAndReadBack()
+		private static Ol.TaskItem outlookTask(Ol.Application outlook, string subject)
 		{
-			var item = (Ol.TaskItem)newItem(Ol.OlDefaultFolders.olFolderTasks);
-			item.Subject = "Call Acme";
-			item.Body = "About the offer";
-			item.Status = Ol.OlTaskStatus.olTaskInProgress;
-			item.Importance = Ol.OlImportance.olImportanceHigh;
-			item.DueDate = new DateTime(2030, 5, 6, 0, 0, 0, DateTimeKind.Local);
+			var item = (Ol.TaskItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderTasks).Items.Add();
+			item.Subject = subject;
 			item.ReminderSet = true;
 			item.ReminderTime = new DateTime(2030, 5, 5, 9, 30, 0, DateTimeKind.Local);
-			item.UserProperties.Add("AssignedOpptyID", Ol.OlUserPropertyType.olText).Value = "O1";
 			item.Save();
-			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
+			return item;
+		}
+
+		/// <summary>
+		/// New Outlook tasks are created in the pipeline with their reminders and mapped; the next
+		/// pass saves an edit (a removed reminder too), deletes what was deleted in Outlook, and
+		/// keeps the pipeline's copy where it is the newer one.
+		/// </summary>
+		[Fact]
+		public void TaskSyncSavesOutlooksTasksToThePipeline()
+		{
+			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			Ol.TaskItem edited = outlookTask(outlook, "Call Acme"), deleted = outlookTask(outlook, "Visit Beta"), conflicting = outlookTask(outlook, "Mail Gamma");
+			edited.Body = "About the offer";
+			edited.Status = Ol.OlTaskStatus.olTaskInProgress;
+			edited.Importance = Ol.OlImportance.olImportanceHigh;
+			edited.DueDate = new DateTime(2030, 5, 6, 0, 0, 0, DateTimeKind.Local);
+			edited.UserProperties.Add("AssignedOpptyID", Ol.OlUserPropertyType.olText).Value = "O1";
+			edited.Save();
+			Func<Ol.TaskItem, CrmTask> read = item => (CrmTask)TestHome.Call(outlookToInternal, "ToTask", item, "alice", 7);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				Controler controler = open(desktop);
 				TorleviaStorage storage = controler.DataSources.PStorage;
-				// As SyncTasks saves an Outlook task it has no mapping for.
-				var task = (CrmTask)TestHome.Call(outlookToInternal, "ToTask", item, "alice", 7);
-				string id = Guid.NewGuid().ToString();
-				Reminder reminder;
-				Assert.Equal(id, storage.SetTask(new InternalToTorlevia().ToTask(task, id, out reminder), id, task.Modified));
-				Assert.NotEqual("", storage.SetReminder(reminder, Guid.NewGuid().ToString(), task.Modified));
+				OAStorage mappings = controler.DataSources.OAStorage;
+				pass("SyncTasks", controler, new[] { edited, deleted, conflicting }.Select(read));
+				string editedId = mappings.GetTorleviaEntityID(edited.EntryID, OAStorage.EntityType.Task), deletedId = mappings.GetTorleviaEntityID(deleted.EntryID, OAStorage.EntityType.Task);
+				string conflictingId = mappings.GetTorleviaEntityID(conflicting.EntryID, OAStorage.EntityType.Task);
+				// Meanwhile the desktop changed one of them.
+				storage.SetTask(new MessageActivity { Subject = "Mail Gamma today", OwnerID = 7 }, conflictingId, DateTime.UtcNow.AddMinutes(1));
 
-				// As the next synchronization reads the pipeline's changes.
-				MessageActivity row = Assert.Single(storage.GetTasks(lastSync, 0, 7));
-				CrmTask back = new TorleviaToInternal().ToTask(row, storage.GetReminder(null, id, 7));
-				Assert.Equal(Tuple.Create(id, "Call Acme", "About the offer", 2, 3, "O1", false), Tuple.Create(back.ID, back.Subject, back.Description, back.Status, back.Priority, back.OpptyID, back.isDeleted));
-				Assert.Equal(item.DueDate.ToUniversalTime(), back.EndDate);
-				Assert.Equal(item.ReminderTime.ToUniversalTime(), back._Reminder.EndDate);
-				Assert.Empty(storage.GetTasks(DateTime.UtcNow.AddMinutes(1), 0, 7));
+				Thread.Sleep(20);
+				edited.Subject = "Call Acme back";
+				edited.ReminderSet = false;
+				edited.Save();
+				conflicting.Subject = "Mail Gamma tomorrow";
+				conflicting.Save();
+				IList pipeline = pass("SyncTasks", controler, new[] { edited, conflicting }.Select(read),
+					outlookSide: list => list.Single(x => x.OutlookEntityID == deleted.EntryID).Deleted = DateTime.UtcNow);
+				CrmTask saved = pipeline.Cast<CrmTask>().Single(x => x.ID == editedId);
+				Assert.Equal(Tuple.Create("Call Acme", "About the offer", 2, 3, "O1", false), Tuple.Create(saved.Subject, saved.Description, saved.Status, saved.Priority, saved.OpptyID, saved.isDeleted));
+				Assert.Equal(edited.DueDate.ToUniversalTime(), saved.EndDate);
+				Assert.Equal(edited.ReminderTime.ToUniversalTime(), saved._Reminder.EndDate);
+
+				Assert.Equal("Call Acme back", storage.GetTaskById(editedId).Subject);
+				Assert.Equal(1, storage.GetReminder(null, editedId, 7).IsDeleted);
+				Assert.Equal(1, storage.GetTaskById(deletedId).IsDeleted);
+				Assert.Equal(1, storage.GetReminder(null, deletedId, 7).IsDeleted);
+				Assert.Equal("Mail Gamma today", storage.GetTaskById(conflictingId).Subject);
+				Assert.Equal(0, storage.GetReminder(null, conflictingId, 7).IsDeleted);
 				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
 			}
 		}
 
+		/// <summary>
+		/// A new Outlook appointment is created in the pipeline with its reminder (kept as the time
+		/// it rings, in UTC) and mapped; an edit in Outlook is saved by the next pass, also when the
+		/// user has appointments of colleagues.
+		/// </summary>
 		[Fact]
-		public void OutlookAppointmentSavedToThePipelineAndReadBack()
+		public void CalendarSyncSavesOutlooksAppointmentsToThePipeline()
 		{
-			var item = (Ol.AppointmentItem)newItem(Ol.OlDefaultFolders.olFolderCalendar);
+			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var item = (Ol.AppointmentItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderCalendar).Items.Add();
 			item.Subject = "Visit Acme";
 			item.Location = "Berlin";
 			item.Start = new DateTime(2030, 5, 6, 10, 0, 0, DateTimeKind.Local);
@@ -102,25 +152,26 @@ namespace CrmClient.Tests
 			item.ReminderSet = true;
 			item.ReminderMinutesBeforeStart = 15;
 			item.Save();
-			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
+			Func<CrmAppointment> read = () => (CrmAppointment)TestHome.Call(outlookToInternal, "ToAppointment", item, 7);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
-				Controler controler = open(desktop);
+				Controler controler = open(desktop, statements(
+					"INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, IS_DELETED) VALUES (8, 'bob', 'Brown', 0)",
+					"INSERT INTO MESSAGE_APPOINTMENT (ID, SUBJECT, OWNER_ID, DELEGATED_CLIENT_ID, START_DATE, END_DATE, IS_DELETED, CREATED, MODIFIED) VALUES ('M8', 'Team meeting', 8, 0, julianday('2030-05-07 09:00'), julianday('2030-05-07 10:00'), 0, julianday('now'), julianday('now'))",
+					"INSERT INTO RECIPIENT_CLIENT (ID, MESSAGE_ID, CLIENTS_ID) VALUES ('r1', 'M8', 7)"));
 				TorleviaStorage storage = controler.DataSources.PStorage;
-				var appointment = (CrmAppointment)TestHome.Call(outlookToInternal, "ToAppointment", item, 7);
-				string id = Guid.NewGuid().ToString();
-				Reminder reminder;
-				Assert.Equal(id, storage.SetAppointment(new InternalToTorlevia().ToAppointment(appointment, id, out reminder), id, appointment.Modified));
-				Assert.NotEqual("", storage.SetReminder(reminder, Guid.NewGuid().ToString(), appointment.Modified));
+				pass("SyncCalendar", controler, new[] { read() });
+				string id = controler.DataSources.OAStorage.GetTorleviaEntityID(item.EntryID, OAStorage.EntityType.Appointment);
 
-				MessageAppointment row = Assert.Single(storage.GetAppoitments(lastSync, 0, 7));
-				CrmAppointment back = new TorleviaToInternal().ToAppointment(row, storage.GetReminder(id, null, 7));
-				Assert.Equal(Tuple.Create(id, "Visit Acme", "Berlin", false), Tuple.Create(back.ID, back.Subject, back.Location, back.isDeleted));
-				Assert.Equal(item.StartUTC, back.StartDate);
-				Assert.Equal(item.EndUTC, back.EndDate);
-				// The reminder is kept as the time it rings, the same instant in every time zone.
-				Assert.Equal(item.StartUTC.AddMinutes(-15), back._Reminder.EndDate);
-				Assert.Empty(storage.GetAppoitments(DateTime.UtcNow.AddMinutes(1), 0, 7));
+				Thread.Sleep(20);
+				item.Location = "Hamburg";
+				item.Save();
+				IList pipeline = pass("SyncCalendar", controler, new[] { read() });
+				Assert.Contains(pipeline.Cast<CrmAppointment>(), x => x.ID == "M8");
+				CrmAppointment saved = pipeline.Cast<CrmAppointment>().Single(x => x.ID == id);
+				Assert.Equal(Tuple.Create("Visit Acme", "Berlin", item.StartUTC, item.EndUTC), Tuple.Create(saved.Subject, saved.Location, saved.StartDate, saved.EndDate));
+				Assert.Equal(item.StartUTC.AddMinutes(-15), saved._Reminder.EndDate);
+				Assert.Equal("Hamburg", storage.GetAppointmentById(id).Location);
 				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
 			}
 		}
@@ -134,7 +185,8 @@ namespace CrmClient.Tests
 		[InlineData("Unknown Ltd", null)]
 		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId)
 		{
-			var item = (Ol.ContactItem)newItem(Ol.OlDefaultFolders.olFolderContacts);
+			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var item = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();
 			item.FirstName = "John";
 			item.LastName = "Doe";
 			item.CompanyName = company;

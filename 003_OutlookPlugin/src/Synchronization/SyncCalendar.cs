@@ -133,10 +133,9 @@ namespace OutlookPlugin.Synchronization
                 _id = (from x in mappingItems where x.OutlookEntityID == item.ID select x.TorleviaEntityID).FirstOrDefault();
                 if (!string.IsNullOrEmpty(_id))
                 {
-                    // Skips the update when the remote copy is as new or newer, or when any loaded
-                    // remote appointment has another owner or a delegate client. That last test
-                    // does not check the id, so one such appointment blocks updates for all.
-                    if (!pAppoitmentList.Any(x => x.ID == _id && x.Modified >= item.Modified || (x.OwnerID != currentOwnerID || x.DelegateClientID != 0)))
+                    // Skips the update when the remote copy is as new or newer, has another owner
+                    // or a delegate client (as for tasks).
+                    if (!pAppoitmentList.Any(x => x.ID == _id && (x.Modified >= item.Modified || x.OwnerID != currentOwnerID || x.DelegateClientID != 0)))
                     {                        
                         calculate1.Invoke(item);
                         if (_reminder != null)

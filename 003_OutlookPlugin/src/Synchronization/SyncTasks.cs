@@ -144,7 +144,7 @@ namespace OutlookPlugin.Synchronization
                         else
                         {
                             // No reminder on the Outlook side marks any CRM reminder for deletion.
-                            _dataSource.PStorage.SetReminderToDel(_id, string.Empty, currentOwnerID, item.Modified);
+                            _dataSource.PStorage.SetReminderToDel(string.Empty, _id, currentOwnerID, item.Modified);
                         }
                     }
                 }
@@ -203,7 +203,7 @@ namespace OutlookPlugin.Synchronization
                 // The reminder is removed only when the task itself was marked deleted.
                 if (_dataSource.PStorage.SetEntityToDel<MessageActivity>(mItem.TorleviaEntityID))
                 {
-                    _dataSource.PStorage.SetReminderToDel(mItem.TorleviaEntityID, string.Empty, currentOwnerID, mItem.Deleted.Value);
+                    _dataSource.PStorage.SetReminderToDel(string.Empty, mItem.TorleviaEntityID, currentOwnerID, mItem.Deleted.Value);
                 }
             }
         }
