@@ -214,6 +214,47 @@ namespace CrmClient.Tests
 		}
 
 		/// <summary>
+		/// A mail made a lead: named by its subject, rated by its importance, with the sender as
+		/// quick contact (from the sender's Outlook contact when there is one, else from the
+		/// sender's name), saved to the pipeline as a lead.
+		/// </summary>
+		[Theory]
+		[InlineData("John Doe <john@acme.test>", true, "Acme", "Doe, John", "+49 30")]
+		[InlineData("Jane Smith <jane@beta.test>", false, null, "Smith, Jane", null)]
+		public void MailBecomesALeadOfItsSender(string sender, bool knownContact, string account, string contact, string phone)
+		{
+			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			if (knownContact)
+			{
+				var known = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();
+				known.FirstName = "John";
+				known.LastName = "Doe";
+				known.CompanyName = "Acme";
+				known.Email1Address = "john@acme.test";
+				known.BusinessTelephoneNumber = "+49 30";
+				known.Save();
+			}
+			var mail = (Ol.MailItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderInbox).Items.Add();
+			mail.Subject = "Two machines";
+			mail.Body = "Please send an offer.";
+			mail.Importance = Ol.OlImportance.olImportanceHigh;
+			mail.Sent = true;
+			((dynamic)mail).Sender = ((dynamic)outlook.Session.CreateRecipient(sender)).AddressEntry;
+			mail.Save();
+			using (var desktop = new DesktopApplication("alice", userId: 7))
+			{
+				Controler controler = open(desktop);
+				TorleviaStorage storage = controler.DataSources.PStorage;
+				var lead = (UpTimeOpPtY)TestHome.Call(typeof(Controler).Assembly.GetType("OutlookPlugin.Remapping.DirectMapping"), "ToLead", mail, (int?)7, "DV-PRIVATE_UNIT");
+				Assert.Equal(lead.ID, storage.SetOpportunity(lead));
+				UpTimeOpPtY saved = storage.GetLead(lead.ID);
+				Assert.Equal(Tuple.Create("Two machines", "Please send an offer.", 7, 100, "DV-PRIVATE_UNIT"), Tuple.Create(saved.OpportunityName, saved.OpportunityDescription, saved.OwnerID.Value, saved.Ranking, saved.SalesUnitID));
+				Assert.Equal(Tuple.Create(account, contact, sender.Split('<', '>')[1], phone), Tuple.Create(saved.QuickAccountName, saved.QuickContactName, saved.QuickEmail, saved.QuickPhone));
+				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
+			}
+		}
+
+		/// <summary>
 		/// The tasks a user synchronizes: their own, those delegated to them and those sent to them
 		/// or to a sales unit they belong to (or one above it); not other users' tasks.
 		/// </summary>

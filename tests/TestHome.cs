@@ -65,12 +65,13 @@ namespace CrmClient.Tests
 
 		/// <summary>
 		/// Calls a method the project keeps internal or private, by name (on a Type: a static one),
-		/// with the first overload taking that many arguments; its own exception comes through.
+		/// with the overload the arguments fit; its own exception comes through.
 		/// </summary>
 		public static object Call(object target, string method, params object[] args)
 		{
 			Type type = target as Type ?? target.GetType();
-			MethodInfo info = type.GetMethods(Any).First(x => x.Name == method && x.GetParameters().Length == args.Length);
+			MethodInfo info = type.GetMethods(Any).First(x => x.Name == method && x.GetParameters().Length == args.Length
+				&& x.GetParameters().Zip(args, (p, a) => a == null || p.ParameterType.IsByRef || p.ParameterType.IsInstanceOfType(a) || Nullable.GetUnderlyingType(p.ParameterType) == a.GetType()).All(fits => fits));
 			try
 			{
 				return info.Invoke(target is Type ? null : target, args);
