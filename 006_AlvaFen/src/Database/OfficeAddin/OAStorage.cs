@@ -103,8 +103,7 @@ namespace AlvaFen.Database.OfficeAddin
             using (OutlookAddInStorageEm stEm = new OutlookAddInStorageEm(cControler.SqlConnectionSafe))
             {
                 stEm.ObjectTrackingEnabled = false;
-                // The query is deferred and runs only when the caller enumerates it, after this
-                // using block has disposed the context.
+                // The rows are read before this using block disposes the context.
                 return (from x in stEm.Mappings where x.EntityType == (int) entityType select x).ToList();
             }
         }

@@ -158,9 +158,7 @@ namespace AlvaFen.Database.Torlevia
             {
                 MyCompanyDataContext.ObjectTrackingEnabled = false;
                 MyCompanyDataContext.DeferredLoadingEnabled = false;
-                // The query is returned unexecuted while the data context is disposed on return.
-                // Enumeration happens after the using block, against a context that has already
-                // been disposed.
+                // The rows are read before the data context is disposed on return.
                 return (MyCompanyDataContext.UpTimeStage.Select(x => x)).ToList();
             }
         }
