@@ -68,9 +68,7 @@ namespace AlvaFen.Core
 
         public string dbID { get; set; }
         public string clientSpaceName { get; set; }
-        public string displayName { get; set; }
         public bool IsInitialized { get; protected set; }
-        public VerbosityMode verbosity = VerbosityMode.VERBOSE;
 
         public ConnectionControlers connectionControlers { get; set; }
         public DataSource DataSources { get; set; }
@@ -95,7 +93,6 @@ namespace AlvaFen.Core
         {
             this.dbID = dbID;
             this.clientSpaceName = clientSpaceName;
-            this.displayName = clientSpaceName;
             connectionControlers.PConnection = new TorleviaConnectionControler(dbID);
 
             OfficeAddinStorageAccess = _accesstoofficeaddinstorage;
