@@ -25,7 +25,6 @@ namespace AlvaFen.Database.Torlevia
         private static readonly object counterLock = new object();
         #endregion
 
-        public string currentDatabaseName { get; set; }
         private SQLiteConnection sqlconnection { get; set; }
         public SQLiteTransaction sqltransaction { get; set; }
         private TorleviaStorageEm pldatacontext { get; set; }
@@ -44,8 +43,6 @@ namespace AlvaFen.Database.Torlevia
 
         public TorleviaConnectionControler(string dbID)
         {
-            //preserve database name
-            currentDatabaseName = dbID;
             dbPath = GetDBFilePath(dbID);
             Initialize();
         }
