@@ -10,9 +10,5 @@ namespace AlvaFen.Utils
         public FileIsTooLarge()
         {
         }
-
-        public FileIsTooLarge(string message) : base(message)
-        {
-        }
     }
 }

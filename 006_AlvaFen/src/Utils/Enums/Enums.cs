@@ -37,7 +37,6 @@ namespace AlvaFen.Utils.Enums
         /// </summary>
         public enum TaskStatus
         {
-            NotStarted = 1,
             InProgress = 2,
             Completed = 3,
             Deferred = 4,
