@@ -234,7 +234,7 @@ namespace AlvaFen.Database.Torlevia
                 MyCompanyDataContext.ObjectTrackingEnabled = false;
                 MyCompanyDataContext.DeferredLoadingEnabled = false;
                 List<string> salesUnitIDs = MyCompanyDataContext.UpTimeSalesUnitMembers.Where(x => x.ClientID == userId).Select(x => x.SalesUnitID).ToList();
-                return MyCompanyDataContext.UpTimeSalesUnit.ToList().Where(x => salesUnitIDs.Contains(x.ID)).ToList();
+                return MyCompanyDataContext.UpTimeSalesUnit.Where(x => salesUnitIDs.Contains(x.ID)).ToList();
             }
         }
 
