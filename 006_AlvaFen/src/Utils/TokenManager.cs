@@ -26,14 +26,14 @@ namespace AlvaFen.Utils
         public Token GetToken()
         {
             string path = Path.Combine(LocalContent.GetFileHelper().GetLocalStorePath(), TokenFileName);
+            if (!LocalContent.GetFileHelper().FileExists(path))
+                throw new EmptyToken();
             string json;
             try
             {
-                if (!LocalContent.GetFileHelper().FileExists(path))
-                    throw new EmptyToken();
                 json = File.ReadAllText(path);
             }
-            catch (Exception ex) when (!(ex is EmptyToken))
+            catch (Exception ex)
             {
                 throw new JsonParseException("The token file can not be read: " + path, ex);
             }
