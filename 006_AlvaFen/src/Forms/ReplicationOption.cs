@@ -94,9 +94,9 @@ namespace AlvaFen.Forms
         /// </summary>
         private static void addOption(FlowLayoutPanel panel, CheckBox checkBox, string name, string storedValue)
         {
+            // A value TryParse can not read leaves enabled false.
             bool enabled;
-            if (!bool.TryParse(storedValue ?? bool.TrueString, out enabled))
-                enabled = false;
+            bool.TryParse(storedValue ?? bool.TrueString, out enabled);
             checkBox.Name = name;
             checkBox.Text = LocalContent.GetLanguageHelper().GetControlText(name);
             checkBox.AutoSize = true;
