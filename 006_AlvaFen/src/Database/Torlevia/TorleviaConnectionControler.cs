@@ -16,21 +16,18 @@ namespace AlvaFen.Database.Torlevia
     /// </summary>
     public class TorleviaConnectionControler
     {
-        #region Locks
         /// <summary>
-        /// Static locks are shared by every instance, so different databases also serialise against
+        /// A static lock is shared by every instance, so different databases also serialise against
         /// each other.
         /// </summary>
-        private static readonly object autoConnectLock = new object();
-        private static readonly object counterLock = new object();
-        #endregion
+        private static readonly object accessLock = new object();
 
         private SQLiteConnection sqlconnection { get; set; }
         public SQLiteTransaction sqltransaction { get; set; }
         private TorleviaStorageEm pldatacontext { get; set; }
         public string dbPath = String.Empty;
 
-        public int AccessCounter { get; set; }
+        private int accessCounter;
 
         /// <summary>
         /// The pipeline database file of dbID: &lt;local store&gt;/&lt;dbID&gt;.db. The desktop
@@ -92,9 +89,21 @@ namespace AlvaFen.Database.Torlevia
 
         public bool AutoConnect()
         {
-            lock (autoConnectLock)
+            lock (accessLock)
             {
-                return AccessAttempt();
+                // Only the first caller opens the connection and transaction; later callers just
+                // add to the count.
+                if (accessCounter > 0)
+                {
+                    accessCounter += 1;
+                    return true;
+                }
+                if (Connect() && OpenTranSaction())
+                {
+                    accessCounter += 1;
+                    return true;
+                }
+                return false;
             }
         }
 
@@ -104,9 +113,17 @@ namespace AlvaFen.Database.Torlevia
         /// </summary>
         public bool AutoDisconnect(bool rollback)
         {
-            lock (autoConnectLock)
+            lock (accessLock)
             {
-                ReleaseAttempt(rollback);
+                // Extra releases clamp the count at 0, and the last release ends the transaction
+                // and closes.
+                accessCounter -= 1;
+                if (accessCounter <= 0)
+                {
+                    accessCounter = 0;
+                    CloseTransaction(rollback);
+                    CloseDB();
+                }
                 return true;
             }
         }
@@ -191,46 +208,6 @@ namespace AlvaFen.Database.Torlevia
             {
                 LocalContent.GetLogger().LogIt(ex, LogLevel.Error);
                 return false;
-            }
-        }
-
-        #endregion
-
-        #region Access changes operations
-
-        public bool AccessAttempt()
-        {
-            lock (counterLock)
-            {
-                // Only the first caller opens the connection and transaction; later callers just
-                // add to the count.
-                if (AccessCounter > 0)
-                {
-                    AccessCounter += 1;
-                    return true;
-                }
-                if (Connect() && OpenTranSaction())
-                {
-                    AccessCounter += 1;
-                    return true;
-                }
-                return false;
-            }
-        }
-
-        public void ReleaseAttempt(bool rollback)
-        {
-            lock (counterLock)
-            {
-                // Extra releases clamp the count at 0, and the last release ends the transaction
-                // and closes.
-                AccessCounter -= 1;
-                if (AccessCounter <= 0)
-                {
-                    AccessCounter = 0;
-                    CloseTransaction(rollback);
-                    CloseDB();
-                }
             }
         }
 
