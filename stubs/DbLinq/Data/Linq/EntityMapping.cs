@@ -12,37 +12,31 @@ using System.Text;
 namespace DbLinq.Data.Linq
 {
 	/// <summary>
-	/// One [Column] member: its column name, its member name as queries name it, and the field
-	/// (Storage) or member that holds the value.
+	/// One [Column] property: its column name and the field (Storage) that holds the value.
 	/// </summary>
 	internal sealed class ColumnMapping
 	{
 		public string Name;
-		public string MemberName;
 		public Type Type;
 		public bool IsPrimaryKey;
 		public bool IsDbGenerated;
 		public AutoSync AutoSync;
 		public FieldInfo Field;
-		public PropertyInfo Property;
 
 		public object GetValue(object entity)
 		{
-			return Field != null ? Field.GetValue(entity) : Property.GetValue(entity, null);
+			return Field.GetValue(entity);
 		}
 
 		/// <summary>
-		/// Writes through the Storage field when there is one, so no change notification fires. A
-		/// null for a non-nullable value type leaves the type's default.
+		/// Writes the Storage field, so no change notification fires. A null for a non-nullable
+		/// value type leaves the type's default.
 		/// </summary>
 		public void SetValue(object entity, object value)
 		{
 			if (value == null && Type.IsValueType && Nullable.GetUnderlyingType(Type) == null)
 				value = Activator.CreateInstance(Type);
-			if (Field != null)
-				Field.SetValue(entity, value);
-			else
-				Property.SetValue(entity, value, null);
+			Field.SetValue(entity, value);
 		}
 	}
 
@@ -69,51 +63,28 @@ namespace DbLinq.Data.Linq
 				throw new InvalidOperationException(entityType.FullName + " has no [Table] attribute.");
 			TableName = string.IsNullOrEmpty(table.Name) ? entityType.Name : table.Name;
 
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			for (Type t = entityType; t != null && t != typeof(object); t = t.BaseType)
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (PropertyInfo property in entityType.GetProperties(flags))
 			{
-				foreach (MemberInfo member in t.GetProperties(flags).Cast<MemberInfo>().Concat(t.GetFields(flags)))
-				{
-					var column = (ColumnAttribute)member.GetCustomAttributes(typeof(ColumnAttribute), true).FirstOrDefault();
-					if (column == null || byMember.ContainsKey(member.Name))
-						continue;
+				var column = (ColumnAttribute)property.GetCustomAttributes(typeof(ColumnAttribute), true).FirstOrDefault();
+				if (column == null)
+					continue;
 
-					var map = new ColumnMapping
-					{
-						Name = string.IsNullOrEmpty(column.Name) ? member.Name : column.Name,
-						MemberName = member.Name,
-						IsPrimaryKey = column.IsPrimaryKey,
-						IsDbGenerated = column.IsDbGenerated,
-						AutoSync = column.AutoSync,
-					};
-					if (member is FieldInfo)
-					{
-						map.Field = (FieldInfo)member;
-						map.Type = map.Field.FieldType;
-					}
-					else
-					{
-						map.Property = (PropertyInfo)member;
-						map.Type = map.Property.PropertyType;
-						if (!string.IsNullOrEmpty(column.Storage))
-							map.Field = FindField(entityType, column.Storage);
-					}
-					Columns.Add(map);
-					byMember[member.Name] = map;
-				}
+				var map = new ColumnMapping
+				{
+					Name = string.IsNullOrEmpty(column.Name) ? property.Name : column.Name,
+					Type = property.PropertyType,
+					IsPrimaryKey = column.IsPrimaryKey,
+					IsDbGenerated = column.IsDbGenerated,
+					AutoSync = column.AutoSync,
+					Field = entityType.GetField(column.Storage, flags),
+				};
+				if (map.Field == null)
+					throw new InvalidOperationException("Storage field " + column.Storage + " not found on " + entityType.FullName + ".");
+				Columns.Add(map);
+				byMember[property.Name] = map;
 			}
 			PrimaryKey = Columns.Where(c => c.IsPrimaryKey).ToList();
-		}
-
-		private static FieldInfo FindField(Type type, string name)
-		{
-			for (Type t = type; t != null; t = t.BaseType)
-			{
-				FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (field != null)
-					return field;
-			}
-			throw new InvalidOperationException("Storage field " + name + " not found on " + type.FullName + ".");
 		}
 
 		/// <summary>
