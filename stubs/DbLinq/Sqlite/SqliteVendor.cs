@@ -9,10 +9,6 @@ namespace DbLinq.Sqlite
 	{
 		public string GetSqlName(string mappedName)
 		{
-			// Names already quoted by the mapping are kept as they are.
-			if (mappedName.StartsWith("\"") || mappedName.StartsWith("[") || mappedName.StartsWith("`"))
-				return mappedName;
-
 			// Brackets, not double quotes: SQLite reads an unknown "NAME" as a string, but an
 			// unknown [NAME] is an error.
 			string[] parts = mappedName.Split('.');
