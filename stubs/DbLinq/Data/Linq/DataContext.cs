@@ -102,19 +102,14 @@ namespace DbLinq.Data.Linq
 			return (Table<T>)table;
 		}
 
-		internal void CheckNotDisposed()
-		{
-			if (disposed)
-				throw new ObjectDisposedException(GetType().Name);
-		}
-
 		/// <summary>
 		/// Runs work on the connection, opening it first if it is closed and closing it again
 		/// afterwards.
 		/// </summary>
 		internal TResult WithConnection<TResult>(Func<IDbConnection, TResult> work)
 		{
-			CheckNotDisposed();
+			if (disposed)
+				throw new ObjectDisposedException(GetType().Name);
 			bool opened = false;
 			if (connection.State != ConnectionState.Open)
 			{

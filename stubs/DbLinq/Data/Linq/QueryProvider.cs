@@ -115,7 +115,6 @@ namespace DbLinq.Data.Linq
 	{
 		public static object Run(DataContext context, IList<MethodCallExpression> chain, bool sequence)
 		{
-			context.CheckNotDisposed();
 			var select = new SqlSelect(EntityMapping.Get(typeof(T)), context.Vendor);
 			var residual = new List<Func<T, bool>>();
 			int end = sequence ? chain.Count : chain.Count - 1;
