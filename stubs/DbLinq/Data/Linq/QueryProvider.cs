@@ -108,8 +108,8 @@ namespace DbLinq.Data.Linq
 
 	/// <summary>
 	/// Runs the leading operators that SQL can do exactly (Where parts on text and number columns,
-	/// OrderBy on number columns, Skip/Take, and LIMIT/COUNT/EXISTS for the terminal operator)
-	/// in SQLite, and everything after them with LINQ to objects over the rows read.
+	/// OrderBy on number columns, and LIMIT/COUNT/EXISTS for the terminal operator) in SQLite,
+	/// and everything after them with LINQ to objects over the rows read.
 	/// </summary>
 	internal static class QueryRunner<T> where T : class
 	{
@@ -138,7 +138,7 @@ namespace DbLinq.Data.Linq
 					onlySelects &= selector != null && selector.Parameters.Count == 1;
 				}
 				bool predicateInSql = false;
-				if (predicate != null && predicate.Parameters.Count == 1 && i == end && select.Limit == null && select.Offset == null)
+				if (predicate != null && predicate.Parameters.Count == 1 && i == end)
 				{
 					// The parts SQL can do filter the rows read; the terminal operator still applies
 					// its whole predicate to them.
@@ -162,15 +162,15 @@ namespace DbLinq.Data.Linq
 						case "LongCount":
 							return Count(context, select);
 						case "Any":
-							select.Limit = Math.Min(select.Limit ?? 1, 1);
+							select.Limit = 1;
 							return Count(context, select) > 0;
 						case "First":
 						case "FirstOrDefault":
-							select.Limit = Math.Min(select.Limit ?? 1, 1);
+							select.Limit = 1;
 							break;
 						case "Single":
 						case "SingleOrDefault":
-							select.Limit = Math.Min(select.Limit ?? 2, 2);
+							select.Limit = 2;
 							break;
 					}
 				}
@@ -201,7 +201,7 @@ namespace DbLinq.Data.Linq
 				case "Where":
 				{
 					LambdaExpression predicate = LambdaOf(call, 1);
-					if (predicate == null || predicate.Parameters.Count != 1 || select.Limit != null || select.Offset != null)
+					if (predicate == null || predicate.Parameters.Count != 1)
 						return 0;
 					// Parts SQL cannot do exactly are checked on the rows read, in their order.
 					foreach (Expression part in Conjuncts(predicate.Body))
@@ -217,8 +217,6 @@ namespace DbLinq.Data.Linq
 				case "OrderBy":
 				case "OrderByDescending":
 				{
-					if (select.Limit != null || select.Offset != null)
-						return 0;
 					var keys = new List<string>();
 					int used = 0;
 					do
@@ -239,27 +237,6 @@ namespace DbLinq.Data.Linq
 				{
 					LambdaExpression selector = LambdaOf(call, 1);
 					return selector != null && selector.Parameters.Count == 1 && selector.Body == selector.Parameters[0] ? 1 : 0;
-				}
-				case "Take":
-				case "Skip":
-				{
-					if (residual.Count > 0)
-						return 0;
-					int? count = SqlSelect.EvaluateInt(call.Arguments[1]);
-					if (count == null)
-						return 0;
-					int n = Math.Max(0, count.Value);
-					if (call.Method.Name == "Take")
-					{
-						select.Limit = Math.Min(select.Limit ?? n, n);
-					}
-					else
-					{
-						select.Offset = (select.Offset ?? 0) + n;
-						if (select.Limit != null)
-							select.Limit = Math.Max(0, select.Limit.Value - n);
-					}
-					return 1;
 				}
 				default:
 					return 0;

@@ -21,7 +21,6 @@ namespace DbLinq.Data.Linq
 		public readonly List<string> Where = new List<string>();
 		public List<string> OrderBy = new List<string>();
 		public int? Limit;
-		public int? Offset;
 		public readonly List<object> Args = new List<object>();
 
 		public SqlSelect(EntityMapping mapping, IVendor vendor)
@@ -37,11 +36,10 @@ namespace DbLinq.Data.Linq
 				sql += " WHERE " + string.Join(" AND ", Where);
 			if (OrderBy.Count > 0)
 				sql += " ORDER BY " + string.Join(", ", OrderBy);
-			if (Limit != null || Offset != null)
+			if (Limit != null)
 			{
-				Args.Add(Limit ?? -1);
-				Args.Add(Offset ?? 0);
-				sql += " LIMIT @p" + (Args.Count - 2) + " OFFSET @p" + (Args.Count - 1);
+				Args.Add(Limit);
+				sql += " LIMIT @p" + (Args.Count - 1);
 			}
 			return sql;
 		}
@@ -202,12 +200,6 @@ namespace DbLinq.Data.Linq
 		{
 			type = Nullable.GetUnderlyingType(type) ?? type;
 			return type == typeof(int) || type == typeof(long) || type == typeof(short) || type == typeof(byte) || type == typeof(double);
-		}
-
-		public static int? EvaluateInt(Expression e)
-		{
-			object value;
-			return TryEvaluate(e, out value) && value is int ? (int?)value : null;
 		}
 
 		/// <summary>
