@@ -142,15 +142,7 @@ namespace DbLinq.Data.Linq
 				{
 					// The parts SQL can do filter the rows read; the terminal operator still applies
 					// its whole predicate to them.
-					predicateInSql = true;
-					foreach (Expression part in Conjuncts(predicate.Body))
-					{
-						string sql = select.Translate(part, predicate.Parameters[0]);
-						if (sql != null)
-							select.Where.Add(sql);
-						else
-							predicateInSql = false;
-					}
+					predicateInSql = AddWhere(select, predicate).Count == 0;
 				}
 				bool exact = residual.Count == 0 && (predicate == null ? onlySelects : predicateInSql);
 				if (exact)
@@ -204,14 +196,8 @@ namespace DbLinq.Data.Linq
 					if (predicate == null || predicate.Parameters.Count != 1)
 						return 0;
 					// Parts SQL cannot do exactly are checked on the rows read, in their order.
-					foreach (Expression part in Conjuncts(predicate.Body))
-					{
-						string sql = select.Translate(part, predicate.Parameters[0]);
-						if (sql != null)
-							select.Where.Add(sql);
-						else
-							residual.Add(Expression.Lambda<Func<T, bool>>(part, predicate.Parameters).Compile());
-					}
+					foreach (Expression part in AddWhere(select, predicate))
+						residual.Add(Expression.Lambda<Func<T, bool>>(part, predicate.Parameters).Compile());
 					return 1;
 				}
 				case "OrderBy":
@@ -241,6 +227,24 @@ namespace DbLinq.Data.Linq
 				default:
 					return 0;
 			}
+		}
+
+		/// <summary>
+		/// Adds the parts of the predicate that SQL can do exactly to the WHERE clause and returns
+		/// the other parts, in their order.
+		/// </summary>
+		private static List<Expression> AddWhere(SqlSelect select, LambdaExpression predicate)
+		{
+			var rest = new List<Expression>();
+			foreach (Expression part in Conjuncts(predicate.Body))
+			{
+				string sql = select.Translate(part, predicate.Parameters[0]);
+				if (sql != null)
+					select.Where.Add(sql);
+				else
+					rest.Add(part);
+			}
+			return rest;
 		}
 
 		private static long Count(DataContext context, SqlSelect select)
