@@ -218,10 +218,9 @@ namespace DbLinq.Data.Linq
 				tracked.Key = tracked.Mapping.GetKey(tracked.Entity);
 				identityMap[tracked.Key] = tracked;
 			}
-			var inserted = pendingInserts.ToList();
-			pendingInserts.Clear();
-			foreach (var insert in inserted)
+			foreach (var insert in pendingInserts)
 				Attach(insert.Key, insert.Value);
+			pendingInserts.Clear();
 		}
 
 		private void Insert(IDbConnection conn, object entity, EntityMapping mapping)
