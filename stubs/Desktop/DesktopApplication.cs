@@ -38,13 +38,12 @@ namespace Desktop
 
         private readonly object state = new object();
         private readonly List<Pipeline> pipelines = new List<Pipeline>();
+        private readonly string userName;
+        private readonly int userId;
         private string lastOpenedDbGuid;
         private Guid? lockHolder;
         private Thread server;
         private volatile bool stopping;
-
-        public string UserName { get; private set; }
-        public int UserId { get; private set; }
 
         /// <summary>
         /// The application with userName signed in; userId is the user's client ID in the
@@ -52,8 +51,8 @@ namespace Desktop
         /// </summary>
         public DesktopApplication(string userName, int userId = 1)
         {
-            UserName = userName;
-            UserId = userId;
+            this.userName = userName;
+            this.userId = userId;
         }
 
         public static string LocalStorePath
@@ -99,7 +98,7 @@ namespace Desktop
                 pipelines.Add(new Pipeline { DbGuid = dbGuid, DisplayName = displayName, Expires = DateTime.UtcNow });
                 lastOpenedDbGuid = dbGuid;
             }
-            WriteToken();
+            writeToken();
             return dbGuid;
         }
 
@@ -109,18 +108,18 @@ namespace Desktop
             execute(connection, transaction,
                 "INSERT INTO UPTIME_LOCAL_SETTINGS (ID, NAME, VALUE, OWNER_ID, CREATED, MODIFIED) VALUES (@id, 'currentDatabaseId', @value, @owner, julianday('now'), julianday('now'))",
                 new SQLiteParameter("@id", Guid.NewGuid().ToString()), new SQLiteParameter("@value", dbGuid),
-                new SQLiteParameter("@owner", UserId));
+                new SQLiteParameter("@owner", userId));
             execute(connection, transaction,
                 "INSERT INTO UPTIME_SETTINGS (NAME, VALUE, CREATED, MODIFIED) VALUES ('ce_client_id', @value, julianday('now'), julianday('now'))",
-                new SQLiteParameter("@value", UserId.ToString()));
+                new SQLiteParameter("@value", userId.ToString()));
             // The user owns the pipeline: every right at its highest level (2, read and write).
             string rightsId = Guid.NewGuid().ToString();
             execute(connection, transaction,
                 "INSERT INTO MASTER_RIGHTS (ID, UPTIME_CLIENT_ID, ACCESS_ACCOUNTS_AND_CONTACTS, ACCESS_PRIVATE_ACCOUNTS_AND_CONTACTS, ACCESS_DOCUMENTS_EXT, ACCESS_PUBLIC_OPPTYS) VALUES (@id, @client, 2, 2, 2, 2)",
-                new SQLiteParameter("@id", rightsId), new SQLiteParameter("@client", UserId.ToString()));
+                new SQLiteParameter("@id", rightsId), new SQLiteParameter("@client", userId.ToString()));
             execute(connection, transaction,
                 "INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, EMAIL, MASTER_RIGHT_ID, IS_DELETED, CREATED, MODIFIED) VALUES (@id, @name, '', '', @rights, 0, julianday('now'), julianday('now'))",
-                new SQLiteParameter("@id", UserId), new SQLiteParameter("@name", UserName), new SQLiteParameter("@rights", rightsId));
+                new SQLiteParameter("@id", userId), new SQLiteParameter("@name", userName), new SQLiteParameter("@rights", rightsId));
         }
 
         private static void execute(SQLiteConnection connection, SQLiteTransaction transaction, string sql, params SQLiteParameter[] parameters)
@@ -145,14 +144,14 @@ namespace Desktop
                 pipeline.IsTrial = isTrial;
                 pipeline.Expires = expires;
             }
-            WriteToken();
+            writeToken();
         }
 
         /// <summary>
         /// Publishes the token: the user, valid for a day from now, with every pipeline this
         /// application holds; dbFileExists is read from the file system now.
         /// </summary>
-        public void WriteToken()
+        private void writeToken()
         {
             Token token;
             lock (state)
@@ -163,7 +162,7 @@ namespace Desktop
                     lastOpenedDbGuid = lastOpenedDbGuid,
                     expired = false,
                     productFamily = LocalContent.TargetProductFamily,
-                    userProfile = new UserProfile { firstname = UserName, user_id = UserId },
+                    userProfile = new UserProfile { firstname = userName, user_id = userId },
                     teamPipelines = pipelines.Select(x => new TeamPipeline
                     {
                         displayName = x.DisplayName,
@@ -184,7 +183,7 @@ namespace Desktop
         /// </summary>
         public void Start()
         {
-            WriteToken();
+            writeToken();
             stopping = false;
             server = new Thread(serve);
             server.IsBackground = true;
