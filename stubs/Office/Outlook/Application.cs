@@ -6,9 +6,8 @@
 // The add-in's own declarations (AddressEntry, Attachment(s), ItemProperties, the event
 // delegates) are the ones in 003_OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
 // these sources are compiled together with them.
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -426,4 +425,3 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 }
-#endif

@@ -1,8 +1,7 @@
 // Stand-in for the enumerations of the Outlook object model (Microsoft.Office.Interop.Outlook)
 // that the Outlook add-in reads and writes. Values are the numbers the add-in relies on.
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlDefaultFolders
@@ -62,4 +61,3 @@ namespace Microsoft.Office.Interop.Outlook
         olOwnTask = 2
     }
 }
-#endif

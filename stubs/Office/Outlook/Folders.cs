@@ -1,9 +1,8 @@
 // Stand-in for the Outlook stores and folders (Microsoft.Office.Interop.Outlook): Store,
 // Stores, MAPIFolder/Folder, Folders, Items, kept in memory. A store is created with its root
 // folder and the default folders (Deleted Items, Inbox, Calendar, Contacts, Tasks, Drafts).
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -380,4 +379,3 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 }
-#endif

@@ -3,9 +3,8 @@
 // entries, kept in memory. An item created with Items.Add belongs to its folder once it is saved;
 // saving gives it an EntryID and a new LastModificationTime; deleting moves it to Deleted Items.
 // Dates are kept in local time; 4501-01-01 stands for "no date", as in Outlook.
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -608,4 +607,3 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 }
-#endif

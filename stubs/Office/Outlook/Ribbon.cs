@@ -2,9 +2,8 @@
 // callback receives and the ribbon given to the onLoad callback. They implement the add-in's own
 // declarations of IRibbonControl and IRibbonUI (003 src/Microsoft/Office/Core/Office.cs), which
 // are embedded interop types that a host cannot compile against: a host creates these by name.
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.StandIn
@@ -32,4 +31,3 @@ namespace Microsoft.Office.StandIn
         }
     }
 }
-#endif
