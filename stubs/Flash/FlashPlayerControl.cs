@@ -1,9 +1,7 @@
 // Stand-in for the Flash player control (an ActiveX control on Windows) in which the Outlook
 // host shows the desktop application's pane movie. No movie runs here: the control loads a movie
-// file, keeps every function call the container makes into the movie (ExternalInterface XML,
-// <invoke name=".."><arguments>..</arguments></invoke>), and lets the host raise the calls the
-// movie makes out to its container (FlashCall).
-using System;
+// file and keeps every function call the container makes into the movie (ExternalInterface XML,
+// <invoke name=".."><arguments>..</arguments></invoke>).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,21 +11,6 @@ using System.Xml.Linq;
 
 namespace FlashPlayer
 {
-    public delegate void FlashCallEventHandler(object sender, FlashCallEventArgs e);
-
-    public class FlashCallEventArgs : EventArgs
-    {
-        public FlashCallEventArgs(string request)
-        {
-            this.request = request;
-        }
-
-        /// <summary>
-        /// The call the movie makes, as invoke XML.
-        /// </summary>
-        public string request { get; private set; }
-    }
-
     public class FlashPlayerControl : Control
     {
         /// <summary>
@@ -36,8 +19,6 @@ namespace FlashPlayer
         public const int Complete = 4;
 
         private readonly List<string> calls = new List<string>();
-
-        public event FlashCallEventHandler FlashCall;
 
         public int ReadyState { get; private set; }
 
@@ -74,16 +55,6 @@ namespace FlashPlayer
             lock (calls)
                 calls.Add(request);
             return "<undefined/>";
-        }
-
-        /// <summary>
-        /// The movie calls out to its container.
-        /// </summary>
-        public void RaiseFlashCall(string request)
-        {
-            var handler = FlashCall;
-            if (handler != null)
-                handler(this, new FlashCallEventArgs(request));
         }
     }
 }
