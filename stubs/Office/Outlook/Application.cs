@@ -2,7 +2,7 @@
 // Application, NameSpace, Explorers/Explorer, Inspectors/Inspector, Selection,
 // AttachmentSelection. Everything lives in memory: a session holds stores, stores hold folders,
 // folders hold items. A host (the example host or a test) drives it through the same members the
-// real object model offers (Explorers.Add, Explorer.AddToSelection, Inspectors.Add, ...).
+// real object model offers (Inspectors.Add).
 // The add-in's own declarations (AddressEntry, Attachment(s), ItemProperties, the event
 // delegates) are the ones in 003_OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
 // these sources are compiled together with them.
@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -82,16 +81,6 @@ namespace Microsoft.Office.Interop.Outlook
         public object ActiveWindow()
         {
             return activeWindow;
-        }
-
-        /// <summary>
-        /// Raised when the user opens the context menu of the attachments in attachments.
-        /// </summary>
-        public void ShowAttachmentContextMenu(AttachmentSelection attachments)
-        {
-            var handler = AttachmentContextMenuDisplay;
-            if (handler != null)
-                handler(new CommandBar(), attachments);
         }
 
         internal void Activate(object window)
@@ -206,7 +195,6 @@ namespace Microsoft.Office.Interop.Outlook
     public class Explorers
     {
         private readonly Application application;
-        private readonly List<Explorer> explorers = new List<Explorer>();
 
         internal Explorers(Application application)
         {
@@ -222,26 +210,25 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         public Explorer Add(MAPIFolder Folder)
         {
-            var explorer = new Explorer(application, Folder);
-            explorers.Add(explorer);
+            var explorer = new Explorer(Folder);
             var handler = NewExplorer;
             if (handler != null)
                 handler(explorer);
-            explorer.Activate();
+            Active = explorer;
+            application.Activate(explorer);
             return explorer;
         }
     }
 
+    /// <summary>
+    /// An explorer window; no host selects items or attachments in it, so its selections are empty.
+    /// </summary>
     public class Explorer
     {
-        private readonly Application application;
-        private readonly List<object> selection = new List<object>();
-        private List<Attachment> attachmentSelection = new List<Attachment>();
         private MAPIFolder currentFolder;
 
-        internal Explorer(Application application, MAPIFolder folder)
+        internal Explorer(MAPIFolder folder)
         {
-            this.application = application;
             currentFolder = folder;
         }
 
@@ -250,7 +237,7 @@ namespace Microsoft.Office.Interop.Outlook
         public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
 
         /// <summary>
-        /// Switching the folder empties the selection and raises FolderSwitch.
+        /// Switching the folder raises FolderSwitch.
         /// </summary>
         public MAPIFolder CurrentFolder
         {
@@ -258,8 +245,6 @@ namespace Microsoft.Office.Interop.Outlook
             set
             {
                 currentFolder = value;
-                selection.Clear();
-                attachmentSelection = new List<Attachment>();
                 var handler = FolderSwitch;
                 if (handler != null)
                     handler();
@@ -268,56 +253,18 @@ namespace Microsoft.Office.Interop.Outlook
 
         public Selection Selection
         {
-            get { return new Selection(selection.ToList()); }
+            get { return new Selection(new List<object>()); }
         }
 
         public AttachmentSelection AttachmentSelection
         {
-            get { return new AttachmentSelection(attachmentSelection.ToList()); }
-        }
-
-        public void Activate()
-        {
-            application.Explorers.Active = this;
-            application.Activate(this);
-        }
-
-        public void AddToSelection(object Item)
-        {
-            if (!selection.Contains(Item))
-                selection.Add(Item);
-            attachmentSelection = new List<Attachment>();
-            RaiseSelectionChange();
-        }
-
-        public void ClearSelection()
-        {
-            selection.Clear();
-            attachmentSelection = new List<Attachment>();
-            RaiseSelectionChange();
-        }
-
-        /// <summary>
-        /// Selects attachments of the selected item in the reading pane.
-        /// </summary>
-        public void SelectAttachments(params Attachment[] attachments)
-        {
-            attachmentSelection = attachments.ToList();
-            RaiseSelectionChange();
-        }
-
-        private void RaiseSelectionChange()
-        {
-            var handler = SelectionChange;
-            if (handler != null)
-                handler();
+            get { return new AttachmentSelection(new List<Attachment>()); }
         }
     }
 
     public class Inspectors
     {
         private readonly Application application;
-        private readonly List<Inspector> inspectors = new List<Inspector>();
 
         internal Inspectors(Application application)
         {
@@ -334,24 +281,23 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         public Inspector Add(object Item)
         {
-            var inspector = new Inspector(application, Item);
-            inspectors.Add(inspector);
+            var inspector = new Inspector(Item);
             var handler = NewInspector;
             if (handler != null)
                 handler(inspector);
-            inspector.Activate();
+            Active = inspector;
+            application.Activate(inspector);
             return inspector;
         }
     }
 
+    /// <summary>
+    /// An inspector window on one item; no host selects attachments in it.
+    /// </summary>
     public class Inspector
     {
-        private readonly Application application;
-        private List<Attachment> attachmentSelection = new List<Attachment>();
-
-        internal Inspector(Application application, object item)
+        internal Inspector(object item)
         {
-            this.application = application;
             CurrentItem = item;
         }
 
@@ -359,21 +305,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public AttachmentSelection AttachmentSelection
         {
-            get { return new AttachmentSelection(attachmentSelection.ToList()); }
-        }
-
-        public void Activate()
-        {
-            application.Inspectors.Active = this;
-            application.Activate(this);
-        }
-
-        /// <summary>
-        /// Selects attachments of the open item.
-        /// </summary>
-        public void SelectAttachments(params Attachment[] attachments)
-        {
-            attachmentSelection = attachments.ToList();
+            get { return new AttachmentSelection(new List<Attachment>()); }
         }
     }
 
