@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace Microsoft.Office.Tools
@@ -74,10 +73,7 @@ namespace Microsoft.Office.Tools
 		}
 	}
 
-	/// <summary>
-	/// A task pane: hidden when created; VisibleChanged is raised whenever Visible changes. A pane
-	/// whose window has been closed fails on Window with the COM error "object required".
-	/// </summary>
+	/// <summary>A task pane: hidden when created; VisibleChanged is raised whenever Visible changes.</summary>
 	public class CustomTaskPane : IDisposable
 	{
 		private readonly CustomTaskPaneCollection owner;
@@ -105,14 +101,7 @@ namespace Microsoft.Office.Tools
 
 		public object Window
 		{
-			get
-			{
-				CheckDisposed();
-				var standInWindow = window as Microsoft.Office.StandIn.IClosableWindow;
-				if (standInWindow != null && standInWindow.IsClosed)
-					throw new COMException("Object required", -2146827864);
-				return window;
-			}
+			get { CheckDisposed(); return window; }
 		}
 
 		public bool Visible

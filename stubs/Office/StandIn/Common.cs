@@ -11,12 +11,6 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.StandIn
 {
-	/// <summary>A window that a stand-in application closes with its document.</summary>
-	public interface IClosableWindow
-	{
-		bool IsClosed { get; }
-	}
-
 	internal static class HResults
 	{
 		public const int E_FAIL = -2147467259;
@@ -49,14 +43,10 @@ namespace Microsoft.Office.StandIn
 		}
 	}
 
-	/// <summary>
-	/// An open document whose contents are the bytes of a file on disk. A document that was never
-	/// saved has no file: its FullName is its bare name and its contents are empty.
-	/// </summary>
+	/// <summary>An open document whose contents are the bytes of a file on disk.</summary>
 	public abstract class FileBackedDocument
 	{
 		private string path;
-		private readonly string unsavedName;
 
 		protected FileBackedDocument(string path)
 		{
@@ -68,23 +58,13 @@ namespace Microsoft.Office.StandIn
 			this.path = path;
 		}
 
-		protected FileBackedDocument(string unsavedName, bool unsaved)
-		{
-			this.unsavedName = unsavedName;
-		}
-
 		public string Name
 		{
-			get { return path != null ? Path.GetFileName(path) : unsavedName; }
+			get { return Path.GetFileName(path); }
 		}
 
+		/// <summary>The backing file.</summary>
 		public string FullName
-		{
-			get { return path ?? unsavedName; }
-		}
-
-		/// <summary>The backing file, or null for a document that was never saved.</summary>
-		public string FilePath
 		{
 			get { return path; }
 		}
@@ -95,9 +75,7 @@ namespace Microsoft.Office.StandIn
 			if (string.IsNullOrEmpty(target))
 				throw new COMException("File name is empty", HResults.InvalidArgument);
 			target = Path.GetFullPath(target);
-			if (path == null)
-				File.WriteAllBytes(target, new byte[0]);
-			else if (!string.Equals(path, target, StringComparison.Ordinal))
+			if (!string.Equals(path, target, StringComparison.Ordinal))
 				File.Copy(path, target, true);
 		}
 
@@ -110,7 +88,7 @@ namespace Microsoft.Office.StandIn
 
 		protected string Extension
 		{
-			get { return path == null ? string.Empty : Path.GetExtension(path).ToLowerInvariant(); }
+			get { return Path.GetExtension(path).ToLowerInvariant(); }
 		}
 	}
 

@@ -10,12 +10,7 @@ using Microsoft.Office.Interop.Excel;
 
 namespace Microsoft.Office.StandIn
 {
-	/// <summary>
-	/// Excel: Open deactivates the active workbook and activates the new one; Save raises
-	/// WorkbookBeforeSave; Close raises WorkbookBeforeClose (which may cancel), then
-	/// WorkbookDeactivate while the workbook still counts as open, removes it and activates the
-	/// last remaining workbook.
-	/// </summary>
+	/// <summary>Excel: Open deactivates the active workbook and activates the new one.</summary>
 	public class ExcelApplication : Microsoft.Office.Interop.Excel.Application
 	{
 		private readonly List<OpenWorkbook> workbooks = new List<OpenWorkbook>();
@@ -49,79 +44,18 @@ namespace Microsoft.Office.StandIn
 			get { return active == null ? null : active.ActiveCell; }
 		}
 
-		public IList<OpenWorkbook> OpenWorkbooks
-		{
-			get { return workbooks.AsReadOnly(); }
-		}
-
 		public OpenWorkbook Open(string path)
 		{
 			var workbook = new OpenWorkbook(path);
 			workbooks.Add(workbook);
-			Activate(workbook);
-			return workbook;
-		}
-
-		public void Activate(OpenWorkbook workbook)
-		{
-			if (!workbooks.Contains(workbook))
-				throw new InvalidOperationException("The workbook is not open.");
-			if (active == workbook)
-				return;
-			if (active != null)
-				RaiseDeactivate(active);
+			var deactivate = WorkbookDeactivate;
+			if (active != null && deactivate != null)
+				deactivate(active);
 			active = workbook;
 			var handler = WorkbookActivate;
 			if (handler != null)
 				handler(workbook);
-		}
-
-		/// <summary>Returns false when a WorkbookBeforeSave handler cancels the save.</summary>
-		public bool Save(OpenWorkbook workbook)
-		{
-			bool cancel = false;
-			var handler = WorkbookBeforeSave;
-			if (handler != null)
-				handler(workbook, false, ref cancel);
-			return !cancel;
-		}
-
-		/// <summary>Returns false when a WorkbookBeforeClose handler cancels the close.</summary>
-		public bool Close(OpenWorkbook workbook)
-		{
-			if (!workbooks.Contains(workbook))
-				throw new InvalidOperationException("The workbook is not open.");
-			bool cancel = false;
-			var handler = WorkbookBeforeClose;
-			if (handler != null)
-				handler(workbook, ref cancel);
-			if (cancel)
-				return false;
-			if (active == workbook)
-			{
-				RaiseDeactivate(workbook);
-				active = null;
-			}
-			workbooks.Remove(workbook);
-			if (active == null && workbooks.Count > 0)
-				Activate(workbooks[workbooks.Count - 1]);
-			return true;
-		}
-
-		/// <summary>Closes every workbook, the active one first; stops (false) when one close is cancelled.</summary>
-		public bool Quit()
-		{
-			while (workbooks.Count > 0)
-				if (!Close(active ?? workbooks[workbooks.Count - 1]))
-					return false;
-			return true;
-		}
-
-		private void RaiseDeactivate(OpenWorkbook workbook)
-		{
-			var handler = WorkbookDeactivate;
-			if (handler != null)
-				handler(workbook);
+			return workbook;
 		}
 
 		private class WorkbookCount : Workbooks
@@ -141,12 +75,13 @@ namespace Microsoft.Office.StandIn
 	}
 
 	/// <summary>
-	/// A workbook: its file's bytes, and in memory its worksheets' cell values, names and custom
-	/// properties. It starts with one worksheet, "Sheet1", whose cell A1 is selected.
+	/// A workbook: its file's bytes, and in memory its worksheet's cell values, names and custom
+	/// properties. It has one worksheet, "Sheet1", whose cell A1 is selected at first.
 	/// </summary>
 	public class OpenWorkbook : FileBackedDocument, Workbook
 	{
-		private readonly List<string> sheets = new List<string> { "Sheet1" };
+		internal const string SheetName = "Sheet1";
+
 		private readonly Dictionary<string, object> cells = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private readonly WorkbookNames names;
 		private readonly DocumentPropertyCollection customProperties = new DocumentPropertyCollection();
@@ -156,7 +91,7 @@ namespace Microsoft.Office.StandIn
 			: base(path)
 		{
 			names = new WorkbookNames(this);
-			activeCell = new CellRange(this, "Sheet1", "$A$1");
+			activeCell = new CellRange(this, "$A$1");
 		}
 
 		public XlFileFormat FileFormat
@@ -209,32 +144,13 @@ namespace Microsoft.Office.StandIn
 			get { return activeCell; }
 		}
 
-		public IList<string> Worksheets
-		{
-			get { return sheets.AsReadOnly(); }
-		}
-
-		public void AddWorksheet(string name)
-		{
-			if (string.IsNullOrEmpty(name) || sheets.Contains(name, StringComparer.OrdinalIgnoreCase))
-				throw new InvalidOperationException("Invalid or duplicate worksheet name.");
-			sheets.Add(name);
-		}
-
-		/// <summary>Selects a cell by its A1 address ("B2", "$B$2", or "Sheet2!B2" for another worksheet).</summary>
+		/// <summary>Selects a cell by its A1 address ("B2" or "$B$2").</summary>
 		public void Select(string address)
 		{
-			activeCell = Cell(address);
-		}
-
-		/// <summary>The cell at an A1 address; without a worksheet name it is on the active cell's worksheet.</summary>
-		internal CellRange Cell(string address)
-		{
-			var m = Regex.Match(address ?? string.Empty, @"^(?:'?([^!']+)'?!)?\$?([A-Za-z]{1,3})\$?([1-9][0-9]*)$");
-			string sheet = m.Success && m.Groups[1].Success ? sheets.FirstOrDefault(x => string.Equals(x, m.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) : activeCell.Worksheet.Name;
-			if (!m.Success || sheet == null)
+			var m = Regex.Match(address ?? string.Empty, @"^\$?([A-Za-z]{1,3})\$?([1-9][0-9]*)$");
+			if (!m.Success)
 				throw new COMException("Exception from HRESULT: 0x800A03EC", -2146827284);
-			return new CellRange(this, sheet, "$" + m.Groups[2].Value.ToUpperInvariant() + "$" + m.Groups[3].Value);
+			activeCell = new CellRange(this, "$" + m.Groups[1].Value.ToUpperInvariant() + "$" + m.Groups[2].Value);
 		}
 
 		internal Dictionary<string, object> Cells
@@ -246,12 +162,10 @@ namespace Microsoft.Office.StandIn
 	public class CellRange : Microsoft.Office.Interop.Excel.Range
 	{
 		private readonly OpenWorkbook workbook;
-		private readonly string sheet;
 
-		internal CellRange(OpenWorkbook workbook, string sheet, string address)
+		internal CellRange(OpenWorkbook workbook, string address)
 		{
 			this.workbook = workbook;
-			this.sheet = sheet;
 			Address = address;
 		}
 
@@ -265,7 +179,7 @@ namespace Microsoft.Office.StandIn
 
 		public Worksheet Worksheet
 		{
-			get { return new WorksheetRef(sheet); }
+			get { return new WorksheetRef(); }
 		}
 
 		public object Value2
@@ -273,30 +187,23 @@ namespace Microsoft.Office.StandIn
 			get
 			{
 				object value;
-				return workbook.Cells.TryGetValue(Key, out value) ? value : null;
+				return workbook.Cells.TryGetValue(Address, out value) ? value : null;
 			}
 			set
 			{
 				if (value == null)
-					workbook.Cells.Remove(Key);
+					workbook.Cells.Remove(Address);
 				else
-					workbook.Cells[Key] = value;
+					workbook.Cells[Address] = value;
 			}
-		}
-
-		private string Key
-		{
-			get { return sheet + "!" + Address; }
 		}
 
 		private class WorksheetRef : Worksheet
 		{
-			public WorksheetRef(string name)
+			public string Name
 			{
-				Name = name;
+				get { return OpenWorkbook.SheetName; }
 			}
-
-			public string Name { get; private set; }
 		}
 	}
 
@@ -314,20 +221,13 @@ namespace Microsoft.Office.StandIn
 			this.workbook = workbook;
 		}
 
-		public int Count
-		{
-			get { return names.Count; }
-		}
-
-		/// <param name="RefersTo">A cell of this workbook, or a reference such as "=Sheet1!$B$2".</param>
+		/// <param name="RefersTo">A cell of this workbook.</param>
 		public Name Add(object Name, object RefersTo)
 		{
 			string name = Name as string;
 			if (name == null || !Regex.IsMatch(name, @"^[\p{L}_\\][\p{L}\p{Nd}_.\\]*$"))
 				throw new COMException("The syntax of this name isn't correct.", -2146827284);
 			var cell = RefersTo as CellRange;
-			if (cell == null && RefersTo is string)
-				cell = workbook.Cell(((string)RefersTo).TrimStart('='));
 			if (cell == null || cell.Workbook != workbook)
 				throw new COMException("Invalid procedure call or argument", HResults.InvalidArgument);
 

@@ -8,10 +8,7 @@ using Microsoft.Office.Interop.PowerPoint;
 
 namespace Microsoft.Office.StandIn
 {
-	/// <summary>
-	/// PowerPoint: Open and Activate raise WindowActivate for the presentation's window; Close
-	/// closes the window and activates the last remaining presentation.
-	/// </summary>
+	/// <summary>PowerPoint: Open makes the presentation active and raises WindowActivate for its window.</summary>
 	public class PowerPointApplication : Microsoft.Office.Interop.PowerPoint.Application
 	{
 		private readonly List<OpenPresentation> presentations = new List<OpenPresentation>();
@@ -41,11 +38,6 @@ namespace Microsoft.Office.StandIn
 			}
 		}
 
-		public IList<OpenPresentation> OpenPresentations
-		{
-			get { return presentations.AsReadOnly(); }
-		}
-
 		/// <summary>The active presentation's window, or null when none is open.</summary>
 		public PresentationWindow ActiveWindow
 		{
@@ -56,31 +48,11 @@ namespace Microsoft.Office.StandIn
 		{
 			var presentation = new OpenPresentation(path);
 			presentations.Add(presentation);
-			Activate(presentation);
-			return presentation;
-		}
-
-		public void Activate(OpenPresentation presentation)
-		{
-			if (!presentations.Contains(presentation))
-				throw new InvalidOperationException("The presentation is not open.");
 			active = presentation;
 			var handler = WindowActivate;
 			if (handler != null)
 				handler(presentation, presentation.Window);
-		}
-
-		public void Close(OpenPresentation presentation)
-		{
-			if (!presentations.Remove(presentation))
-				throw new InvalidOperationException("The presentation is not open.");
-			presentation.Window.IsClosed = true;
-			if (active == presentation)
-			{
-				active = null;
-				if (presentations.Count > 0)
-					Activate(presentations[presentations.Count - 1]);
-			}
+			return presentation;
 		}
 
 		private class PresentationList : Presentations
@@ -104,15 +76,13 @@ namespace Microsoft.Office.StandIn
 		}
 	}
 
-	public class PresentationWindow : DocumentWindow, IClosableWindow
+	public class PresentationWindow : DocumentWindow
 	{
-		public bool IsClosed { get; internal set; }
 	}
 
 	/// <summary>
 	/// A presentation. SaveCopyAs writes the file's bytes in its own format (ppSaveAsDefault, or the
-	/// format the file already has); other formats are not converted. In protected view it fails
-	/// with the COM error PowerPoint gives there.
+	/// format the file already has); other formats are not converted.
 	/// </summary>
 	public class OpenPresentation : FileBackedDocument, Presentation
 	{
@@ -124,13 +94,8 @@ namespace Microsoft.Office.StandIn
 
 		public PresentationWindow Window { get; private set; }
 
-		/// <summary>Set by the host or a test to open the file as PowerPoint's protected view would.</summary>
-		public bool ProtectedView { get; set; }
-
 		public void SaveCopyAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts)
 		{
-			if (ProtectedView)
-				throw new COMException("Presentation.SaveCopyAs : An error occurred while PowerPoint was saving the file.", HResults.E_FAIL);
 			bool ownFormat = FileFormat == PpSaveAsFileType.ppSaveAsDefault
 				|| (FileFormat == PpSaveAsFileType.ppSaveAsPresentation && Extension == ".ppt");
 			if (!ownFormat)

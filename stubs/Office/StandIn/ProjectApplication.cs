@@ -6,18 +6,12 @@ using Microsoft.Office.Interop.MSProject;
 
 namespace Microsoft.Office.StandIn
 {
-	/// <summary>
-	/// Project: Open and Activate raise PaneActivate; NewProject raises NewProject and then
-	/// PaneActivate; Close raises ProjectBeforeClose (which may cancel) and activates the last
-	/// remaining project.
-	/// </summary>
+	/// <summary>Project: Open makes the project active and raises PaneActivate.</summary>
 	public class ProjectApplication : Microsoft.Office.Interop.MSProject.Application
 	{
 		private readonly List<OpenProject> projects = new List<OpenProject>();
 		private readonly ProjectCount projectCount;
 		private OpenProject active;
-		private _EProjectApp2_NewProjectEventHandler newProject;
-		private int newProjects;
 
 		public ProjectApplication()
 		{
@@ -26,12 +20,7 @@ namespace Microsoft.Office.StandIn
 
 		public event _EProjectApp2_PaneActivateEventHandler PaneActivate;
 		public event _EProjectApp2_ProjectBeforeCloseEventHandler ProjectBeforeClose;
-
-		event _EProjectApp2_NewProjectEventHandler _EProjectApp2_Event.NewProject
-		{
-			add { newProject += value; }
-			remove { newProject -= value; }
-		}
+		public event _EProjectApp2_NewProjectEventHandler NewProject;
 
 		public Projects Projects
 		{
@@ -49,61 +38,15 @@ namespace Microsoft.Office.StandIn
 			}
 		}
 
-		public IList<OpenProject> OpenProjects
-		{
-			get { return projects.AsReadOnly(); }
-		}
-
 		public OpenProject Open(string path)
 		{
 			var project = new OpenProject(path);
 			projects.Add(project);
-			Activate(project);
-			return project;
-		}
-
-		/// <summary>A new project named "Project&lt;n&gt;" with no file until it is saved.</summary>
-		public OpenProject NewProject()
-		{
-			var project = new OpenProject("Project" + (++newProjects), true);
-			projects.Add(project);
-			active = project;
-			var handler = newProject;
-			if (handler != null)
-				handler(project);
-			Activate(project);
-			return project;
-		}
-
-		public void Activate(OpenProject project)
-		{
-			if (!projects.Contains(project))
-				throw new InvalidOperationException("The project is not open.");
 			active = project;
 			var handler = PaneActivate;
 			if (handler != null)
 				handler();
-		}
-
-		/// <summary>Returns false when a ProjectBeforeClose handler cancels the close.</summary>
-		public bool Close(OpenProject project)
-		{
-			if (!projects.Contains(project))
-				throw new InvalidOperationException("The project is not open.");
-			bool cancel = false;
-			var handler = ProjectBeforeClose;
-			if (handler != null)
-				handler(project, ref cancel);
-			if (cancel)
-				return false;
-			projects.Remove(project);
-			if (active == project)
-			{
-				active = null;
-				if (projects.Count > 0)
-					Activate(projects[projects.Count - 1]);
-			}
-			return true;
+			return project;
 		}
 
 		private class ProjectCount : Projects
@@ -122,16 +65,11 @@ namespace Microsoft.Office.StandIn
 		}
 	}
 
-	/// <summary>A project; SaveAs writes its bytes (none for a new project) to Name and binds it to that file.</summary>
+	/// <summary>A project; SaveAs writes its bytes to Name and binds it to that file.</summary>
 	public class OpenProject : FileBackedDocument, Project
 	{
 		internal OpenProject(string path)
 			: base(path)
-		{
-		}
-
-		internal OpenProject(string name, bool unsaved)
-			: base(name, unsaved)
 		{
 		}
 
