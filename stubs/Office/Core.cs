@@ -67,8 +67,6 @@ namespace Microsoft.Office.Core
 
 	public interface CustomXMLPart
 	{
-		string Id { get; }
-		string XML { get; }
 		CustomXMLPrefixMappings NamespaceManager { get; }
 		CustomXMLNode SelectSingleNode(string XPath);
 		void AddNode(CustomXMLNode Parent, string Name, string NamespaceURI, CustomXMLNode NextSibling, MsoCustomXMLNodeType NodeType, string NodeValue);

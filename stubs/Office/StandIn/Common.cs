@@ -97,21 +97,12 @@ namespace Microsoft.Office.StandIn
 	{
 		private readonly List<DocumentPropertyEntry> properties = new List<DocumentPropertyEntry>();
 
-		public int Count
-		{
-			get { return properties.Count; }
-		}
-
-		/// <summary>By name, or by 1-based position.</summary>
+		/// <summary>By name.</summary>
 		public DocumentProperty this[object Index]
 		{
 			get
 			{
-				DocumentPropertyEntry found = null;
-				if (Index is string)
-					found = properties.FirstOrDefault(x => string.Equals(x.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
-				else if (Index is int && (int)Index >= 1 && (int)Index <= properties.Count)
-					found = properties[(int)Index - 1];
+				DocumentPropertyEntry found = properties.FirstOrDefault(x => string.Equals(x.Name, Index as string, StringComparison.OrdinalIgnoreCase));
 				if (found == null)
 					throw new COMException("Invalid procedure call or argument", HResults.InvalidArgument);
 				return found;
@@ -185,11 +176,6 @@ namespace Microsoft.Office.StandIn
 			parts = selection.ToList();
 		}
 
-		public int Count
-		{
-			get { return parts.Count; }
-		}
-
 		public CustomXMLPart Add(string XML, object SchemaCollection)
 		{
 			var part = new CustomXmlPartEntry(XML);
@@ -226,10 +212,7 @@ namespace Microsoft.Office.StandIn
 				throw new COMException(ex.Message, HResults.E_FAIL);
 			}
 			namespaceManager = new PrefixMappings(document.NameTable);
-			Id = "{" + Guid.NewGuid().ToString().ToUpperInvariant() + "}";
 		}
-
-		public string Id { get; private set; }
 
 		public string XML
 		{
