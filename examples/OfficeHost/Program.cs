@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using FlashPlayer;
-using Microsoft.Office.Core;
 using Microsoft.Office.StandIn;
 using Microsoft.Office.Tools;
 
@@ -126,8 +125,9 @@ namespace OfficeHost
 				Console.Error.WriteLine(settings["dllname"] + " not found; build it or name its folder with --addins.");
 				return 3;
 			}
+			string initClass = settings["rootnamespace"] + "." + settings["initclassname"];
 			if (host.Application == null) // Outlook: its application comes from the add-in
-				return RunOutlook(dllPath, settings, ribbonId ?? host.RibbonId, lcid, addinVersion, addinsDir, plugins, callbacks);
+				return RunOutlook(dllPath, initClass, ribbonId ?? host.RibbonId, lcid, addinVersion, addinsDir, plugins, callbacks);
 
 			object init;
 			object ribbon;
@@ -136,25 +136,14 @@ namespace OfficeHost
 			try
 			{
 				Assembly addin = LoadAddin(dllPath);
-				Console.WriteLine("Loaded " + dllPath);
-				Type initType = addin.GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
-				var addIn = new HostAddIn
+				init = NewPluginInit(addin.GetType(initClass, true), new HostAddIn
 				{
 					application = host.Application,
 					lcid = lcid,
 					CustomTaskPanes = new CustomTaskPaneCollection(host.ActiveWindow)
-				};
-				init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+				});
 				int version = int.Parse(officeVersion.Split('.')[0]);
-				ribbon = initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, new object[] { version });
-				Console.WriteLine("Ribbon: " + ribbon.GetType().FullName);
-
-				// As Office does: the custom UI is read once, then its onLoad callback gets the ribbon.
-				customUI = XDocument.Parse(((IRibbonExtensibility)ribbon).GetCustomUI(host.RibbonId));
-				string onLoad = (string)customUI.Root.Attribute("onLoad");
-				if (onLoad != null)
-					ribbon.GetType().GetMethod(onLoad).Invoke(ribbon, new object[] { ribbonUI });
-
+				ribbon = LoadRibbon(init, new object[] { version }, host.RibbonId, ribbonUI, out customUI);
 				CallIfPresent(init, "ThisAddIn_Startup");
 				if (open != null)
 				{
@@ -168,20 +157,8 @@ namespace OfficeHost
 				return 1;
 			}
 
-			bool allDone = true;
-			foreach (string callback in callbacks)
-				allDone &= RunCallback(ribbon, customUI, host.RibbonId, callback, id => new RibbonControl(id));
-			Console.WriteLine("Ribbon invalidated " + ribbonUI.InvalidateCount + " time(s).");
-
-			try
-			{
-				CallIfPresent(init, "ThisAddIn_Shutdown");
-			}
-			catch (Exception ex)
-			{
-				Console.WriteLine("Shutdown failed: " + Unwrap(ex));
-				allDone = false;
-			}
+			bool allDone = RunCallbacks(ribbon, customUI, host.RibbonId, callbacks, id => new RibbonControl(id), ribbonUI);
+			allDone &= Stop("Shutdown", () => CallIfPresent(init, "ThisAddIn_Shutdown"));
 			return allDone ? 0 : 1;
 		}
 
@@ -227,7 +204,7 @@ namespace OfficeHost
 		/// controls are created from its assembly. The add-in starts when Outlook's explorer is
 		/// created and stops with Stop().
 		/// </summary>
-		private static int RunOutlook(string dllPath, Dictionary<string, string> settings, string ribbonId, int lcid,
+		private static int RunOutlook(string dllPath, string initClass, string ribbonId, int lcid,
 			string addinVersion, string addinsDir, bool plugins, List<string> callbacks)
 		{
 			object init;
@@ -238,34 +215,23 @@ namespace OfficeHost
 			try
 			{
 				Assembly addin = LoadAddin(dllPath);
-				Console.WriteLine("Loaded " + dllPath);
 				object application = Activator.CreateInstance(addin.GetType("Microsoft.Office.Interop.Outlook.Application", true));
 				MethodInfo activeWindow = application.GetType().GetMethod("ActiveWindow");
 				var flashContainer = new UserControl();
 				flashContainer.Controls.Add(new FlashPlayerControl { Dock = DockStyle.Fill });
-				var addIn = new OutlookAddIn
+				init = NewPluginInit(addin.GetType(initClass, true), new OutlookAddIn
 				{
 					application = application,
 					lcid = lcid,
 					flashContainer = flashContainer,
 					CustomTaskPanes = new CustomTaskPaneCollection(() => activeWindow.Invoke(application, null))
-				};
-				Type initType = addin.GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
-				init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
-				ribbon = initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, null);
-				Console.WriteLine("Ribbon: " + ribbon.GetType().FullName);
-
-				// An unknown ribbon id gets no custom UI; the callbacks are then called by name.
-				string xml = GetCustomUI(ribbon, ribbonId);
-				customUI = xml.Length == 0 ? new XDocument(new XElement("customUI")) : XDocument.Parse(xml);
+				});
 				ribbonUI = Activator.CreateInstance(addin.GetType("Microsoft.Office.StandIn.OutlookRibbonUI", true));
-				string onLoad = (string)customUI.Root.Attribute("onLoad");
-				if (onLoad != null)
-					ribbon.GetType().GetMethod(onLoad).Invoke(ribbon, new object[] { ribbonUI });
+				ribbon = LoadRibbon(init, null, ribbonId, ribbonUI, out customUI);
 				Type controlType = addin.GetType("Microsoft.Office.StandIn.OutlookRibbonControl", true);
 				newControl = id => Activator.CreateInstance(controlType, id);
 
-				initType.GetMethod("ExplorerCreated").Invoke(init, new object[] { true });
+				init.GetType().GetMethod("ExplorerCreated").Invoke(init, new object[] { true });
 			}
 			catch (Exception ex)
 			{
@@ -274,19 +240,8 @@ namespace OfficeHost
 			}
 
 			bool allDone = !plugins || RunPlugins(lcid, addinVersion, addinsDir);
-			foreach (string callback in callbacks)
-				allDone &= RunCallback(ribbon, customUI, ribbonId, callback, newControl);
-			Console.WriteLine("Ribbon invalidated " + ribbonUI.GetType().GetProperty("InvalidateCount").GetValue(ribbonUI, null) + " time(s).");
-
-			try
-			{
-				init.GetType().GetMethod("Stop").Invoke(init, null);
-			}
-			catch (Exception ex)
-			{
-				Console.WriteLine("Stop failed: " + Unwrap(ex));
-				allDone = false;
-			}
+			allDone &= RunCallbacks(ribbon, customUI, ribbonId, callbacks, newControl, ribbonUI);
+			allDone &= Stop("Stop", () => init.GetType().GetMethod("Stop").Invoke(init, null));
 			return allDone ? 0 : 1;
 		}
 
@@ -306,14 +261,12 @@ namespace OfficeHost
 			try
 			{
 				Assembly plugins = LoadAddin(dllPath);
-				Console.WriteLine("Loaded " + dllPath);
-				var addIn = new HostAddIn
+				Type initType = plugins.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit", true);
+				object init = NewPluginInit(initType, new HostAddIn
 				{
 					application = Activator.CreateInstance(plugins.GetType("Microsoft.Office.Interop.Outlook.Application", true)),
 					lcid = lcid
-				};
-				Type initType = plugins.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit", true);
-				object init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+				});
 				try
 				{
 					object compatible = initType.GetMethod("CheckVersionCompatibility").Invoke(init, new object[] { addinVersion });
@@ -368,7 +321,57 @@ namespace OfficeHost
 				string candidate = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
 				return File.Exists(candidate) ? Assembly.LoadFrom(candidate) : null;
 			};
-			return Assembly.LoadFrom(dllPath);
+			Assembly addin = Assembly.LoadFrom(dllPath);
+			Console.WriteLine("Loaded " + dllPath);
+			return addin;
+		}
+
+		/// <summary>The add-in's PluginInit, created with the host add-in object (its constructor need not be public).</summary>
+		private static object NewPluginInit(Type initType, HostAddIn addIn)
+		{
+			return Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { addIn }, null);
+		}
+
+		/// <summary>
+		/// Takes the add-in's ribbon and, as Office does, reads its custom UI once and hands the
+		/// ribbon UI to the onLoad callback the UI names. An unknown ribbon id gets no custom UI; the
+		/// callbacks are then called by name.
+		/// </summary>
+		private static object LoadRibbon(object init, object[] arguments, string ribbonId, object ribbonUI, out XDocument customUI)
+		{
+			object ribbon = init.GetType().GetMethod("CreateRibbonExtensibilityObject").Invoke(init, arguments);
+			Console.WriteLine("Ribbon: " + ribbon.GetType().FullName);
+			string xml = GetCustomUI(ribbon, ribbonId);
+			customUI = xml.Length == 0 ? new XDocument(new XElement("customUI")) : XDocument.Parse(xml);
+			string onLoad = (string)customUI.Root.Attribute("onLoad");
+			if (onLoad != null)
+				ribbon.GetType().GetMethod(onLoad).Invoke(ribbon, new object[] { ribbonUI });
+			return ribbon;
+		}
+
+		/// <summary>Calls the callbacks named on the command line, then reports how often the ribbon was asked to redraw.</summary>
+		private static bool RunCallbacks(object ribbon, XDocument customUI, string ribbonId, List<string> callbacks, Func<string, object> newControl, object ribbonUI)
+		{
+			bool allDone = true;
+			foreach (string callback in callbacks)
+				allDone &= RunCallback(ribbon, customUI, ribbonId, callback, newControl);
+			Console.WriteLine("Ribbon invalidated " + ribbonUI.GetType().GetProperty("InvalidateCount").GetValue(ribbonUI, null) + " time(s).");
+			return allDone;
+		}
+
+		/// <summary>Stops the add-in; false when that fails.</summary>
+		private static bool Stop(string name, Action stop)
+		{
+			try
+			{
+				stop();
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(name + " failed: " + Unwrap(ex));
+				return false;
+			}
 		}
 
 		private static void CallIfPresent(object init, string name)
