@@ -96,14 +96,15 @@ namespace Microsoft.Office.Interop.Outlook
         internal NameSpace(string defaultStoreFilePath)
         {
             DefaultStore = AddStore(defaultStoreFilePath);
-            ExchangeConnectionMode = OlExchangeConnectionMode.olNoExchange;
         }
 
         /// <summary>
-        /// A session without an Exchange account reports olNoExchange; a host may set the other
-        /// modes to stand for an offline Exchange connection.
+        /// The session has no Exchange account, only data files.
         /// </summary>
-        public OlExchangeConnectionMode ExchangeConnectionMode { get; set; }
+        public OlExchangeConnectionMode ExchangeConnectionMode
+        {
+            get { return OlExchangeConnectionMode.olNoExchange; }
+        }
 
         public Store DefaultStore { get; private set; }
 
