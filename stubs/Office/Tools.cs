@@ -80,7 +80,6 @@ namespace Microsoft.Office.Tools
 		private readonly UserControl control;
 		private readonly object window;
 		private bool visible;
-		private int width;
 		private Microsoft.Office.Core.MsoCTPDockPosition dockPosition = Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionRight;
 		private bool disposed;
 
@@ -89,7 +88,6 @@ namespace Microsoft.Office.Tools
 			this.owner = owner;
 			this.control = control;
 			this.window = window;
-			this.width = control.Width;
 		}
 
 		public event EventHandler VisibleChanged;
@@ -127,13 +125,8 @@ namespace Microsoft.Office.Tools
 
 		public int Width
 		{
-			get { CheckDisposed(); return width; }
-			set
-			{
-				CheckDisposed();
-				width = value;
-				control.Width = value;
-			}
+			get { CheckDisposed(); return control.Width; }
+			set { CheckDisposed(); control.Width = value; }
 		}
 
 		public void Dispose()
