@@ -1,4 +1,4 @@
-// Stands in for the Excel application: in-memory workbooks backed by files, with worksheets of cell values, names and custom properties.
+// Stands in for the Excel application: in-memory workbooks backed by files, with a worksheet of cell values, names and custom properties.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stands in for the MS Project application: in-memory projects backed by files (or new, unsaved ones).
+// Stands in for the MS Project application: in-memory projects backed by files.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
