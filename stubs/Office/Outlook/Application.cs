@@ -19,6 +19,7 @@ namespace Microsoft.Office.Interop.Outlook
 {
     public class Application
     {
+        private readonly Explorer explorer;
         private object activeWindow;
 
         /// <summary>
@@ -34,9 +35,10 @@ namespace Microsoft.Office.Interop.Outlook
         {
             Version = version;
             Session = new NameSpace(defaultStoreFilePath);
-            Explorers = new Explorers(this);
+            Explorers = new Explorers();
             Inspectors = new Inspectors(this);
-            Explorers.Add(Session.DefaultStore.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            explorer = new Explorer(Session.DefaultStore.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            activeWindow = explorer;
         }
 
         public string Version { get; private set; }
@@ -60,11 +62,11 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         /// <summary>
-        /// The most recently activated explorer, or null when none is open.
+        /// The explorer the application opens with; no other is opened.
         /// </summary>
         public Explorer ActiveExplorer()
         {
-            return Explorers.Active;
+            return explorer;
         }
 
         /// <summary>
@@ -193,32 +195,16 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    /// <summary>
+    /// The explorer windows: no host opens one besides the one the application opens with.
+    /// </summary>
     public class Explorers
     {
-        private readonly Application application;
-
-        internal Explorers(Application application)
+        internal Explorers()
         {
-            this.application = application;
         }
 
         public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
-
-        internal Explorer Active { get; set; }
-
-        /// <summary>
-        /// Opens a new explorer window on Folder and makes it the active window.
-        /// </summary>
-        public Explorer Add(MAPIFolder Folder)
-        {
-            var explorer = new Explorer(Folder);
-            var handler = NewExplorer;
-            if (handler != null)
-                handler(explorer);
-            Active = explorer;
-            application.Activate(explorer);
-            return explorer;
-        }
     }
 
     /// <summary>
