@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace Microsoft.Office.Tools
@@ -74,17 +73,13 @@ namespace Microsoft.Office.Tools
 		}
 	}
 
-	/// <summary>
-	/// A task pane: hidden when created; VisibleChanged is raised whenever Visible changes. A pane
-	/// whose window has been closed fails on Window with the COM error "object required".
-	/// </summary>
+	/// <summary>A task pane: hidden when created; VisibleChanged is raised whenever Visible changes.</summary>
 	public class CustomTaskPane : IDisposable
 	{
 		private readonly CustomTaskPaneCollection owner;
 		private readonly UserControl control;
 		private readonly object window;
 		private bool visible;
-		private int width;
 		private Microsoft.Office.Core.MsoCTPDockPosition dockPosition = Microsoft.Office.Core.MsoCTPDockPosition.msoCTPDockPositionRight;
 		private bool disposed;
 
@@ -93,7 +88,6 @@ namespace Microsoft.Office.Tools
 			this.owner = owner;
 			this.control = control;
 			this.window = window;
-			this.width = control.Width;
 		}
 
 		public event EventHandler VisibleChanged;
@@ -105,14 +99,7 @@ namespace Microsoft.Office.Tools
 
 		public object Window
 		{
-			get
-			{
-				CheckDisposed();
-				var standInWindow = window as Microsoft.Office.StandIn.IClosableWindow;
-				if (standInWindow != null && standInWindow.IsClosed)
-					throw new COMException("Object required", -2146827864);
-				return window;
-			}
+			get { CheckDisposed(); return window; }
 		}
 
 		public bool Visible
@@ -138,13 +125,8 @@ namespace Microsoft.Office.Tools
 
 		public int Width
 		{
-			get { CheckDisposed(); return width; }
-			set
-			{
-				CheckDisposed();
-				width = value;
-				control.Width = value;
-			}
+			get { CheckDisposed(); return control.Width; }
+			set { CheckDisposed(); control.Width = value; }
 		}
 
 		public void Dispose()

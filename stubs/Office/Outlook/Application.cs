@@ -2,25 +2,24 @@
 // Application, NameSpace, Explorers/Explorer, Inspectors/Inspector, Selection,
 // AttachmentSelection. Everything lives in memory: a session holds stores, stores hold folders,
 // folders hold items. A host (the example host or a test) drives it through the same members the
-// real object model offers (Explorers.Add, Explorer.AddToSelection, Inspectors.Add, ...).
+// real object model offers (Inspectors.Add).
 // The add-in's own declarations (AddressEntry, Attachment(s), ItemProperties, the event
 // delegates) are the ones in 003_OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
 // these sources are compiled together with them.
-// Compiled into the Outlook add-ins only (OUTLOOK_STANDIN), together with 003's own Outlook
-// declarations; the Office stand-in assembly in the folder above leaves it out.
-#if OUTLOOK_STANDIN
+// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
     public class Application
     {
+        private readonly Explorer explorer;
         private object activeWindow;
 
         /// <summary>
@@ -36,9 +35,10 @@ namespace Microsoft.Office.Interop.Outlook
         {
             Version = version;
             Session = new NameSpace(defaultStoreFilePath);
-            Explorers = new Explorers(this);
+            Explorers = new Explorers();
             Inspectors = new Inspectors(this);
-            Explorers.Add(Session.DefaultStore.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            explorer = new Explorer(Session.DefaultStore.GetDefaultFolder(OlDefaultFolders.olFolderInbox));
+            activeWindow = explorer;
         }
 
         public string Version { get; private set; }
@@ -62,11 +62,11 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         /// <summary>
-        /// The most recently activated explorer, or null when none is open.
+        /// The explorer the application opens with; no other is opened.
         /// </summary>
         public Explorer ActiveExplorer()
         {
-            return Explorers.Active;
+            return explorer;
         }
 
         /// <summary>
@@ -85,16 +85,6 @@ namespace Microsoft.Office.Interop.Outlook
             return activeWindow;
         }
 
-        /// <summary>
-        /// Raised when the user opens the context menu of the attachments in attachments.
-        /// </summary>
-        public void ShowAttachmentContextMenu(AttachmentSelection attachments)
-        {
-            var handler = AttachmentContextMenuDisplay;
-            if (handler != null)
-                handler(new CommandBar(), attachments);
-        }
-
         internal void Activate(object window)
         {
             activeWindow = window;
@@ -108,14 +98,15 @@ namespace Microsoft.Office.Interop.Outlook
         internal NameSpace(string defaultStoreFilePath)
         {
             DefaultStore = AddStore(defaultStoreFilePath);
-            ExchangeConnectionMode = OlExchangeConnectionMode.olNoExchange;
         }
 
         /// <summary>
-        /// A session without an Exchange account reports olNoExchange; a host may set the other
-        /// modes to stand for an offline Exchange connection.
+        /// The session has no Exchange account, only data files.
         /// </summary>
-        public OlExchangeConnectionMode ExchangeConnectionMode { get; set; }
+        public OlExchangeConnectionMode ExchangeConnectionMode
+        {
+            get { return OlExchangeConnectionMode.olNoExchange; }
+        }
 
         public Store DefaultStore { get; private set; }
 
@@ -204,45 +195,27 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    /// <summary>
+    /// The explorer windows: no host opens one besides the one the application opens with.
+    /// </summary>
     public class Explorers
     {
-        private readonly Application application;
-        private readonly List<Explorer> explorers = new List<Explorer>();
-
-        internal Explorers(Application application)
+        internal Explorers()
         {
-            this.application = application;
         }
 
         public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
-
-        internal Explorer Active { get; set; }
-
-        /// <summary>
-        /// Opens a new explorer window on Folder and makes it the active window.
-        /// </summary>
-        public Explorer Add(MAPIFolder Folder)
-        {
-            var explorer = new Explorer(application, Folder);
-            explorers.Add(explorer);
-            var handler = NewExplorer;
-            if (handler != null)
-                handler(explorer);
-            explorer.Activate();
-            return explorer;
-        }
     }
 
+    /// <summary>
+    /// An explorer window; no host selects items or attachments in it, so its selections are empty.
+    /// </summary>
     public class Explorer
     {
-        private readonly Application application;
-        private readonly List<object> selection = new List<object>();
-        private List<Attachment> attachmentSelection = new List<Attachment>();
         private MAPIFolder currentFolder;
 
-        internal Explorer(Application application, MAPIFolder folder)
+        internal Explorer(MAPIFolder folder)
         {
-            this.application = application;
             currentFolder = folder;
         }
 
@@ -251,7 +224,7 @@ namespace Microsoft.Office.Interop.Outlook
         public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
 
         /// <summary>
-        /// Switching the folder empties the selection and raises FolderSwitch.
+        /// Switching the folder raises FolderSwitch.
         /// </summary>
         public MAPIFolder CurrentFolder
         {
@@ -259,8 +232,6 @@ namespace Microsoft.Office.Interop.Outlook
             set
             {
                 currentFolder = value;
-                selection.Clear();
-                attachmentSelection = new List<Attachment>();
                 var handler = FolderSwitch;
                 if (handler != null)
                     handler();
@@ -269,56 +240,18 @@ namespace Microsoft.Office.Interop.Outlook
 
         public Selection Selection
         {
-            get { return new Selection(selection.ToList()); }
+            get { return new Selection(new List<object>()); }
         }
 
         public AttachmentSelection AttachmentSelection
         {
-            get { return new AttachmentSelection(attachmentSelection.ToList()); }
-        }
-
-        public void Activate()
-        {
-            application.Explorers.Active = this;
-            application.Activate(this);
-        }
-
-        public void AddToSelection(object Item)
-        {
-            if (!selection.Contains(Item))
-                selection.Add(Item);
-            attachmentSelection = new List<Attachment>();
-            RaiseSelectionChange();
-        }
-
-        public void ClearSelection()
-        {
-            selection.Clear();
-            attachmentSelection = new List<Attachment>();
-            RaiseSelectionChange();
-        }
-
-        /// <summary>
-        /// Selects attachments of the selected item in the reading pane.
-        /// </summary>
-        public void SelectAttachments(params Attachment[] attachments)
-        {
-            attachmentSelection = attachments.ToList();
-            RaiseSelectionChange();
-        }
-
-        private void RaiseSelectionChange()
-        {
-            var handler = SelectionChange;
-            if (handler != null)
-                handler();
+            get { return new AttachmentSelection(new List<Attachment>()); }
         }
     }
 
     public class Inspectors
     {
         private readonly Application application;
-        private readonly List<Inspector> inspectors = new List<Inspector>();
 
         internal Inspectors(Application application)
         {
@@ -335,24 +268,23 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         public Inspector Add(object Item)
         {
-            var inspector = new Inspector(application, Item);
-            inspectors.Add(inspector);
+            var inspector = new Inspector(Item);
             var handler = NewInspector;
             if (handler != null)
                 handler(inspector);
-            inspector.Activate();
+            Active = inspector;
+            application.Activate(inspector);
             return inspector;
         }
     }
 
+    /// <summary>
+    /// An inspector window on one item; no host selects attachments in it.
+    /// </summary>
     public class Inspector
     {
-        private readonly Application application;
-        private List<Attachment> attachmentSelection = new List<Attachment>();
-
-        internal Inspector(Application application, object item)
+        internal Inspector(object item)
         {
-            this.application = application;
             CurrentItem = item;
         }
 
@@ -360,21 +292,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public AttachmentSelection AttachmentSelection
         {
-            get { return new AttachmentSelection(attachmentSelection.ToList()); }
-        }
-
-        public void Activate()
-        {
-            application.Inspectors.Active = this;
-            application.Activate(this);
-        }
-
-        /// <summary>
-        /// Selects attachments of the open item.
-        /// </summary>
-        public void SelectAttachments(params Attachment[] attachments)
-        {
-            attachmentSelection = attachments.ToList();
+            get { return new AttachmentSelection(new List<Attachment>()); }
         }
     }
 
@@ -426,4 +344,3 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 }
-#endif
