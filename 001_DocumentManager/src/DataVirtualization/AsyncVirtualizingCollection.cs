@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Threading;
 
 namespace DocumentManager.DataVirtualization
@@ -14,7 +13,7 @@ namespace DocumentManager.DataVirtualization
     /// the collection was made on (the window's dispatcher), or on the pool thread when there is
     /// none. Pages not asked for within pageTimeout milliseconds are dropped.
     /// </summary>
-    public class AsyncVirtualizingCollection<T> : IList<DataWrapper<T>>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+    public class AsyncVirtualizingCollection<T> : IList<DataWrapper<T>>, IList, INotifyCollectionChanged
     {
         private readonly IItemsProvider<T> itemsProvider;
         private readonly int pageSize;
@@ -25,7 +24,6 @@ namespace DocumentManager.DataVirtualization
 
         private int count = -1;
         private int pendingLoads;
-        private bool isLoading;
 
         public AsyncVirtualizingCollection(IItemsProvider<T> itemsProvider, int pageSize, int pageTimeout)
         {
@@ -36,7 +34,6 @@ namespace DocumentManager.DataVirtualization
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
-        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Raised when a read starts while none is running.
@@ -47,16 +44,6 @@ namespace DocumentManager.DataVirtualization
         /// Raised when the last running read has been handed back.
         /// </summary>
         public event EventHandler CollectionChangeCompleted;
-
-        public bool IsLoading
-        {
-            get { return isLoading; }
-            private set
-            {
-                isLoading = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsLoading"));
-            }
-        }
 
         /// <summary>
         /// 0 until the count has been read; the collection then resets itself.
@@ -254,19 +241,13 @@ namespace DocumentManager.DataVirtualization
         private void BeginLoad()
         {
             if (Interlocked.Increment(ref pendingLoads) == 1)
-            {
-                IsLoading = true;
                 CollectionChanging?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         private void EndLoad()
         {
             if (Interlocked.Decrement(ref pendingLoads) == 0)
-            {
-                IsLoading = false;
                 CollectionChangeCompleted?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         private void HandBack(Action action)
