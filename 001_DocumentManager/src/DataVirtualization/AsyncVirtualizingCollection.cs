@@ -139,17 +139,8 @@ namespace DocumentManager.DataVirtualization
 
         private DataWrapper<T> GetLoaded(int index)
         {
-            DataPage page;
-            int pageIndex = index / pageSize;
-            lock (pagesLock)
-            {
-                if (!pages.TryGetValue(pageIndex, out page))
-                {
-                    page = new DataPage(pageIndex * pageSize, Math.Min(pageSize, count - pageIndex * pageSize));
-                    pages.Add(pageIndex, page);
-                }
-                page.TouchTime = DateTime.Now;
-            }
+            bool added;
+            DataPage page = TouchPage(index / pageSize, out added);
             if (!page.IsLoaded)
                 page.Populate(itemsProvider.FetchRange(page.FirstIndex, page.Items.Count));
             return page.Items[index % pageSize];
@@ -157,20 +148,30 @@ namespace DocumentManager.DataVirtualization
 
         private DataPage RequestPage(int pageIndex)
         {
+            bool added;
+            DataPage page = TouchPage(pageIndex, out added);
+            if (added)
+                LoadPage(page);
+            return page;
+        }
+
+        /// <summary>
+        /// The held page, or a new empty one (added) that is held from now on; either way marked
+        /// as asked for now.
+        /// </summary>
+        private DataPage TouchPage(int pageIndex, out bool added)
+        {
             DataPage page;
-            bool load = false;
             lock (pagesLock)
             {
-                if (!pages.TryGetValue(pageIndex, out page))
+                added = !pages.TryGetValue(pageIndex, out page);
+                if (added)
                 {
                     page = new DataPage(pageIndex * pageSize, Math.Min(pageSize, count - pageIndex * pageSize));
                     pages.Add(pageIndex, page);
-                    load = true;
                 }
                 page.TouchTime = DateTime.Now;
             }
-            if (load)
-                LoadPage(page);
             return page;
         }
 
