@@ -12,8 +12,6 @@ namespace StageChooser
     {
         private static AlvaFen.Core.ConnectionControlerManager<StageChooser.Core.ConnectionControler> ccmanager;
         private static StageChooser.Core.ConnectionControler ccontroler;
-        private static PopUpsBase popups;
-        private static Window popupsOwner;
 
         /// <summary>
         /// Guid of the pipeline database the document is saved to.
@@ -68,18 +66,13 @@ namespace StageChooser
         }
 
         /// <summary>
-        /// The popups are owned by the window given (none for null). They are made again when
-        /// another owner is given or renew is set; otherwise the existing ones are returned.
+        /// Popups owned by the window given (none for null). Each call makes new ones: the window
+        /// asks once, as it opens, so there is nothing to keep or renew.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static PopUpsBase GetPopups(Window appWindow, bool renew = false)
         {
-            if (popups == null || renew || appWindow != popupsOwner)
-            {
-                popups = new PopUpsBase(GetLanguageHelper(), appWindow);
-                popupsOwner = appWindow;
-            }
-            return popups;
+            return new PopUpsBase(GetLanguageHelper(), appWindow);
         }
     }
 }
