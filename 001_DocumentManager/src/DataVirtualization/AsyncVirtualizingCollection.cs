@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Threading;
 
 namespace DocumentManager.DataVirtualization
@@ -14,7 +13,7 @@ namespace DocumentManager.DataVirtualization
     /// the collection was made on (the window's dispatcher), or on the pool thread when there is
     /// none. Pages not asked for within pageTimeout milliseconds are dropped.
     /// </summary>
-    public class AsyncVirtualizingCollection<T> : IList<DataWrapper<T>>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+    public class AsyncVirtualizingCollection<T> : IList<DataWrapper<T>>, IList, INotifyCollectionChanged
     {
         private readonly IItemsProvider<T> itemsProvider;
         private readonly int pageSize;
@@ -25,7 +24,6 @@ namespace DocumentManager.DataVirtualization
 
         private int count = -1;
         private int pendingLoads;
-        private bool isLoading;
 
         public AsyncVirtualizingCollection(IItemsProvider<T> itemsProvider, int pageSize, int pageTimeout)
         {
@@ -36,7 +34,6 @@ namespace DocumentManager.DataVirtualization
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
-        public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// Raised when a read starts while none is running.
@@ -47,16 +44,6 @@ namespace DocumentManager.DataVirtualization
         /// Raised when the last running read has been handed back.
         /// </summary>
         public event EventHandler CollectionChangeCompleted;
-
-        public bool IsLoading
-        {
-            get { return isLoading; }
-            private set
-            {
-                isLoading = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsLoading"));
-            }
-        }
 
         /// <summary>
         /// 0 until the count has been read; the collection then resets itself.
@@ -152,17 +139,8 @@ namespace DocumentManager.DataVirtualization
 
         private DataWrapper<T> GetLoaded(int index)
         {
-            DataPage page;
-            int pageIndex = index / pageSize;
-            lock (pagesLock)
-            {
-                if (!pages.TryGetValue(pageIndex, out page))
-                {
-                    page = new DataPage(pageIndex * pageSize, Math.Min(pageSize, count - pageIndex * pageSize));
-                    pages.Add(pageIndex, page);
-                }
-                page.TouchTime = DateTime.Now;
-            }
+            bool added;
+            DataPage page = TouchPage(index / pageSize, out added);
             if (!page.IsLoaded)
                 page.Populate(itemsProvider.FetchRange(page.FirstIndex, page.Items.Count));
             return page.Items[index % pageSize];
@@ -170,20 +148,30 @@ namespace DocumentManager.DataVirtualization
 
         private DataPage RequestPage(int pageIndex)
         {
+            bool added;
+            DataPage page = TouchPage(pageIndex, out added);
+            if (added)
+                LoadPage(page);
+            return page;
+        }
+
+        /// <summary>
+        /// The held page, or a new empty one (added) that is held from now on; either way marked
+        /// as asked for now.
+        /// </summary>
+        private DataPage TouchPage(int pageIndex, out bool added)
+        {
             DataPage page;
-            bool load = false;
             lock (pagesLock)
             {
-                if (!pages.TryGetValue(pageIndex, out page))
+                added = !pages.TryGetValue(pageIndex, out page);
+                if (added)
                 {
                     page = new DataPage(pageIndex * pageSize, Math.Min(pageSize, count - pageIndex * pageSize));
                     pages.Add(pageIndex, page);
-                    load = true;
                 }
                 page.TouchTime = DateTime.Now;
             }
-            if (load)
-                LoadPage(page);
             return page;
         }
 
@@ -254,19 +242,13 @@ namespace DocumentManager.DataVirtualization
         private void BeginLoad()
         {
             if (Interlocked.Increment(ref pendingLoads) == 1)
-            {
-                IsLoading = true;
                 CollectionChanging?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         private void EndLoad()
         {
             if (Interlocked.Decrement(ref pendingLoads) == 0)
-            {
-                IsLoading = false;
                 CollectionChangeCompleted?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         private void HandBack(Action action)
