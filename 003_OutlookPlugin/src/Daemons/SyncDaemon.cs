@@ -11,13 +11,9 @@ namespace OutlookPlugin.Daemons
     /// pipelines every AutoSyncDelayMinutes minutes (15 when not set) while no other
     /// synchronization runs or waits, and replicates the CRM properties when that is due.
     /// </summary>
-    public class SyncDaemon
+    public class SyncDaemon : DaemonBase
     {
         private const int DefaultDelayMinutes = 15;
-
-        private readonly object stateLock = new object();
-        private Thread worker;
-        private ManualResetEvent stopSignal;
 
         /// <summary>
         /// True while a synchronization started by the daemon is running.
@@ -26,56 +22,35 @@ namespace OutlookPlugin.Daemons
 
         public void Start()
         {
-            lock (stateLock)
-            {
-                if (worker != null)
-                    return;
-                stopSignal = new ManualResetEvent(false);
-                worker = new Thread(run) { IsBackground = true, Priority = ThreadPriority.Lowest, Name = "SyncDaemon" };
-                worker.Start(stopSignal);
-            }
+            start("SyncDaemon", ThreadPriority.Lowest, () => TimeSpan.FromMinutes(delayMinutes()), syncOnce);
         }
 
         /// <summary>
-        /// Stops waiting for the next run; a run in progress finishes on its own.
+        /// One run of the daemon; it never ends the daemon.
         /// </summary>
-        public void Stop()
+        private bool syncOnce()
         {
-            lock (stateLock)
+            if (Globals.cancelSync || Globals.IsSyncRuning || Globals.IsSyncWaiting)
+                return false;
+            try
             {
-                if (worker == null)
-                    return;
-                stopSignal.Set();
-                worker = null;
-            }
-        }
-
-        private void run(object signal)
-        {
-            var stop = (ManualResetEvent)signal;
-            while (!stop.WaitOne(TimeSpan.FromMinutes(delayMinutes())))
-            {
-                if (Globals.cancelSync || Globals.IsSyncRuning || Globals.IsSyncWaiting)
-                    continue;
-                try
+                DaemonIsRunning = true;
+                var syncManager = new Synchronization.SyncManager();
+                if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(replicationInterval()))
                 {
-                    DaemonIsRunning = true;
-                    var syncManager = new Synchronization.SyncManager();
-                    if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(replicationInterval()))
-                    {
-                        new Replication.ReplicateObjects(true).FetchAvailableObjects();
-                        syncManager.ReplicateThisObject(true);
-                    }
-                }
-                catch (Exception exception)
-                {
-                    Globals.logHelper.LogIt(exception, LogLevel.Error);
-                }
-                finally
-                {
-                    DaemonIsRunning = false;
+                    new Replication.ReplicateObjects(true).FetchAvailableObjects();
+                    syncManager.ReplicateThisObject(true);
                 }
             }
+            catch (Exception exception)
+            {
+                Globals.logHelper.LogIt(exception, LogLevel.Error);
+            }
+            finally
+            {
+                DaemonIsRunning = false;
+            }
+            return false;
         }
 
         /// <summary>
