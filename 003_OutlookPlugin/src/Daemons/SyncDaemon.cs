@@ -36,9 +36,10 @@ namespace OutlookPlugin.Daemons
             {
                 DaemonIsRunning = true;
                 var syncManager = new Synchronization.SyncManager();
-                if (syncManager.SyncAll(true) && new Replication.ReplicateObjects(true).IsReplicationDue(replicationInterval()))
+                var replication = new Replication.ReplicateObjects(true);
+                if (syncManager.SyncAll(true) && replication.IsReplicationDue(replicationInterval()))
                 {
-                    new Replication.ReplicateObjects(true).FetchAvailableObjects();
+                    replication.FetchAvailableObjects();
                     syncManager.ReplicateThisObject(true);
                 }
             }

@@ -65,31 +65,40 @@ namespace OutlookPlugin.Replication
         /// </summary>
         public void FetchAvailableObjects()
         {
+            ForEachPipeline(controler =>
+            {
+                string ownerID = controler.DataSources.PStorage.GetCurrentOwnerID();
+                List<TorleViacAche> opportunities = controler.DataSources.PStorage.getOpportunitiesCacheContent(ownerID);
+                lock (cacheLock)
+                    availableOpportunities[controler.dbID] = opportunities;
+            }, exception => LocalContent.GetPopups().ShowMessageDBError(exception));
+            lastReplication = DateTime.Now;
+        }
+
+        /// <summary>
+        /// Runs work for every pipeline whose storages open. A failure is logged, shown through
+        /// showError unless the replication is silent, and the next pipeline follows.
+        /// </summary>
+        internal void ForEachPipeline(Action<Core.ConnectionControler> work, Action<Exception> showError)
+        {
             foreach (Core.ConnectionControler controler in Globals.CCManager.GetControlers())
             {
-                if (!controler.IsInitialized)
-                    continue;
                 try
                 {
-                    if (!controler.GetDBAccess(ConnectionControlerBase.AccessTo.DbAccess))
-                        continue;
-                    string ownerID = controler.DataSources.PStorage.GetCurrentOwnerID();
-                    List<TorleViacAche> opportunities = controler.DataSources.PStorage.getOpportunitiesCacheContent(ownerID);
-                    lock (cacheLock)
-                        availableOpportunities[controler.dbID] = opportunities;
+                    if (controler.GetDBAccess(ConnectionControlerBase.AccessTo.DbAccess))
+                        work(controler);
                 }
                 catch (Exception exception)
                 {
                     Globals.logHelper.LogIt(exception, LogLevel.Error);
                     if (!isSilent)
-                        LocalContent.GetPopups().ShowMessageDBError(exception);
+                        showError(exception);
                 }
                 finally
                 {
                     controler.RemoveDBAccess(ConnectionControlerBase.AccessTo.DbAccess);
                 }
             }
-            lastReplication = DateTime.Now;
         }
     }
 }

@@ -1,12 +1,9 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
-using AlvaFen.Core;
 using AlvaFen.Database.EntityModel;
 using AlvaFen.Database.OfficeAddin;
 using AlvaFen.Synchronization;
 using AlvaFen.Utils.Enums;
-using NLog;
 using OutlookPlugin.Database.OfficeApp;
 using OutlookPlugin.Outlook2010;
 
@@ -37,39 +34,22 @@ namespace OutlookPlugin.Synchronization
         /// </summary>
         public void ReplicateThisObject(bool isSilent)
         {
-            foreach (Core.ConnectionControler controler in Globals.CCManager.GetControlers())
+            new Replication.ReplicateObjects(isSilent).ForEachPipeline(controler =>
             {
-                if (!controler.IsInitialized)
-                    continue;
-                try
+                var outlookStorage = (OutlookStorage)controler.DataSources.OStorage;
+                foreach (Mappings mapping in controler.DataSources.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Task, true).ToList())
                 {
-                    if (!controler.GetDBAccess(ConnectionControlerBase.AccessTo.SyncProcess))
-                        continue;
-                    var outlookStorage = (OutlookStorage)controler.DataSources.OStorage;
-                    foreach (Mappings mapping in controler.DataSources.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Task, true).ToList())
-                    {
-                        MessageActivity activity = controler.DataSources.PStorage.GetTaskById(mapping.TorleviaEntityID);
-                        if (activity != null)
-                            outlookStorage.SetLinkProperties(mapping.OutlookEntityID, activity.OpPtYID, activity.AddressBookID);
-                    }
-                    foreach (Mappings mapping in controler.DataSources.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Appointment, true).ToList())
-                    {
-                        MessageAppointment appointment = controler.DataSources.PStorage.GetAppointmentById(mapping.TorleviaEntityID);
-                        if (appointment != null)
-                            outlookStorage.SetLinkProperties(mapping.OutlookEntityID, appointment.OpPtYID, appointment.AddressBookID);
-                    }
+                    MessageActivity activity = controler.DataSources.PStorage.GetTaskById(mapping.TorleviaEntityID);
+                    if (activity != null)
+                        outlookStorage.SetLinkProperties(mapping.OutlookEntityID, activity.OpPtYID, activity.AddressBookID);
                 }
-                catch (Exception exception)
+                foreach (Mappings mapping in controler.DataSources.OAStorage.GetMappingsByEntityType(OAStorage.EntityType.Appointment, true).ToList())
                 {
-                    Globals.logHelper.LogIt(exception, LogLevel.Error);
-                    if (!isSilent)
-                        LocalContent.GetPopups().ShowMessageSyncError(exception);
+                    MessageAppointment appointment = controler.DataSources.PStorage.GetAppointmentById(mapping.TorleviaEntityID);
+                    if (appointment != null)
+                        outlookStorage.SetLinkProperties(mapping.OutlookEntityID, appointment.OpPtYID, appointment.AddressBookID);
                 }
-                finally
-                {
-                    controler.RemoveDBAccess(ConnectionControlerBase.AccessTo.SyncProcess);
-                }
-            }
+            }, exception => LocalContent.GetPopups().ShowMessageSyncError(exception));
         }
     }
 }
