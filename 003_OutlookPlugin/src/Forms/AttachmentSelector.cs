@@ -16,29 +16,12 @@ namespace OutlookPlugin.Forms
 
         public AttachmentSelector()
         {
-            var lang = AlvaFen.LocalContent.GetLanguageHelper();
-            Name = "AttachmentSelector";
-            Text = lang.GetControlText(Name);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(360, 280);
+            AlvaFen.Forms.DialogLayout.SetUpFixedDialog(this, "AttachmentSelector", new Size(360, 280));
 
             lstAttachments.Dock = DockStyle.Fill;
             lstAttachments.CheckOnClick = true;
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
-            var btnCancel = new Button { Name = "btnCancel", Text = lang.GetControlText("btnCancel"), DialogResult = DialogResult.Cancel };
-            var btnOK = new Button { Name = "btnOK", Text = lang.GetControlText("btnOK") };
-            btnOK.Click += btnOK_Click;
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnOK);
-
-            Controls.Add(lstAttachments);
-            Controls.Add(buttons);
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
+            AlvaFen.Forms.DialogLayout.AddOkCancelBar(this, lstAttachments, "btnOK", btnOK_Click);
             SelectedAttachmentList = new List<object>();
         }
 

@@ -33,15 +33,10 @@ namespace AlvaFen.Forms
             txtReport.Dock = DockStyle.Fill;
             txtReport.Text = BuildReport();
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
             var btnClose = new Button { Name = "btnClose", Text = lang.GetControlText("btnClose"), DialogResult = DialogResult.Cancel };
             var btnSaveReport = new Button { Name = "btnSaveReport", Text = lang.GetControlText("btnSaveReport"), AutoSize = true };
             btnSaveReport.Click += btnSaveReport_Click;
-            buttons.Controls.Add(btnClose);
-            buttons.Controls.Add(btnSaveReport);
-
-            Controls.Add(txtReport);
-            Controls.Add(buttons);
+            DialogLayout.AddButtonBar(this, txtReport, btnClose, btnSaveReport);
             CancelButton = btnClose;
         }
 

@@ -48,13 +48,7 @@ namespace AlvaFen.Forms
             LanguageHelper lang = LocalContent.GetLanguageHelper();
             RegistryHelper registry = LocalContent.GetRegistryHelper();
 
-            Name = "ReplicationOption";
-            Text = lang.GetControlText(Name);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(360, 230);
+            DialogLayout.SetUpFixedDialog(this, "ReplicationOption", new Size(360, 230));
 
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(12) };
             addOption(panel, chkSyncAddressBook, "chkSyncAddressBook", registry.ReadValue(RegistryHelper.RegistryKeyType.SyncAddressBook));
@@ -76,17 +70,7 @@ namespace AlvaFen.Forms
                 panel.Controls.Add(cmbReplicationInterval);
             }
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
-            var btnCancel = new Button { Name = "btnCancel", Text = lang.GetControlText("btnCancel"), DialogResult = DialogResult.Cancel };
-            var btnApply = new Button { Name = "btnApply", Text = lang.GetControlText("btnApply") };
-            btnApply.Click += btnApply_Click;
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnApply);
-
-            Controls.Add(panel);
-            Controls.Add(buttons);
-            AcceptButton = btnApply;
-            CancelButton = btnCancel;
+            DialogLayout.AddOkCancelBar(this, panel, "btnApply", btnApply_Click);
         }
 
         /// <summary>

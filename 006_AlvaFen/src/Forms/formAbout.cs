@@ -15,15 +15,9 @@ namespace AlvaFen.Forms
         {
             LanguageHelper lang = LocalContent.GetLanguageHelper();
 
-            Name = "formAbout";
-            Text = lang.GetControlText(Name);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = false;
-            MinimizeBox = false;
+            DialogLayout.SetUpFixedDialog(this, "formAbout", new Size(420, 220));
             BackgroundImage = Properties.Resources.AboutWindow;
             BackgroundImageLayout = ImageLayout.Stretch;
-            ClientSize = new Size(420, 220);
 
             var versions = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, Padding = new Padding(16), BackColor = Color.Transparent };
             versions.Controls.Add(new Label { AutoSize = true, BackColor = Color.Transparent, Text = lang.GetControlText("lblAppVersion") + " " + appVersion });

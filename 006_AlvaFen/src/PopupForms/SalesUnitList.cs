@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using AlvaFen.Database.EntityModel;
-using AlvaFen.Languages;
 
 namespace AlvaFen.PopupForms
 {
@@ -21,15 +20,7 @@ namespace AlvaFen.PopupForms
 
         public SalesUnitList(List<UpTimeSalesUnit> salesUnits)
         {
-            LanguageHelper lang = LocalContent.GetLanguageHelper();
-
-            Name = "SalesUnitList";
-            Text = lang.GetControlText(Name);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(320, 260);
+            AlvaFen.Forms.DialogLayout.SetUpFixedDialog(this, "SalesUnitList", new Size(320, 260));
 
             lstSalesUnits.Dock = DockStyle.Fill;
             lstSalesUnits.DisplayMember = "SalesUnitName";
@@ -39,17 +30,7 @@ namespace AlvaFen.PopupForms
                 lstSalesUnits.SelectedIndex = 0;
             lstSalesUnits.DoubleClick += (s, e) => confirm();
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
-            var btnCancel = new Button { Name = "btnCancel", Text = lang.GetControlText("btnCancel"), DialogResult = DialogResult.Cancel };
-            var btnOK = new Button { Name = "btnOK", Text = lang.GetControlText("btnOK") };
-            btnOK.Click += (s, e) => confirm();
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnOK);
-
-            Controls.Add(lstSalesUnits);
-            Controls.Add(buttons);
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
+            AlvaFen.Forms.DialogLayout.AddOkCancelBar(this, lstSalesUnits, "btnOK", (s, e) => confirm());
         }
 
         /// <summary>
