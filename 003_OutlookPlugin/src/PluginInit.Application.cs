@@ -21,18 +21,13 @@ namespace OutlookPlugin
             customTaskPaneColl = outlookAddIn.CustomTaskPanes;
 
             explorers = Globals.application.Explorers;
-            explorers.NewExplorer += explorers_NewExplorer;
+            explorers.NewExplorer += bindExplorer;
             bindExplorer(Globals.application.ActiveExplorer());
 
             Globals.inspectors = Globals.application.Inspectors;
             Globals.inspectors.NewInspector += inspectors_NewInspector;
 
             Globals.application.AttachmentContextMenuDisplay += AttachmentContextMenuDisplayEventHandler;
-        }
-
-        private void explorers_NewExplorer(Explorer explorer)
-        {
-            bindExplorer(explorer);
         }
 
         /// <summary>
