@@ -25,6 +25,12 @@ namespace OutlookPlugin
         /// </summary>
         public static int Lcid = 0;
 
+        /// <summary>
+        /// Outlook stores "no date" as January 1, 4501, so date fields are compared against this
+        /// value to detect an unset date.
+        /// </summary>
+        public static readonly DateTime OutlookDateNotSet = new DateTime(4501, 1, 1, 0, 0, 0, DateTimeKind.Local);
+
         public static OutlookGUICustomizations outlookGuiCustomizations = null;
 
         public static FlashRControl flashControl = null;
