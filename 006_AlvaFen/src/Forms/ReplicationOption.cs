@@ -74,13 +74,13 @@ namespace AlvaFen.Forms
         }
 
         /// <summary>
-        /// A kind with no stored value is synchronized, as the synchronization itself assumes.
+        /// A kind with no stored value is synchronized and one with an unreadable value is not, as
+        /// the synchronization itself reads them (bool.TryParse leaves false on failure).
         /// </summary>
         private static void addOption(FlowLayoutPanel panel, CheckBox checkBox, string name, string storedValue)
         {
             bool enabled;
-            if (!bool.TryParse(storedValue ?? bool.TrueString, out enabled))
-                enabled = false;
+            bool.TryParse(storedValue ?? bool.TrueString, out enabled);
             checkBox.Name = name;
             checkBox.Text = LocalContent.GetLanguageHelper().GetControlText(name);
             checkBox.AutoSize = true;
