@@ -27,7 +27,7 @@ namespace ProjectPlugin.Project
         /// </summary>
         public override OfficeDocument GetOfficeDocument()
         {
-            if (Globals.application.Projects.Count == 0)
+            if (!IsDocumentOpened())
                 return null;
             return new MSProjectDocument(Globals.application, Globals.application.ActiveProject);
         }

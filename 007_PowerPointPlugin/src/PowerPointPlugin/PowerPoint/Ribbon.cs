@@ -23,7 +23,7 @@ namespace PowerPointPlugin.PowerPoint
         /// </summary>
         public override AlvaFen.Addins.OfficeDocument GetOfficeDocument()
         {
-            if (Globals.application.Presentations.Count == 0)
+            if (!IsDocumentOpened())
                 return null;
             return new AlvaFen.Addins.PowerPointDocument(Globals.application.ActivePresentation);
         }
