@@ -129,16 +129,9 @@ namespace ExcelPlugin
             foreach (Microsoft.Office.Interop.Excel.Name name in TemplateFieldNames)
             {
                 // The name holds the field id with '-' written as '\', followed by the counter.
-                string torleviaFieldName = GetTorleviaFieldId(name.Name).Replace('\\', '-');
-                string fieldEntityName = torleviaFieldName.Split('.')[0];
-                string fieldColumnName = torleviaFieldName.Split('.')[1];
-                string valueKey = fieldEntityName + "." + fieldColumnName;
-
-                AlvaFen.Database.EntityModel.Field droppedField =
-                    fields.Where(x => x.ColumnName == fieldColumnName && x.EntityName == fieldEntityName).FirstOrDefault();
-
-                string textValue = values.ContainsKey(valueKey) ? values[valueKey].ToString() : string.Empty;
-                if (droppedField != null && droppedField.Type == "CHECKBOX")
+                bool isCheckbox;
+                string textValue = GetFieldText(GetTorleviaFieldId(name.Name).Replace('\\', '-'), fields, values, out isCheckbox);
+                if (isCheckbox)
                     name.RefersToRange.Value2 = textValue == "1";
                 else
                     name.RefersToRange.Value2 = textValue;

@@ -147,21 +147,11 @@ namespace WordPlugin
 
             foreach (ContentControl cc in TorleviaControls)
             {
-                string torleviaFieldName = cc.GetTorleviaFieldId();
-
-                // Assumes every tag yields an "entity.column" id; a non-matching tag makes index 1
-                // throw.
-                string fieldEntityName = torleviaFieldName.Split('.')[0];
-                string fieldColumnName = torleviaFieldName.Split('.')[1];
-
-                AlvaFen.Database.EntityModel.Field droppedField =
-                    fields.Where(x => x.ColumnName == fieldColumnName && x.EntityName == fieldEntityName).FirstOrDefault();
-
-                string valueKey = fieldEntityName + "." + fieldColumnName;
-                string textValue = values.ContainsKey(valueKey) ? values[valueKey].ToString() : string.Empty;
+                bool isCheckbox;
+                string textValue = GetFieldText(cc.GetTorleviaFieldId(), fields, values, out isCheckbox);
                 // A dropped control is locked; it is unlocked for the fill and locked again after.
                 cc.LockContents = false;
-                if (droppedField != null &&  droppedField.Type == "CHECKBOX")
+                if (isCheckbox)
                 {
                     // A checkbox is ticked only when the value's string form is exactly "1".
                     cc.Checked = textValue == "1";

@@ -127,6 +127,25 @@ namespace TemplateFields.DocumentTemplates
         }
         public abstract void FillTemplateBody(string entityName, string Id);
 
+        /// <summary>
+        /// The record's value of a template field id ("Entity.COLUMN" and the counter) as text,
+        /// empty when the record has none; isCheckbox tells whether the field is a checkbox.
+        /// </summary>
+        protected string GetFieldText(string torleviaFieldName, IEnumerable<AlvaFen.Database.EntityModel.Field> fields, Dictionary<string, object> values, out bool isCheckbox)
+        {
+            // Assumes every id yields an "entity.column" pair; a non-matching one makes index 1
+            // throw.
+            string fieldEntityName = torleviaFieldName.Split('.')[0];
+            string fieldColumnName = torleviaFieldName.Split('.')[1];
+
+            AlvaFen.Database.EntityModel.Field droppedField =
+                fields.Where(x => x.ColumnName == fieldColumnName && x.EntityName == fieldEntityName).FirstOrDefault();
+            isCheckbox = droppedField != null && droppedField.Type == "CHECKBOX";
+
+            string valueKey = fieldEntityName + "." + fieldColumnName;
+            return values.ContainsKey(valueKey) ? values[valueKey].ToString() : string.Empty;
+        }
+
         protected abstract void AddNewField(DropEventArgs e);
         public abstract void RemoveTemplateFields();
 
