@@ -33,13 +33,6 @@ namespace CrmClient.Tests
 	[Collection(SharedState.Name)]
 	public class AddinTests
 	{
-		/// <summary>The host add-in object a PluginInit receives from the Office loader.</summary>
-		public class HostAddIn
-		{
-			public object application { get; set; }
-			public int lcid { get; set; }
-		}
-
 		/// <summary>
 		/// The loader's part: RuntimeSettings names the dll and class, the add-in gets the host
 		/// add-in object, its ribbon gives the custom UI and is handed the ribbon UI on load.
@@ -50,10 +43,10 @@ namespace CrmClient.Tests
 			Dictionary<string, string> settings = runtimeSettings.GetRuntimeSettings(appName, "6.0.0", "15.0");
 			Assert.True(runtimeSettings.CheckCompatibility(1033));
 			Type initType = Assembly.Load(Path.GetFileNameWithoutExtension(settings["dllname"])).GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
-			object init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new HostAddIn { application = application, lcid = 1033 } }, null);
-			var ribbon = (CommonAddinRibbon)initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, new object[] { 15 });
+			object init = TestHome.New(initType, new HostAddIn { application = application });
+			var ribbon = (CommonAddinRibbon)TestHome.Call(init, "CreateRibbonExtensibilityObject", 15);
 			XDocument customUI = XDocument.Parse(ribbon.GetCustomUI(null));
-			ribbon.GetType().GetMethod((string)customUI.Root.Attribute("onLoad")).Invoke(ribbon, new object[] { ribbonUI });
+			TestHome.Call(ribbon, (string)customUI.Root.Attribute("onLoad"), ribbonUI);
 			return ribbon;
 		}
 
@@ -220,7 +213,7 @@ namespace CrmClient.Tests
 		/// </summary>
 		private static void drop(FieldTemplate template, DroppableField field)
 		{
-			typeof(FieldTemplate).GetMethod("AddNewField", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(template, new object[] { new DropEventArgs(field, template.TemplatePipelineId) });
+			TestHome.Call(template, "AddNewField", new DropEventArgs(field, template.TemplatePipelineId));
 		}
 
 		private static readonly DroppableField organization = new DroppableField { ID = "Account.ORGANIZATION", EntityName = "Account", Name = "ORGANIZATION", Type = "TEXT", UseLang = true };

@@ -29,27 +29,12 @@ namespace CrmClient.Tests
 	[Collection(SharedState.Name)]
 	public class OutlookTests
 	{
-		/// <summary>
-		/// The host's add-in object, with the members the add-in reads from it.
-		/// </summary>
 		// MsoCTPDockPosition's numbers; the add-in's enumeration is an embedded interop type.
 		private const int Left = 0, Right = 2;
 
 		private static int panePosition()
 		{
 			return Convert.ToInt32(((dynamic)Globals.outlookGuiCustomizations).PanePosition);
-		}
-
-		public class Host
-		{
-			public object application;
-			public int lcid = 1033;
-			public object flashContainer;
-			public CustomTaskPaneCollection CustomTaskPanes = new CustomTaskPaneCollection();
-
-			public void ReloadTorleviaFormRegion()
-			{
-			}
 		}
 
 		/// <summary>
@@ -59,7 +44,7 @@ namespace CrmClient.Tests
 		public sealed class Session : IDisposable
 		{
 			public readonly Ol.Application Application = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
-			public readonly Host Host = new Host();
+			public readonly HostAddIn Host = new HostAddIn();
 			public readonly RibbonUI RibbonUI = new RibbonUI();
 			/// <summary>
 			/// The ribbon's callbacks take the add-in's embedded interop types, so they are called
@@ -294,7 +279,7 @@ namespace CrmClient.Tests
 		{
 			var application = new addin005::Microsoft.Office.Interop.Outlook.Application("15.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
 			var assembly = typeof(addin005::Torlevia_Outlook_AddIn_Plugins.Globals).Assembly;
-			TestHome.New(assembly.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit"), new Host { application = application, lcid = hostLcid });
+			TestHome.New(assembly.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit"), new HostAddIn { application = application, lcid = hostLcid });
 			Assert.Same(application, addin005::Torlevia_Outlook_AddIn_Plugins.Globals.application);
 			Assert.Equal("15.0.0.0", addin005::Torlevia_Outlook_AddIn_Plugins.Globals.OutlookVersion);
 			Assert.Equal(lcid, addin005::Torlevia_Outlook_AddIn_Plugins.Globals.Lcid);

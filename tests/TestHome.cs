@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using Microsoft.Office.Tools;
 using Xunit;
 
 namespace CrmClient.Tests
@@ -89,6 +90,22 @@ namespace CrmClient.Tests
 		public static object New(Type type, params object[] args)
 		{
 			return Activator.CreateInstance(type, Any, null, args, null);
+		}
+	}
+
+	/// <summary>
+	/// The host's add-in object a PluginInit receives from the Office loader, with the members the
+	/// add-ins read from it (flashContainer, CustomTaskPanes and ReloadTorleviaFormRegion: Outlook's).
+	/// </summary>
+	public class HostAddIn
+	{
+		public object application;
+		public int lcid = 1033;
+		public object flashContainer;
+		public CustomTaskPaneCollection CustomTaskPanes = new CustomTaskPaneCollection();
+
+		public void ReloadTorleviaFormRegion()
+		{
 		}
 	}
 }
