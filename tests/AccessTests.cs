@@ -120,10 +120,7 @@ namespace CrmClient.Tests
 			string dbGuid = desktop.CreatePipeline("Sales");
 			foreach (var statement in seed)
 				TestHome.Sql(TorleviaConnectionControler.GetDBFilePath(dbGuid), statement.Item1, statement.Item2);
-			var controler = new ConnectionControlerBase(dbGuid, "Sales");
-			Assert.True(controler.Init());
-			Assert.True(controler.GetDBAccess(AccessTo.DBStorage));
-			return controler;
+			return TestHome.Open(new ConnectionControlerBase(dbGuid, "Sales"), AccessTo.DBStorage);
 		}
 
 		private static Tuple<string, object[]> row(string sql, params object[] values)

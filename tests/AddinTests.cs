@@ -233,9 +233,7 @@ namespace CrmClient.Tests
 				string accountId = Guid.NewGuid().ToString();
 				TestHome.Sql(db, "INSERT INTO UPTIME_ADDRESSBOOK (ID, TYPE, ORGANIZATION, IS_DELETED) VALUES (@p0, 1, 'Acme', 0)", accountId);
 				TestHome.Sql(db, "INSERT INTO ADDRESSBOOK_EX (ID, IS_DELETED) VALUES (@p0, 0)", accountId);
-				var controler = new TemplateFields.Core.ConnectionControler(dbGuid, "Sales");
-				Assert.True(controler.Init());
-				Assert.True(controler.GetDBAccess(AccessTo.Database));
+				var controler = TestHome.Open(new TemplateFields.Core.ConnectionControler(dbGuid, "Sales"), AccessTo.Database);
 				IEnumerable<Field> fields;
 				Dictionary<string, object> values;
 				try

@@ -168,9 +168,7 @@ namespace CrmClient.Tests
 			Assert.True(sortColumns.Count >= 4, columns);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
-				var controler = new AlvaFen.Core.ConnectionControlerBase(seededPipeline(desktop), "Sales");
-				Assert.True(controler.Init());
-				Assert.True(controler.GetDBAccess(AlvaFen.Core.ConnectionControlerBase.AccessTo.Database));
+				var controler = TestHome.Open(new AlvaFen.Core.ConnectionControlerBase(seededPipeline(desktop), "Sales"), AlvaFen.Core.ConnectionControlerBase.AccessTo.Database);
 				foreach (string column in sortColumns)
 				{
 					var query = new TorleviaStorage.SqlQueryParams { OwnerID = "7", AccountId = "A1", ColumnsList = sortColumns, SearchText = "acme", SortBy = column, SortDirection = "DESC", Limit = 10 };

@@ -41,10 +41,7 @@ namespace CrmClient.Tests
 			string db = TestHome.LicensedPipeline(desktop, "Sales");
 			if (seed != null)
 				seed(TorleviaConnectionControler.GetDBFilePath(db));
-			var controler = new Controler(db, "Sales");
-			Assert.True(controler.Init());
-			Assert.True(controler.GetDBAccess(AccessTo.DBStorage));
-			return controler;
+			return TestHome.Open(new Controler(db, "Sales"), AccessTo.DBStorage);
 		}
 
 		private static Action<string> statements(params string[] sql)

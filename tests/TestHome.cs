@@ -4,8 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using AlvaFen.Core;
 using Microsoft.Office.Tools;
 using Xunit;
+using AccessTo = AlvaFen.Core.ConnectionControlerBase.AccessTo;
 
 namespace CrmClient.Tests
 {
@@ -60,6 +62,16 @@ namespace CrmClient.Tests
 			string dbGuid = desktop.CreatePipeline(name);
 			desktop.SetLicence(dbGuid, false, false, DateTime.UtcNow.AddDays(30));
 			return dbGuid;
+		}
+
+		/// <summary>
+		/// The controller initialised on its pipeline and holding the access asked for.
+		/// </summary>
+		public static T Open<T>(T controler, AccessTo access) where T : ConnectionControlerBase
+		{
+			Assert.True(controler.Init());
+			Assert.True(controler.GetDBAccess(access));
+			return controler;
 		}
 
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
