@@ -191,10 +191,7 @@ namespace CrmClient.Tests
 			var toggle = new RibbonControl("toggleBtnFieldPane");
 			Assert.False(ribbon.GetPressed(toggle));
 
-			RegistryHelper registry = AlvaFen.LocalContent.GetRegistryHelper();
-			// The ribbon reads the value name upper-cased, which Windows' registry matches whatever
-			// case it was written in; Mono's registry is case-sensitive.
-			registry.WriteKeyValue(RegistryHelper.RegistryKeyType.FieldPaneVisibility.ToString().ToUpper(), "True");
+			TestHome.StoreSetting(RegistryHelper.RegistryKeyType.FieldPaneVisibility, "True");
 			CustomTaskPane pane = new CustomTaskPaneCollection().Add(new UserControl(), "Fields");
 			ribbon.FieldPane = pane;
 			Assert.True(pane.Visible);

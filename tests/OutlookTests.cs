@@ -106,16 +106,6 @@ namespace CrmClient.Tests
 		}
 
 		/// <summary>
-		/// A setting as the user left it. The registry helper reads value names in upper case,
-		/// which Windows matches whatever case they were written in; Mono's registry matches case,
-		/// so the setting is stored under the name read.
-		/// </summary>
-		private static void storeSetting(RegistryKeyType key, string value)
-		{
-			Assert.True(AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(key.ToString().ToUpperInvariant(), value));
-		}
-
-		/// <summary>
 		/// A setting as the add-in wrote it, under the name written.
 		/// </summary>
 		private static object writtenSetting(RegistryKeyType key)
@@ -128,8 +118,8 @@ namespace CrmClient.Tests
 		[Fact]
 		public void StartShowsThePaneMovieBoundToTheDesktopLock()
 		{
-			storeSetting(RegistryKeyType.PanePosition, Left.ToString());
-			storeSetting(RegistryKeyType.PaneVisibility, "True");
+			TestHome.StoreSetting(RegistryKeyType.PanePosition, Left.ToString());
+			TestHome.StoreSetting(RegistryKeyType.PaneVisibility, "True");
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				desktop.Start();
@@ -241,8 +231,8 @@ namespace CrmClient.Tests
 		[Fact]
 		public void PaneButtonsMoveAndHideThePaneAndRememberIt()
 		{
-			storeSetting(RegistryKeyType.PanePosition, Right.ToString());
-			storeSetting(RegistryKeyType.PaneVisibility, "True");
+			TestHome.StoreSetting(RegistryKeyType.PanePosition, Right.ToString());
+			TestHome.StoreSetting(RegistryKeyType.PaneVisibility, "True");
 			using (var outlook = new Session(paneMovie: true))
 			{
 				CustomTaskPane pane = outlook.Host.CustomTaskPanes.Single();

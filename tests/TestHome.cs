@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using AlvaFen.Core;
+using AlvaFen.Utils;
 using Microsoft.Office.Tools;
 using Xunit;
 using AccessTo = AlvaFen.Core.ConnectionControlerBase.AccessTo;
@@ -72,6 +73,16 @@ namespace CrmClient.Tests
 			Assert.True(controler.Init());
 			Assert.True(controler.GetDBAccess(access));
 			return controler;
+		}
+
+		/// <summary>
+		/// A setting as the user left it. The registry helper reads value names in upper case,
+		/// which Windows matches whatever case they were written in; Mono's registry matches case,
+		/// so the setting is stored under the name read.
+		/// </summary>
+		public static void StoreSetting(RegistryHelper.RegistryKeyType key, string value)
+		{
+			Assert.True(AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(key.ToString().ToUpperInvariant(), value));
 		}
 
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
