@@ -167,19 +167,7 @@ namespace CrmClient.Tests
 			var controls = customUI.Descendants().Where(x => x.Attribute("id") != null).ToList();
 			Assert.Contains(controls, x => (string)x.Attribute("id") == "btnFillTemplate");
 			Assert.Contains(controls, x => (string)x.Attribute("id") == "btnSaveToTorlevia");
-			var missing = new List<string>();
-			foreach (XElement control in controls)
-			{
-				string id = (string)control.Attribute("id");
-				foreach (XAttribute callback in control.Attributes().Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get")))
-					if (ribbon.GetType().GetMethod(callback.Value) == null)
-						missing.Add(id + " " + callback.Name.LocalName + "=" + callback.Value);
-				if (control.Attribute("getLabel") != null && ribbon.GetLabel(new RibbonControl(id)) == "")
-					missing.Add(id + " label");
-				if (control.Attribute("getImage") != null && ribbon.GetImage(new RibbonControl(id)) == null)
-					missing.Add(id + " image");
-			}
-			Assert.Empty(missing);
+			Assert.Empty(TestHome.Unserved(ribbon, customUI.Root, id => new RibbonControl(id)));
 		}
 
 		[Fact]

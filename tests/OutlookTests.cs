@@ -161,17 +161,7 @@ namespace CrmClient.Tests
 				XElement ui = XElement.Parse((string)outlook.Ribbon.GetCustomUI(ribbonId));
 				Assert.Equal("customUI", ui.Name.LocalName);
 				Assert.Equal("Ribbon_Load", (string)ui.Attribute("onLoad"));
-				var callbacks = ui.DescendantsAndSelf().SelectMany(x => x.Attributes()).Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get"));
-				foreach (XAttribute callback in callbacks)
-					Assert.True(typeof(RibbonBase).GetMethod(callback.Value) != null, callback.Value);
-				foreach (XElement control in ui.Descendants().Where(x => x.Attribute("getImage") != null))
-					Assert.NotNull(outlook.Ribbon.GetImage(new RibbonControl((string)control.Attribute("id"))));
-				foreach (XElement control in ui.Descendants().Where(x => x.Attribute("getLabel") != null))
-				{
-					var id = new RibbonControl((string)control.Attribute("id"));
-					string label = (string)control.Attribute("getLabel") == "GetLabel" ? outlook.Ribbon.GetLabel(id) : outlook.Ribbon.GetLabelGroups(id);
-					Assert.False(string.IsNullOrEmpty(label), id.Id);
-				}
+				Assert.Empty(TestHome.Unserved((object)outlook.Ribbon, ui, id => new RibbonControl(id)));
 			}
 			Assert.Equal("", new RibbonBase().GetCustomUI("Microsoft.Outlook.Journal"));
 		}

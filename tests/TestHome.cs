@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Xml.Linq;
 using AlvaFen.Core;
 using AlvaFen.Utils;
 using Microsoft.Office.Tools;
@@ -83,6 +85,26 @@ namespace CrmClient.Tests
 		public static void StoreSetting(RegistryHelper.RegistryKeyType key, string value)
 		{
 			Assert.True(AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(key.ToString().ToUpperInvariant(), value));
+		}
+
+		/// <summary>
+		/// What a ribbon does not serve of its custom UI: each callback the XML names that the
+		/// ribbon lacks, and each control whose getLabel callback gives no text or whose getImage
+		/// callback gives no image (called as Office calls them, with the control made of its id).
+		/// </summary>
+		public static List<string> Unserved(object ribbon, XElement customUI, Func<string, object> control)
+		{
+			var missing = new List<string>();
+			foreach (XElement element in customUI.DescendantsAndSelf())
+				foreach (XAttribute callback in element.Attributes().Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get")))
+				{
+					string id = (string)element.Attribute("id"), kind = callback.Name.LocalName;
+					if (ribbon.GetType().GetMethod(callback.Value) == null)
+						missing.Add(id + " " + kind + "=" + callback.Value);
+					else if (kind == "getLabel" ? string.IsNullOrEmpty((string)Call(ribbon, callback.Value, control(id))) : kind == "getImage" && Call(ribbon, callback.Value, control(id)) == null)
+						missing.Add(id + " " + kind);
+				}
+			return missing;
 		}
 
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
