@@ -3,7 +3,6 @@ extern alias outlook;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -89,7 +88,7 @@ namespace CrmClient.Tests
 		[Fact]
 		public void TaskSyncSavesOutlooksTasksToThePipeline()
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			Ol.TaskItem edited = outlookTask(outlook, "Call Acme"), deleted = outlookTask(outlook, "Visit Beta"), conflicting = outlookTask(outlook, "Mail Gamma");
 			edited.Body = "About the offer";
 			edited.Status = Ol.OlTaskStatus.olTaskInProgress;
@@ -140,7 +139,7 @@ namespace CrmClient.Tests
 		[Fact]
 		public void CalendarSyncSavesOutlooksAppointmentsToThePipeline()
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			var item = (Ol.AppointmentItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderCalendar).Items.Add();
 			item.Subject = "Visit Acme";
 			item.Location = "Berlin";
@@ -182,7 +181,7 @@ namespace CrmClient.Tests
 		[InlineData("Unknown Ltd", null)]
 		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId)
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			var item = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();
 			item.FirstName = "John";
 			item.LastName = "Doe";
@@ -220,7 +219,7 @@ namespace CrmClient.Tests
 		[InlineData("Jane Smith <jane@beta.test>", false, null, "Smith, Jane", null)]
 		public void MailBecomesALeadOfItsSender(string sender, bool knownContact, string account, string contact, string phone)
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			if (knownContact)
 			{
 				var known = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();

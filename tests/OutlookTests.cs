@@ -43,7 +43,7 @@ namespace CrmClient.Tests
 		/// </summary>
 		public sealed class Session : IDisposable
 		{
-			public readonly Ol.Application Application = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			public readonly Ol.Application Application = new Ol.Application();
 			public readonly HostAddIn Host = new HostAddIn();
 			public readonly RibbonUI RibbonUI = new RibbonUI();
 			/// <summary>
