@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 using AlvaFen.Database.EntityModel;
@@ -108,7 +107,6 @@ namespace CrmClient.Tests
 				// Meanwhile the desktop changed one of them.
 				storage.SetTask(new MessageActivity { Subject = "Mail Gamma today", OwnerID = 7 }, conflictingId, DateTime.UtcNow.AddMinutes(1));
 
-				Thread.Sleep(20);
 				edited.Subject = "Call Acme back";
 				edited.ReminderSet = false;
 				edited.Save();
@@ -159,7 +157,6 @@ namespace CrmClient.Tests
 				pass("SyncCalendar", controler, new[] { read() });
 				string id = controler.DataSources.OAStorage.GetTorleviaEntityID(item.EntryID, OAStorage.EntityType.Appointment);
 
-				Thread.Sleep(20);
 				item.Location = "Hamburg";
 				item.Save();
 				IList pipeline = pass("SyncCalendar", controler, new[] { read() });
