@@ -212,10 +212,10 @@ namespace CrmClient.Tests
 			{
 				string db = TestHome.LicensedPipeline(desktop, "Sales");
 				activate(db);
-				if (!documentRight.HasValue)
-					DM.ActiveDBID = null;
 				if (documentRight.HasValue)
 					TestHome.Sql(TorleviaConnectionControler.GetDBFilePath(db), "UPDATE MASTER_RIGHTS SET ACCESS_DOCUMENTS_EXT = @p0", documentRight.Value);
+				else
+					DM.ActiveDBID = null;
 				Assert.Equal(granted, DM.AccessGranted(null, true, true));
 				Assert.Equal(granted, DM.AccessGranted(null, false, false));
 				Assert.Equal(false, DM.AccessGranted(false, false, false));
