@@ -33,13 +33,6 @@ namespace CrmClient.Tests
 	[Collection(SharedState.Name)]
 	public class AddinTests
 	{
-		/// <summary>The host add-in object a PluginInit receives from the Office loader.</summary>
-		public class HostAddIn
-		{
-			public object application { get; set; }
-			public int lcid { get; set; }
-		}
-
 		/// <summary>
 		/// The loader's part: RuntimeSettings names the dll and class, the add-in gets the host
 		/// add-in object, its ribbon gives the custom UI and is handed the ribbon UI on load.
@@ -50,10 +43,10 @@ namespace CrmClient.Tests
 			Dictionary<string, string> settings = runtimeSettings.GetRuntimeSettings(appName, "6.0.0", "15.0");
 			Assert.True(runtimeSettings.CheckCompatibility(1033));
 			Type initType = Assembly.Load(Path.GetFileNameWithoutExtension(settings["dllname"])).GetType(settings["rootnamespace"] + "." + settings["initclassname"], true);
-			object init = Activator.CreateInstance(initType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { new HostAddIn { application = application, lcid = 1033 } }, null);
-			var ribbon = (CommonAddinRibbon)initType.GetMethod("CreateRibbonExtensibilityObject").Invoke(init, new object[] { 15 });
+			object init = TestHome.New(initType, new HostAddIn { application = application });
+			var ribbon = (CommonAddinRibbon)TestHome.Call(init, "CreateRibbonExtensibilityObject", 15);
 			XDocument customUI = XDocument.Parse(ribbon.GetCustomUI(null));
-			ribbon.GetType().GetMethod((string)customUI.Root.Attribute("onLoad")).Invoke(ribbon, new object[] { ribbonUI });
+			TestHome.Call(ribbon, (string)customUI.Root.Attribute("onLoad"), ribbonUI);
 			return ribbon;
 		}
 
@@ -174,19 +167,7 @@ namespace CrmClient.Tests
 			var controls = customUI.Descendants().Where(x => x.Attribute("id") != null).ToList();
 			Assert.Contains(controls, x => (string)x.Attribute("id") == "btnFillTemplate");
 			Assert.Contains(controls, x => (string)x.Attribute("id") == "btnSaveToTorlevia");
-			var missing = new List<string>();
-			foreach (XElement control in controls)
-			{
-				string id = (string)control.Attribute("id");
-				foreach (XAttribute callback in control.Attributes().Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get")))
-					if (ribbon.GetType().GetMethod(callback.Value) == null)
-						missing.Add(id + " " + callback.Name.LocalName + "=" + callback.Value);
-				if (control.Attribute("getLabel") != null && ribbon.GetLabel(new RibbonControl(id)) == "")
-					missing.Add(id + " label");
-				if (control.Attribute("getImage") != null && ribbon.GetImage(new RibbonControl(id)) == null)
-					missing.Add(id + " image");
-			}
-			Assert.Empty(missing);
+			Assert.Empty(TestHome.Unserved(ribbon, customUI.Root, id => new RibbonControl(id)));
 		}
 
 		[Fact]
@@ -198,10 +179,7 @@ namespace CrmClient.Tests
 			var toggle = new RibbonControl("toggleBtnFieldPane");
 			Assert.False(ribbon.GetPressed(toggle));
 
-			RegistryHelper registry = AlvaFen.LocalContent.GetRegistryHelper();
-			// The ribbon reads the value name upper-cased, which Windows' registry matches whatever
-			// case it was written in; Mono's registry is case-sensitive.
-			registry.WriteKeyValue(RegistryHelper.RegistryKeyType.FieldPaneVisibility.ToString().ToUpper(), "True");
+			TestHome.StoreSetting(RegistryHelper.RegistryKeyType.FieldPaneVisibility, "True");
 			CustomTaskPane pane = new CustomTaskPaneCollection().Add(new UserControl(), "Fields");
 			ribbon.FieldPane = pane;
 			Assert.True(pane.Visible);
@@ -220,7 +198,7 @@ namespace CrmClient.Tests
 		/// </summary>
 		private static void drop(FieldTemplate template, DroppableField field)
 		{
-			typeof(FieldTemplate).GetMethod("AddNewField", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(template, new object[] { new DropEventArgs(field, template.TemplatePipelineId) });
+			TestHome.Call(template, "AddNewField", new DropEventArgs(field, template.TemplatePipelineId));
 		}
 
 		private static readonly DroppableField organization = new DroppableField { ID = "Account.ORGANIZATION", EntityName = "Account", Name = "ORGANIZATION", Type = "TEXT", UseLang = true };
@@ -240,9 +218,7 @@ namespace CrmClient.Tests
 				string accountId = Guid.NewGuid().ToString();
 				TestHome.Sql(db, "INSERT INTO UPTIME_ADDRESSBOOK (ID, TYPE, ORGANIZATION, IS_DELETED) VALUES (@p0, 1, 'Acme', 0)", accountId);
 				TestHome.Sql(db, "INSERT INTO ADDRESSBOOK_EX (ID, IS_DELETED) VALUES (@p0, 0)", accountId);
-				var controler = new TemplateFields.Core.ConnectionControler(dbGuid, "Sales");
-				Assert.True(controler.Init());
-				Assert.True(controler.GetDBAccess(AccessTo.Database));
+				var controler = TestHome.Open(new TemplateFields.Core.ConnectionControler(dbGuid, "Sales"), AccessTo.Database);
 				IEnumerable<Field> fields;
 				Dictionary<string, object> values;
 				try

@@ -3,9 +3,7 @@ extern alias outlook;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 using AlvaFen.Database.EntityModel;
@@ -41,10 +39,7 @@ namespace CrmClient.Tests
 			string db = TestHome.LicensedPipeline(desktop, "Sales");
 			if (seed != null)
 				seed(TorleviaConnectionControler.GetDBFilePath(db));
-			var controler = new Controler(db, "Sales");
-			Assert.True(controler.Init());
-			Assert.True(controler.GetDBAccess(AccessTo.DBStorage));
-			return controler;
+			return TestHome.Open(new Controler(db, "Sales"), AccessTo.DBStorage);
 		}
 
 		private static Action<string> statements(params string[] sql)
@@ -92,7 +87,7 @@ namespace CrmClient.Tests
 		[Fact]
 		public void TaskSyncSavesOutlooksTasksToThePipeline()
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			Ol.TaskItem edited = outlookTask(outlook, "Call Acme"), deleted = outlookTask(outlook, "Visit Beta"), conflicting = outlookTask(outlook, "Mail Gamma");
 			edited.Body = "About the offer";
 			edited.Status = Ol.OlTaskStatus.olTaskInProgress;
@@ -112,7 +107,6 @@ namespace CrmClient.Tests
 				// Meanwhile the desktop changed one of them.
 				storage.SetTask(new MessageActivity { Subject = "Mail Gamma today", OwnerID = 7 }, conflictingId, DateTime.UtcNow.AddMinutes(1));
 
-				Thread.Sleep(20);
 				edited.Subject = "Call Acme back";
 				edited.ReminderSet = false;
 				edited.Save();
@@ -143,7 +137,7 @@ namespace CrmClient.Tests
 		[Fact]
 		public void CalendarSyncSavesOutlooksAppointmentsToThePipeline()
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			var item = (Ol.AppointmentItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderCalendar).Items.Add();
 			item.Subject = "Visit Acme";
 			item.Location = "Berlin";
@@ -163,7 +157,6 @@ namespace CrmClient.Tests
 				pass("SyncCalendar", controler, new[] { read() });
 				string id = controler.DataSources.OAStorage.GetTorleviaEntityID(item.EntryID, OAStorage.EntityType.Appointment);
 
-				Thread.Sleep(20);
 				item.Location = "Hamburg";
 				item.Save();
 				IList pipeline = pass("SyncCalendar", controler, new[] { read() });
@@ -185,7 +178,7 @@ namespace CrmClient.Tests
 		[InlineData("Unknown Ltd", null)]
 		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId)
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			var item = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();
 			item.FirstName = "John";
 			item.LastName = "Doe";
@@ -223,7 +216,7 @@ namespace CrmClient.Tests
 		[InlineData("Jane Smith <jane@beta.test>", false, null, "Smith, Jane", null)]
 		public void MailBecomesALeadOfItsSender(string sender, bool knownContact, string account, string contact, string phone)
 		{
-			var outlook = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
+			var outlook = new Ol.Application();
 			if (knownContact)
 			{
 				var known = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();

@@ -29,9 +29,6 @@ namespace CrmClient.Tests
 	[Collection(SharedState.Name)]
 	public class OutlookTests
 	{
-		/// <summary>
-		/// The host's add-in object, with the members the add-in reads from it.
-		/// </summary>
 		// MsoCTPDockPosition's numbers; the add-in's enumeration is an embedded interop type.
 		private const int Left = 0, Right = 2;
 
@@ -40,26 +37,14 @@ namespace CrmClient.Tests
 			return Convert.ToInt32(((dynamic)Globals.outlookGuiCustomizations).PanePosition);
 		}
 
-		public class Host
-		{
-			public object application;
-			public int lcid = 1033;
-			public object flashContainer;
-			public CustomTaskPaneCollection CustomTaskPanes = new CustomTaskPaneCollection();
-
-			public void ReloadTorleviaFormRegion()
-			{
-			}
-		}
-
 		/// <summary>
 		/// Outlook with the add-in started the way the host starts it: PluginInit with the host
 		/// object, the ribbon asked for and loaded, the explorer reported; disposing stops it.
 		/// </summary>
 		public sealed class Session : IDisposable
 		{
-			public readonly Ol.Application Application = new Ol.Application("16.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
-			public readonly Host Host = new Host();
+			public readonly Ol.Application Application = new Ol.Application();
+			public readonly HostAddIn Host = new HostAddIn();
 			public readonly RibbonUI RibbonUI = new RibbonUI();
 			/// <summary>
 			/// The ribbon's callbacks take the add-in's embedded interop types, so they are called
@@ -121,16 +106,6 @@ namespace CrmClient.Tests
 		}
 
 		/// <summary>
-		/// A setting as the user left it. The registry helper reads value names in upper case,
-		/// which Windows matches whatever case they were written in; Mono's registry matches case,
-		/// so the setting is stored under the name read.
-		/// </summary>
-		private static void storeSetting(RegistryKeyType key, string value)
-		{
-			Assert.True(AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(key.ToString().ToUpperInvariant(), value));
-		}
-
-		/// <summary>
 		/// A setting as the add-in wrote it, under the name written.
 		/// </summary>
 		private static object writtenSetting(RegistryKeyType key)
@@ -143,8 +118,8 @@ namespace CrmClient.Tests
 		[Fact]
 		public void StartShowsThePaneMovieBoundToTheDesktopLock()
 		{
-			storeSetting(RegistryKeyType.PanePosition, Left.ToString());
-			storeSetting(RegistryKeyType.PaneVisibility, "True");
+			TestHome.StoreSetting(RegistryKeyType.PanePosition, Left.ToString());
+			TestHome.StoreSetting(RegistryKeyType.PaneVisibility, "True");
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				desktop.Start();
@@ -186,17 +161,7 @@ namespace CrmClient.Tests
 				XElement ui = XElement.Parse((string)outlook.Ribbon.GetCustomUI(ribbonId));
 				Assert.Equal("customUI", ui.Name.LocalName);
 				Assert.Equal("Ribbon_Load", (string)ui.Attribute("onLoad"));
-				var callbacks = ui.DescendantsAndSelf().SelectMany(x => x.Attributes()).Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get"));
-				foreach (XAttribute callback in callbacks)
-					Assert.True(typeof(RibbonBase).GetMethod(callback.Value) != null, callback.Value);
-				foreach (XElement control in ui.Descendants().Where(x => x.Attribute("getImage") != null))
-					Assert.NotNull(outlook.Ribbon.GetImage(new RibbonControl((string)control.Attribute("id"))));
-				foreach (XElement control in ui.Descendants().Where(x => x.Attribute("getLabel") != null))
-				{
-					var id = new RibbonControl((string)control.Attribute("id"));
-					string label = (string)control.Attribute("getLabel") == "GetLabel" ? outlook.Ribbon.GetLabel(id) : outlook.Ribbon.GetLabelGroups(id);
-					Assert.False(string.IsNullOrEmpty(label), id.Id);
-				}
+				Assert.Empty(TestHome.Unserved((object)outlook.Ribbon, ui, id => new RibbonControl(id)));
 			}
 			Assert.Equal("", new RibbonBase().GetCustomUI("Microsoft.Outlook.Journal"));
 		}
@@ -256,8 +221,8 @@ namespace CrmClient.Tests
 		[Fact]
 		public void PaneButtonsMoveAndHideThePaneAndRememberIt()
 		{
-			storeSetting(RegistryKeyType.PanePosition, Right.ToString());
-			storeSetting(RegistryKeyType.PaneVisibility, "True");
+			TestHome.StoreSetting(RegistryKeyType.PanePosition, Right.ToString());
+			TestHome.StoreSetting(RegistryKeyType.PaneVisibility, "True");
 			using (var outlook = new Session(paneMovie: true))
 			{
 				CustomTaskPane pane = outlook.Host.CustomTaskPanes.Single();
@@ -294,7 +259,7 @@ namespace CrmClient.Tests
 		{
 			var application = new addin005::Microsoft.Office.Interop.Outlook.Application("15.0.0.0", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pst"));
 			var assembly = typeof(addin005::Torlevia_Outlook_AddIn_Plugins.Globals).Assembly;
-			TestHome.New(assembly.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit"), new Host { application = application, lcid = hostLcid });
+			TestHome.New(assembly.GetType("Torlevia_Outlook_AddIn_Plugins.PluginInit"), new HostAddIn { application = application, lcid = hostLcid });
 			Assert.Same(application, addin005::Torlevia_Outlook_AddIn_Plugins.Globals.application);
 			Assert.Equal("15.0.0.0", addin005::Torlevia_Outlook_AddIn_Plugins.Globals.OutlookVersion);
 			Assert.Equal(lcid, addin005::Torlevia_Outlook_AddIn_Plugins.Globals.Lcid);

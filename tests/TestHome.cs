@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Xml.Linq;
+using AlvaFen.Core;
+using AlvaFen.Utils;
+using Microsoft.Office.Tools;
 using Xunit;
+using AccessTo = AlvaFen.Core.ConnectionControlerBase.AccessTo;
 
 namespace CrmClient.Tests
 {
@@ -61,6 +67,46 @@ namespace CrmClient.Tests
 			return dbGuid;
 		}
 
+		/// <summary>
+		/// The controller initialised on its pipeline and holding the access asked for.
+		/// </summary>
+		public static T Open<T>(T controler, AccessTo access) where T : ConnectionControlerBase
+		{
+			Assert.True(controler.Init());
+			Assert.True(controler.GetDBAccess(access));
+			return controler;
+		}
+
+		/// <summary>
+		/// A setting as the user left it. The registry helper reads value names in upper case,
+		/// which Windows matches whatever case they were written in; Mono's registry matches case,
+		/// so the setting is stored under the name read.
+		/// </summary>
+		public static void StoreSetting(RegistryHelper.RegistryKeyType key, string value)
+		{
+			Assert.True(AlvaFen.LocalContent.GetRegistryHelper().WriteKeyValue(key.ToString().ToUpperInvariant(), value));
+		}
+
+		/// <summary>
+		/// What a ribbon does not serve of its custom UI: each callback the XML names that the
+		/// ribbon lacks, and each control whose getLabel callback gives no text or whose getImage
+		/// callback gives no image (called as Office calls them, with the control made of its id).
+		/// </summary>
+		public static List<string> Unserved(object ribbon, XElement customUI, Func<string, object> control)
+		{
+			var missing = new List<string>();
+			foreach (XElement element in customUI.DescendantsAndSelf())
+				foreach (XAttribute callback in element.Attributes().Where(x => x.Name.LocalName.StartsWith("on") || x.Name.LocalName.StartsWith("get")))
+				{
+					string id = (string)element.Attribute("id"), kind = callback.Name.LocalName;
+					if (ribbon.GetType().GetMethod(callback.Value) == null)
+						missing.Add(id + " " + kind + "=" + callback.Value);
+					else if (kind == "getLabel" ? string.IsNullOrEmpty((string)Call(ribbon, callback.Value, control(id))) : kind == "getImage" && Call(ribbon, callback.Value, control(id)) == null)
+						missing.Add(id + " " + kind);
+				}
+			return missing;
+		}
+
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 		/// <summary>
@@ -89,6 +135,22 @@ namespace CrmClient.Tests
 		public static object New(Type type, params object[] args)
 		{
 			return Activator.CreateInstance(type, Any, null, args, null);
+		}
+	}
+
+	/// <summary>
+	/// The host's add-in object a PluginInit receives from the Office loader, with the members the
+	/// add-ins read from it (flashContainer, CustomTaskPanes and ReloadTorleviaFormRegion: Outlook's).
+	/// </summary>
+	public class HostAddIn
+	{
+		public object application;
+		public int lcid = 1033;
+		public object flashContainer;
+		public CustomTaskPaneCollection CustomTaskPanes = new CustomTaskPaneCollection();
+
+		public void ReloadTorleviaFormRegion()
+		{
 		}
 	}
 }
