@@ -83,8 +83,7 @@ namespace OutlookPlugin.Actions
             {
                 if (outlookItem == null)
                 {
-                    // This early return skips the finally block, so IsSyncWaiting stays true after
-                    // an AutoFind call without an item.
+                    Globals.IsSyncWaiting = false;
                     return returnValue;
                 }
                 dbID = TryToFindDbID(outlookItem);
@@ -104,8 +103,7 @@ namespace OutlookPlugin.Actions
 
             if (!accessMethod())
             {
-                // Returning here also leaves IsSyncWaiting set, because the try/finally has not
-                // been entered yet.
+                Globals.IsSyncWaiting = false;
                 return returnValue;
             }
 

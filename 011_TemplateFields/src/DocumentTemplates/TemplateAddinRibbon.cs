@@ -176,7 +176,13 @@ namespace TemplateFields.DocumentTemplates
             DocumentManager.Page.EntitySelection selection = DocumentManager.MainWindow.ShowInSTAThread(null, null, null, DocumentManager.MainWindow.FunctionTargetType.ChooseEntity);
             if (selection == null || selection.SelectedItem == null)
                 return;
-            FieldTemplate.FillTemplate(selection.EntityName, selection.SelectedItem.ID);
+            // A record picked on a root page is filled as its own kind.
+            string entityName = selection.EntityName;
+            if (entityName == "Addressbook")
+                entityName = ((AlvaFen.Entities.VirtualEntities.AddressBook)selection.SelectedItem).IsAccount() ? "Account" : "Contact";
+            else if (entityName == "Pipeline")
+                entityName = ((AlvaFen.Entities.VirtualEntities.Opportunity)selection.SelectedItem).IsLeads() ? "Lead" : "Opportunity";
+            FieldTemplate.FillTemplate(entityName, selection.SelectedItem.ID);
         }
 
         /// <summary>
