@@ -53,6 +53,7 @@ namespace CrmClient.Tests
 			public readonly dynamic Ribbon;
 			public readonly FlashPlayerControl Player;
 			private readonly object plugin;
+			private string previousCommand;
 
 			/// <summary>
 			/// With paneMovie, the desktop application's pane movie is installed and the host
@@ -82,15 +83,18 @@ namespace CrmClient.Tests
 
 			/// <summary>
 			/// The desktop application's installer registers its open command; its folder holds
-			/// the pane movie.
+			/// the pane movie. The command is machine-wide: Dispose gives back what was there.
 			/// </summary>
-			private static void installPaneMovie()
+			private void installPaneMovie()
 			{
 				string folder = Path.Combine(Path.GetTempPath(), "crmclient-tests-desktop");
 				Directory.CreateDirectory(folder);
 				File.WriteAllBytes(Path.Combine(folder, "torlevia-mini.swf"), new byte[] { 0x46, 0x57, 0x53 });
 				using (RegistryKey command = Registry.ClassesRoot.CreateSubKey(@"Torlevia\shell\open\command"))
+				{
+					previousCommand = (string)command.GetValue("");
 					command.SetValue("", "\"" + Path.Combine(folder, "Torlevia.exe") + "\" \"%1\"");
+				}
 			}
 
 			public bool Enabled(string id) { return Ribbon.GetEnabled(new RibbonControl(id)); }
@@ -102,6 +106,13 @@ namespace CrmClient.Tests
 			public void Dispose()
 			{
 				TestHome.Call(plugin, "Stop");
+				if (Player == null)
+					return;
+				if (previousCommand == null)
+					Registry.ClassesRoot.DeleteSubKeyTree("Torlevia", false);
+				else
+					using (RegistryKey command = Registry.ClassesRoot.CreateSubKey(@"Torlevia\shell\open\command"))
+						command.SetValue("", previousCommand);
 			}
 		}
 

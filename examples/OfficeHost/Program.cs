@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using FlashPlayer;
@@ -29,15 +30,19 @@ namespace OfficeHost
 	/// Outlook's host add-in object: beside the above, the container of the Flash player that shows
 	/// the desktop application's pane (the add-in sets it to null when the movie does not start),
 	/// and the reload of the add-in's form region that the add-in asks for once its databases are
-	/// connected. No inspector, so no form region, is open here: the request is reported.
+	/// connected. No inspector, so no form region, is open here: the request is reported, with the
+	/// ribbon's redraw count then (the add-in's start ends with a redraw after it).
 	/// </summary>
 	public class OutlookAddIn : HostAddIn
 	{
 		public UserControl flashContainer { get; set; }
+		public Func<int> InvalidateCount;
+		public int? InvalidatesAtReload;
 
 		public void ReloadTorleviaFormRegion()
 		{
 			Console.WriteLine("Form region reload requested.");
+			InvalidatesAtReload = InvalidateCount();
 		}
 	}
 
@@ -210,6 +215,7 @@ namespace OfficeHost
 			object init;
 			object ribbon;
 			object ribbonUI;
+			OutlookAddIn outlookAddIn;
 			Func<string, object> newControl;
 			XDocument customUI;
 			try
@@ -219,14 +225,16 @@ namespace OfficeHost
 				MethodInfo activeWindow = application.GetType().GetMethod("ActiveWindow");
 				var flashContainer = new UserControl();
 				flashContainer.Controls.Add(new FlashPlayerControl { Dock = DockStyle.Fill });
-				init = NewPluginInit(addin.GetType(initClass, true), new OutlookAddIn
+				ribbonUI = Activator.CreateInstance(addin.GetType("Microsoft.Office.StandIn.OutlookRibbonUI", true));
+				outlookAddIn = new OutlookAddIn
 				{
 					application = application,
 					lcid = lcid,
 					flashContainer = flashContainer,
-					CustomTaskPanes = new CustomTaskPaneCollection(() => activeWindow.Invoke(application, null))
-				});
-				ribbonUI = Activator.CreateInstance(addin.GetType("Microsoft.Office.StandIn.OutlookRibbonUI", true));
+					CustomTaskPanes = new CustomTaskPaneCollection(() => activeWindow.Invoke(application, null)),
+					InvalidateCount = () => InvalidateCount(ribbonUI)
+				};
+				init = NewPluginInit(addin.GetType(initClass, true), outlookAddIn);
 				ribbon = LoadRibbon(init, null, ribbonId, ribbonUI, out customUI);
 				Type controlType = addin.GetType("Microsoft.Office.StandIn.OutlookRibbonControl", true);
 				newControl = id => Activator.CreateInstance(controlType, id);
@@ -239,6 +247,10 @@ namespace OfficeHost
 				return 1;
 			}
 
+			// The callbacks and the stop wait for the add-in's start: the form region reload, then
+			// the ribbon enabling.
+			if (!SpinWait.SpinUntil(() => outlookAddIn.InvalidatesAtReload < InvalidateCount(ribbonUI), TimeSpan.FromSeconds(30)))
+				Console.WriteLine("The add-in's start did not finish in 30 s.");
 			bool allDone = !plugins || RunPlugins(lcid, addinVersion, addinsDir);
 			allDone &= RunCallbacks(ribbon, customUI, ribbonId, callbacks, newControl, ribbonUI);
 			allDone &= Stop("Stop", () => init.GetType().GetMethod("Stop").Invoke(init, null));
@@ -355,8 +367,13 @@ namespace OfficeHost
 			bool allDone = true;
 			foreach (string callback in callbacks)
 				allDone &= RunCallback(ribbon, customUI, ribbonId, callback, newControl);
-			Console.WriteLine("Ribbon invalidated " + ribbonUI.GetType().GetProperty("InvalidateCount").GetValue(ribbonUI, null) + " time(s).");
+			Console.WriteLine("Ribbon invalidated " + InvalidateCount(ribbonUI) + " time(s).");
 			return allDone;
+		}
+
+		private static int InvalidateCount(object ribbonUI)
+		{
+			return (int)ribbonUI.GetType().GetProperty("InvalidateCount").GetValue(ribbonUI, null);
 		}
 
 		/// <summary>Stops the add-in; false when that fails.</summary>

@@ -26,7 +26,7 @@ namespace Desktop
                 switch (args[i])
                 {
                     case "--user": user = args[i + 1]; break;
-                    case "--user-id": userId = int.Parse(args[i + 1]); break;
+                    case "--user-id": if (!int.TryParse(args[i + 1], out userId)) return usage(); break;
                     case "--pipeline": pipelineNames.Add(args[i + 1]); break;
                     default: return usage();
                 }
