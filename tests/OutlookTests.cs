@@ -131,6 +131,7 @@ namespace CrmClient.Tests
 		{
 			TestHome.StoreSetting(RegistryKeyType.PanePosition, Left.ToString());
 			TestHome.StoreSetting(RegistryKeyType.PaneVisibility, "True");
+			bool trayIconDisposed = false;
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				desktop.Start();
@@ -148,7 +149,10 @@ namespace CrmClient.Tests
 					// The desktop's answer to the add-in's ping reaches the movie.
 					AlvaFen.LocalContent.GetTorleviaLocker().Ping();
 					Assert.Contains(outlook.Player.Calls, x => XElement.Parse(x).Attribute("name").Value == "pong");
+					Globals.outlookGuiCustomizations.ManualSync.Disposed += (sender, e) => trayIconDisposed = true;
 				}
+				// Stopping takes the synchronization's tray icon away.
+				Assert.True(trayIconDisposed);
 				Assert.Null(Globals.application);
 				Assert.Null(Globals.flashControl);
 			}

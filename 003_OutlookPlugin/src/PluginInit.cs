@@ -379,6 +379,8 @@ namespace OutlookPlugin
                 }
                 System.Threading.Thread.Sleep(50);
             }
+            if (Globals.outlookGuiCustomizations != null)
+                Globals.outlookGuiCustomizations.ManualSync.Dispose();
             // Releases the lock held against the companion app only after sync has stopped or
             // timed out.
             LocalContent.GetTorleviaLocker().RemoveAccess();
