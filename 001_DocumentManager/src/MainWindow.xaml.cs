@@ -288,7 +288,10 @@ namespace DocumentManager
         {
             safetyWrapper(new Action(() =>
             {
-                if (ShowPipelineChooser(true) != PipChooserResult.PipelineChoosed)
+                var chooserResult = ShowPipelineChooser(true);
+                if (chooserResult == PipChooserResult.ErrorOccured)
+                    throw new InvalidOperationException("Can't get the token!");
+                if (chooserResult != PipChooserResult.PipelineChoosed)
                     return;
                 if (!LocalContent.GetDBAccess(true))
                     throw new AccessDenied("Can't get access to torlevia!");
@@ -627,6 +630,15 @@ namespace DocumentManager
                         UseActiveDB = true, 
                         FunctionTarget = functionTarget };
                     var dm = new MainWindow(dmSettings);
+                    // Without preinit only the queued file-error popup runs, then the loop ends.
+                    if (dm.Displayhelper == null)
+                    {
+                        Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
+                        Dispatcher.Run();
+                        dm.Dispose();
+                        dm = null;
+                        return;
+                    }
                     // AutoSet runs again here, after IgnoreSetting is set, although the
                     // constructor already called it.
                     dm.Displayhelper.IgnoreSetting = true;
