@@ -97,7 +97,15 @@ namespace DocumentManager.Page
             Document item = (Document)SelectedItem;
 
             // A double-click saves at once under the clicked document.
-            saveFile();
+            try
+            {
+                saveFile();
+            }
+            catch (Exception ex)
+            {
+                LocalContent.GetLogger().LogIt(ex, NLog.LogLevel.Error);
+                LocalContent.GetPopups(mainwindow).ShowMessageCannotDoThisAction();
+            }
         }
         protected override void SaveColumnSettings()
         {
