@@ -205,11 +205,16 @@ namespace DocumentManager.Transitions
 
         /// <summary>
         /// Discards the current page, so the page below it becomes the top. With one page left, the
-        /// stack ends up empty and the later Peek throws.
+        /// call does nothing.
         /// </summary>
         public void PrevPage()
         {
-            thSafePop();
+            lock (locker)
+            {
+                if (pages.Count <= 1)
+                    return;
+                thSafePop();
+            }
             Task.Factory.StartNew(() => { SlidePrevPage(); });
             
         }
