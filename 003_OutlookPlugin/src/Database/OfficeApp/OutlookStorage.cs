@@ -76,7 +76,7 @@ namespace OutlookPlugin.Database.OfficeApp
       List<OUT> entitiesList = new List<OUT>();
 
       Folder folder = GetFolder(entryID);
-      var items = folder.Items.OfType<dynamic>().ToArray();
+      var items = folder != null ? folder.Items.OfType<dynamic>().ToArray() : new dynamic[0];
 
       for (int i = 0; i < mappingsList.Count; i++)
       {
@@ -109,9 +109,9 @@ namespace OutlookPlugin.Database.OfficeApp
           bool dontDeleteMapping = false;
           bool currentUserIsAccount = false;
 
-          for (int m = 0; m < persistedEntityIDs.Count; m++)
+          for (int m = 0; m < mappingsList.Count; m++)
           {
-            if (String.CompareOrdinal(persistedEntityIDs[m], tempEntryID) == 0)
+            if (entityTypeCondit(mappingsList[m]) && String.CompareOrdinal(mappingsList[m].OutlookEntityID, tempEntryID) == 0)
             {
               // A mapping whose Deleted stamp is older than fromDateTime came from an earlier run
               // and is still in the folder, so the item is returned even if unchanged since the
@@ -147,7 +147,8 @@ namespace OutlookPlugin.Database.OfficeApp
 
       items = null;
 
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
+      if (folder != null)
+        System.Runtime.InteropServices.Marshal.ReleaseComObject(folder);
       folder = null;
       return entitiesList;
     }
