@@ -27,7 +27,7 @@ namespace OutlookPlugin.Forms.LinkedInfo
         {
             // GetColumnName runs once per element inside the predicate, so an attrName that is not
             // a property of T throws here rather than falling back to localizedName.
-            Field field = fields.Where(x => x.EntityName == entityName &&
+            Field field = (fields ?? Enumerable.Empty<Field>()).Where(x => x.EntityName == entityName &&
                 x.ColumnName == GetColumnName<T>(attrName)
                 && x.ColumnName != null).FirstOrDefault();
 
