@@ -692,9 +692,9 @@ namespace OutlookPlugin.Outlook2010
 
             try
             {
-                // When the active window is an inspector (same runtime type as ActiveInspector),
-                // the item open in it takes precedence over the explorer selection.
-                if (Globals.application.ActiveInspector() != null && Globals.application.ActiveWindow() != null && Globals.application.ActiveInspector().GetType() == Globals.application.ActiveWindow().GetType())
+                // When the active window is an inspector, the item open in it takes precedence
+                // over the explorer selection.
+                if (Globals.application.ActiveInspector() != null && Globals.application.ActiveWindow() is Inspector)
                 {
                     ActiveItem = Globals.application.ActiveInspector().CurrentItem;
                 }
@@ -764,7 +764,8 @@ namespace OutlookPlugin.Outlook2010
             {
 
                 case "btnMultiAttachmentToTorlevia":
-                    if (!(selectedObject is MailItem))
+                    Selection currentSelection = Globals.GetSafeActiveExplorerCurrentselection();
+                    if (!(currentSelection != null && currentSelection.Count > 0 && currentSelection[1] is MailItem))
                     {
                         return false;
                     }
@@ -1029,10 +1030,11 @@ namespace OutlookPlugin.Outlook2010
                 {
                     // With no attachment selected, the attachments of a selected mail are used
                     // instead. If several mails are selected, the last one wins.
-                    selection = Globals.GetSafeActiveItem();
-                    if (selection != null && selection.Count > 0)
+                    var activeItems = Globals.GetSafeActiveItem();
+                    selection = new List<object>();
+                    if (activeItems != null && activeItems.Count > 0)
                     {
-                        foreach (object attachement in selection)
+                        foreach (object attachement in activeItems)
                         {
                             if (attachement is MailItem)
                             {
