@@ -82,7 +82,7 @@ namespace OutlookPlugin.Synchronization
             try
             {
                 // Both loaders fill separate lists, so they can run at once; a failure in either
-                // is only logged, and saving then proceeds with whatever was loaded.
+                // is logged and rethrown, so saving never proceeds with partial lists.
                 Task.WaitAll(new[] { Load_pData, Load_oData });
             }
             catch (AggregateException ae)
@@ -91,6 +91,7 @@ namespace OutlookPlugin.Synchronization
                 {
                     Globals.logHelper.LogIt(e, LogLevel.Error);
                 }
+                throw;
             }
         }
 
@@ -235,7 +236,7 @@ namespace OutlookPlugin.Synchronization
                         AttachToMappings(OAStorage.EntityType.Contact, _id, item.ID, item.isDeleted);
                     }
                 }
-                else if(!item.isDeleted)
+                else if(!item.isDeleted && (!mappingItems.Any(x => x.TorleviaEntityID == item.ID && x.Deleted.HasValue && x.Deleted > item.Modified) || IsOneWaySyncToOutlook()))
                 {
                     _id = (_dataSource.OStorage as OutlookStorage).SaveContactItem(item, folder, string.Empty, CurrentDbID);
                     AttachToMappings(OAStorage.EntityType.Contact, _id, item.ID, item.isDeleted);
