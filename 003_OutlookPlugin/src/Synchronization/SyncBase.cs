@@ -111,7 +111,8 @@ namespace OutlookPlugin.Synchronization
         public virtual void SaveData()
         {
             saveDateTime();
-            while (Marshal.ReleaseComObject(folder) >= 0) ;
+            if (folder != null)
+                while (Marshal.ReleaseComObject(folder) > 0) ;
         }
 
         private void saveDateTime()
@@ -232,13 +233,16 @@ namespace OutlookPlugin.Synchronization
             System.Windows.Forms.Application.DoEvents();
             System.Threading.Thread.Yield();
 
+            Items items = null;
             try
             {
-                // The loop body is empty on purpose, because only the enumeration itself is being
+                // The loop body only releases each item, because only the enumeration itself is being
                 // tested. A COMException while walking the items marks the folder as unusable, and
                 // the caller then replaces it.
-                foreach (dynamic item in folder.Items)
+                items = folder.Items;
+                foreach (dynamic item in items)
                 {
+                    Marshal.ReleaseComObject(item);
                 }
                 return true;
             }
@@ -250,6 +254,11 @@ namespace OutlookPlugin.Synchronization
             catch (System.Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (items != null)
+                    Marshal.ReleaseComObject(items);
             }
         }
 
