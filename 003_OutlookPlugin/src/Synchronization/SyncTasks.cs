@@ -56,8 +56,8 @@ namespace OutlookPlugin.Synchronization
 
             try
             {
-                // A failure in one loader is logged and swallowed, so sync continues with whatever
-                // items were loaded.
+                // A failure in one loader is logged and rethrown, so sync does not continue with
+                // partially loaded items.
                 System.Threading.Tasks.Task.WaitAll(ptask, otask);
             }
             catch (AggregateException aggEx)
@@ -66,6 +66,7 @@ namespace OutlookPlugin.Synchronization
                 {
                     Globals.logHelper.LogIt(item, LogLevel.Error);
                 }
+                throw;
             }
         }
 
