@@ -39,11 +39,13 @@ namespace PipelineChooser
             // stream is not read later.
             MemoryStream inputStream = new MemoryStream();
             Properties.Resources.pipeline_choose.Save(inputStream, ImageFormat.Png);
+            inputStream.Position = 0;
             pItemControler.ShapeImage = BitmapFrame.Create(inputStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
 
 
             inputStream = new MemoryStream();
             Properties.Resources.pipeline_choose_hover.Save(inputStream, ImageFormat.Png);
+            inputStream.Position = 0;
             pItemControler.ShapeImageHover = BitmapFrame.Create(inputStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
 
 
@@ -81,6 +83,7 @@ namespace PipelineChooser
                 if (value == null || value.Count() == 0)
                 {
                     Properties.Resources.no_image_pipeline_mini.Save(inputStream, ImageFormat.Png);
+                    inputStream.Position = 0;
                     pItemControler.NoImageVisibility = Visibility.Visible;
                 }
                 else
