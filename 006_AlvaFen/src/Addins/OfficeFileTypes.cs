@@ -25,7 +25,7 @@ namespace AlvaFen.Addins
             ,
             CSV = 6,
             CSVUnicode = 23,
-            CSVUTF8 = 25,
+            CSVUTF8 = 62,
             CSVMac = 22,
             CSVMSDOS = 24,
             WebPage = 45,
@@ -59,8 +59,7 @@ namespace AlvaFen.Addins
             AddIn = 18,
             InternationalAddIn = 26,
             /// <summary>
-            /// Shares value 25 with CSVUTF8, so code 25 resolves to a single name and may give "."
-            /// rather than ".csv".
+            /// Code 25 resolves to this name alone and gives ".".
             /// </summary>
             InternationalMacro = 25,
             Excel2 = 16,
