@@ -36,9 +36,10 @@ namespace AlvaFen.Addins
             catch (COMException ex)
             {
                 // This COM error is turned into a protected-view exception; any other COMException
-                // is swallowed and no copy is written.
+                // is rethrown.
                 if (ex.ErrorCode == -2147467259)
                     throw new ProtectedViewException();
+                throw;
             }
         }
 
