@@ -64,9 +64,9 @@ namespace AlvaFen.Core
             {
                 token = null;
                 token = (new TokenManager()).GetToken();
+                if (TokenAge.IsRunning == false) { TokenAge.Start(); }
+                else { TokenAge.Restart(); }
             }
-            if (TokenAge.IsRunning == false) { TokenAge.Start(); }
-            else { TokenAge.Restart(); }
         }
 
         /// <summary>
@@ -351,8 +351,8 @@ namespace AlvaFen.Core
             }
             else
             {
-                this.connectioncontrolers.All(x => { return x.GetDBAccess(ConnectionControlerBase.AccessTo.OfficeAddInStorage | ConnectionControlerBase.AccessTo.OfficeStorage); });
-                this.connectioncontrolers.All(x => { return x.RemoveDBAccess(ConnectionControlerBase.AccessTo.OfficeAddInStorage | ConnectionControlerBase.AccessTo.OfficeStorage); });
+                this.connectioncontrolers.All(x => { x.GetDBAccess(ConnectionControlerBase.AccessTo.OfficeAddInStorage | ConnectionControlerBase.AccessTo.OfficeStorage); return true; });
+                this.connectioncontrolers.All(x => { x.RemoveDBAccess(ConnectionControlerBase.AccessTo.OfficeAddInStorage | ConnectionControlerBase.AccessTo.OfficeStorage); return true; });
             }
         }
 
