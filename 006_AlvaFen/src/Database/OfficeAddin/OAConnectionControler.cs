@@ -45,6 +45,8 @@ namespace AlvaFen.Database.OfficeAddin
 		
         public int AccessCounter { get; set; }
 
+        private bool commitFailed = false;
+
         public OAConnectionControler(string dbID)
         {
 			// dbID becomes the file name under the application-data tools folder, for example
@@ -56,11 +58,16 @@ namespace AlvaFen.Database.OfficeAddin
 			currentDatabaseName = dbID;
 
             // A missing file is created from the script; an existing file that fails validation is
-            // deleted but not recreated here, so Initialize then finds no file.
+            // deleted and recreated from the script.
             if (!LocalContent.GetFileHelper().FileExists(dbPath))
                 CreateDB(dbID, true);
-            else if (!dbIsValid() && !LocalContent.GetFileHelper().RemoveFile(dbPath))
-                LocalContent.GetLogger().LogIt("Unable to remove file: " + dbPath);
+            else if (!dbIsValid())
+            {
+                if (LocalContent.GetFileHelper().RemoveFile(dbPath))
+                    CreateDB(dbID, true);
+                else
+                    LocalContent.GetLogger().LogIt("Unable to remove file: " + dbPath);
+            }
 
 			Initialize();
         }
@@ -126,8 +133,9 @@ namespace AlvaFen.Database.OfficeAddin
         {
 			lock (autoConnectLock)
             {
+                commitFailed = false;
                 ReleaseAttempt();
-                return true;
+                return !commitFailed;
             }
         }
 
@@ -152,7 +160,7 @@ namespace AlvaFen.Database.OfficeAddin
         }
 
         /// <summary>
-        /// Commit errors are only logged, and the transaction is cleared regardless, so the next
+        /// Commit errors are logged and recorded for AutoDisconnect, and the transaction is cleared regardless, so the next
         /// access starts a fresh one.
         /// </summary>
         void CloseTransaction()
@@ -164,6 +172,7 @@ namespace AlvaFen.Database.OfficeAddin
             }
             catch (SQLiteException ex)
             {
+                commitFailed = true;
                 LocalContent.GetLogger().LogIt(ex, LogLevel.Error);
             }
             finally
