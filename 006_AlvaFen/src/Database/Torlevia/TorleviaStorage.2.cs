@@ -27,8 +27,9 @@ namespace AlvaFen.Database.Torlevia
 									AND ID NOT IN ('AccountName','AccountPhone1','AccountEmail1','ContactFirstName','ContactLastName','ContactMiddleName','ContactPhone1','ContactEmail1', 'ContactFieldName') 
 									GROUP BY TABLE_NAME, COLUMN_NAME, TYPE;", String.Join(", ", entities.Select(x => { return String.Format("'{0}'", x); })));
 
-                var cmd = new SQLiteCommand(sql, cControler.GetSqlConnectionSafe);
-                var reader = cmd.ExecuteReader();
+                using (var cmd = new SQLiteCommand(sql, cControler.GetSqlConnectionSafe))
+                using (var reader = cmd.ExecuteReader())
+                {
                 var result = new List<DroppableField>();
                 while (reader.Read())
                 {
@@ -42,6 +43,7 @@ namespace AlvaFen.Database.Torlevia
                     });
                 }
                 return result;
+                }
             };
 
             // Each entity is queried separately, which keeps the list grouped as Account, Contact,
@@ -237,9 +239,9 @@ namespace AlvaFen.Database.Torlevia
             if (newunits.Count() > 0)
             {
                 salesUnits.AddRange(newunits);
-                // Passes the grown salesUnits as the omit list, so every unit gathered so far is
+                // Passes the omit list joined with the grown salesUnits, so every unit gathered so far is
                 // excluded from higher levels.
-                salesUnits.AddRange(GetSalesUnitRecursive(newunits, salesUnits));
+                salesUnits.AddRange(GetSalesUnitRecursive(newunits, omitSalesUnits.Union(salesUnits).ToList()));
             }
             return salesUnits.ToList();
         }
