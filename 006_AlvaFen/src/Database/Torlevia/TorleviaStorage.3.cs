@@ -92,10 +92,10 @@ namespace AlvaFen.Database.Torlevia
         public string GetTentativeAttendes(string messageAppotimentID)
         {
             // Attendees counted as tentative are recipients of the message with no row in
-            // RECIPIENTS_RESPONSES at all. The LEFT JOIN on UPTIME_CLIENT_ID has no message
-            // filter, so a response to any other message also excludes the client.
+            // RECIPIENTS_RESPONSES for this message. The LEFT JOIN matches responses by both
+            // UPTIME_CLIENT_ID and the message id.
             var cmdValidateUserIDPassword = new SQLiteCommand(
-              @"select group_concat(name,'; '  )  FROM  ( SELECT FIRSTNAME ||' ' || (CASE IFNULL(MIDDLENAME,'') WHEN '' THEN '' ELSE MIDDLENAME ||' ' END ) || LASTNAME as name from UPTIME_CLIENTS as T1 JOIN RECIPIENT_CLIENT as T3 on T3.CLIENTS_ID = T1.ID LEFT JOIN RECIPIENTS_RESPONSES as T2 on T2.UPTIME_CLIENT_ID = T1.ID WHERE T2.ID IS NULL AND T3.MESSAGE_ID = @messageID ORDER BY (name) )",
+              @"select group_concat(name,'; '  )  FROM  ( SELECT FIRSTNAME ||' ' || (CASE IFNULL(MIDDLENAME,'') WHEN '' THEN '' ELSE MIDDLENAME ||' ' END ) || LASTNAME as name from UPTIME_CLIENTS as T1 JOIN RECIPIENT_CLIENT as T3 on T3.CLIENTS_ID = T1.ID LEFT JOIN RECIPIENTS_RESPONSES as T2 on T2.UPTIME_CLIENT_ID = T1.ID AND T2.MESSAGE_APPOINTMENT_ID = @messageID WHERE T2.ID IS NULL AND T3.MESSAGE_ID = @messageID ORDER BY (name) )",
               cControler.GetSqlConnectionSafe);
 
             cmdValidateUserIDPassword.Parameters.Add("@messageID", System.Data.DbType.String).Value = messageAppotimentID;
