@@ -172,11 +172,12 @@ namespace AlvaFen.Database.Torlevia
             catch (Exception ex)
             {
                 LocalContent.GetLogger().LogIt(ex, NLog.LogLevel.Error);
+                ret = false;
             }
 
 
-            // Returns true when an exception was caught and logged, and also when no query ran at
-            // all; only a negative row count makes it false.
+            // Returns true when no query ran at all; an exception that was caught and logged, or a
+            // negative row count, makes it false.
             return ret;
         }
         
