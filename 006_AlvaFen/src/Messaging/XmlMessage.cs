@@ -68,8 +68,9 @@ namespace AlvaFen.Messaging
 
             //resultValue
             string result = doc.Descendants("invoke").Elements("arguments").First().FirstNode.ToString();
-            // Strips the tag markup so that "<true/>" becomes "true".
-            resultValue = result.Replace("<", "").Replace("/>", "");
+            XElement firstElement = doc.Descendants("invoke").Elements("arguments").First().FirstNode as XElement;
+            // An element with content gives its text; otherwise strips the tag markup so that "<true/>" becomes "true".
+            resultValue = (firstElement != null && !firstElement.IsEmpty) ? firstElement.Value : result.Replace("<", "").Replace("/>", "");
         }
     }
 }
