@@ -277,6 +277,10 @@ namespace AlvaFen.Remapping
             for (int i = 0; i < sqlData.FieldCount; i++)
             {
                 var columnName = sqlData.GetName(i);
+                if (ignorePrimaryKey == true && columnName == "ID")
+                {
+                    continue;
+                }
                 // Properties are looked up again for every column. For a row with n columns and a
                 // type with m properties, that is n times m name comparisons.
                 PropertyInfo[] props = returnObject.GetType().GetProperties();
