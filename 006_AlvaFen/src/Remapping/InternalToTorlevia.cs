@@ -28,7 +28,7 @@ namespace AlvaFen.Remapping
 
             // The picture is kept only when image data exists, and it is stored with the AMF3
             // byte-array prefix added.
-            UpTC.Picture = _contact.ImageData != null && _contact.ImageName.Count() > 0 ? LocalContent.GetAMF3ByteConvertor().AddAMF3ByteArrayPrefixBytes(_contact.ImageData) : null;
+            UpTC.Picture = _contact.ImageData != null && _contact.ImageData.Count() > 0 ? LocalContent.GetAMF3ByteConvertor().AddAMF3ByteArrayPrefixBytes(_contact.ImageData) : null;
 
             return UpTC;
         }
@@ -125,7 +125,6 @@ namespace AlvaFen.Remapping
             result.ID = pID;
             result.IsDeleted = Convert.ToInt32(task.isDeleted);
             result.EndDate = task.EndDate;
-            result.ID = "DV-ACTIVITY-1";
             result.AddressBookID=task.AddressBookID;
 
             // The out parameter must be assigned on every path, so it starts as null and is only
@@ -155,7 +154,6 @@ namespace AlvaFen.Remapping
             result.Location = appointment.Location;
             result.StartDate = appointment.StartDate;
             result.ID = pID;
-            result.ID = "DV-ACTIVITY-2";
             result.AddressBookID=appointment.AddressBookID;
 
             reminder = null;
