@@ -149,8 +149,7 @@ namespace AlvaFen.Remapping
 
             if (reminder != null)
             {
-                // Unlike tasks, this reminder ID comes from the appointment, not from the reminder
-                // row.
+                // As with tasks, this reminder ID comes from the reminder row.
                 _appointment._Reminder = new Entities.Reminder()
                 {
                     OwnerID = reminder.OwnerID,
@@ -161,7 +160,7 @@ namespace AlvaFen.Remapping
                     isDeleted = Convert.ToBoolean(reminder.IsDeleted),
                     Created = SetKindToUTC(reminder.Created),
                     Modified = SetKindToUTC(reminder.Modified),
-                    ID = messageAppoitment.ID
+                    ID = reminder.ID
                 };
             }
             return _appointment;
