@@ -24,6 +24,9 @@ namespace AlvaFen.Utils
                                            uint cbSizeFileInfo,
                                            uint uFlags);
 
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         /// <summary>
         /// Bit flags passed as uFlags to SHGetFileInfo; LargeIcon is zero, so it only documents
         /// intent and adds no bit when or-ed in.
@@ -175,11 +178,16 @@ namespace AlvaFen.Utils
             else SHGetFileInfo(fileName, FILE_ATTRIBUTE_NORMAL, ref shfileinfo, (uint)Marshal.SizeOf(shfileinfo), (int)(SHGFI.Icon | SHGFI.UseFileAttributes | SHGFI.SmallIcon));
             try
             {
-                // FromHandle does not take ownership of hIcon, so the native icon handle is not
-                // released here.
-                return System.Drawing.Icon.FromHandle(shfileinfo.hIcon);
+                // FromHandle does not take ownership of hIcon, so a copy is returned and the
+                // native icon handle is released afterwards.
+                return (System.Drawing.Icon)System.Drawing.Icon.FromHandle(shfileinfo.hIcon).Clone();
             }
             catch { return null; }
+            finally
+            {
+                if (shfileinfo.hIcon != IntPtr.Zero)
+                    DestroyIcon(shfileinfo.hIcon);
+            }
         }
 
         /// <summary>
