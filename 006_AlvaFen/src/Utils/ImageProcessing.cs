@@ -10,8 +10,8 @@ namespace AlvaFen.Utils
     public class ImageProcessing
     {
         /// <summary>
-        /// The stream is disposed when the method returns while the default cache option may still
-        /// read it lazily; Bitmap2BitmapFramePng uses OnLoad so it can outlive its stream.
+        /// The stream is disposed when the method returns, so OnLoad decodes the image first;
+        /// Bitmap2BitmapFramePng also uses OnLoad so it can outlive its stream.
         /// </summary>
         public BitmapImage Bitmap2BitmapImagePng(System.Drawing.Bitmap bitmapPic)
         {
@@ -20,7 +20,9 @@ namespace AlvaFen.Utils
             {
                 bitmapPic.Save(memory, System.Drawing.Imaging.ImageFormat.Png);
                 BitmapImage bitmapImage = new BitmapImage();
+                memory.Position = 0;
                 bitmapImage.BeginInit();
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                 bitmapImage.StreamSource = memory;
                 bitmapImage.EndInit();
                 return bitmapImage;
