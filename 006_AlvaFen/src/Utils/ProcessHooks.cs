@@ -54,7 +54,10 @@ namespace AlvaFen.Utils
                         // can be read.
                         procCmd.WaitForInputIdle();
                         while (!procCmd.Responding)
+                        {
                             Thread.Sleep(50);
+                            procCmd.Refresh();
+                        }
                         return procCmd.MainWindowHandle;
                     }
                     catch (Exception be)
