@@ -398,6 +398,7 @@ namespace StageChooser
         private void pipelineStack_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             seltectedItem = ((StackPanel)sender).Children.Cast<StageItem>().Where(x => x.IsSelected == true).FirstOrDefault();
+            if (seltectedItem == null) return;
 
             ((StackPanel)sender).Children.Clear();
             // The moved item stops reacting to the mouse once it is only a display of the chosen
@@ -719,6 +720,13 @@ namespace StageChooser
             ButtonAction = () =>
             {
                 // Retry reruns the whole binding, including reconnecting and the permission check.
+                if (ScrollViewer1.Visibility != System.Windows.Visibility.Visible)
+                {
+                    ScrollViewer1.Visibility = System.Windows.Visibility.Visible;
+                    OpacityAnim(0, 1, UIElement.OpacityProperty, ScrollViewer1.Name, () =>
+                    {
+                    }, 200);
+                }
                 BindData(200);
             };
         }
