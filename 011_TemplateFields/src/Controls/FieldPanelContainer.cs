@@ -24,7 +24,9 @@ namespace TemplateFields.Controls
             {
                 this.FieldPanelControl.Dispose();
                 this.FieldPanelControl = null;
+                controlerHost.Dispose();
                 controlerHost = null;
+                base.Dispose();
             }
             catch (Exception e)
             {
