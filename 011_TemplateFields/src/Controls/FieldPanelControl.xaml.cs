@@ -33,6 +33,12 @@ namespace TemplateFields.Controls
                 return _fieldtemplateStore;            
            } 
            set{
+                if(_fieldtemplateStore != null)
+                {
+                    BeforeDrop-=_fieldtemplateStore.BeforeFieldDrop;
+                    AfterDrop-=_fieldtemplateStore.AfterFieldDrop;
+                    BindCompleted-=_fieldtemplateStore.BindCompleted;
+                }
                 _fieldtemplateStore = value;
                 // The store gets the same instance key, so it resolves the same active database as
                 // this panel.
@@ -88,8 +94,14 @@ namespace TemplateFields.Controls
         private void Init()
         {
 
-            // Dispose runs when this thread's dispatcher shuts down.
+            // Dispose runs when this thread's dispatcher shuts down while the panel is loaded.
             this.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
+            this.Loaded += (s, e) =>
+            {
+                this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
+                this.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
+            };
+            this.Unloaded += (s, e) => { this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted; };
 
             btnChangePipeline.Content = AlvaFen.LocalContent.GetLanguageHelper().GetControlText("pchWindowTitle");
             lblPlsWait.Content = AlvaFen.LocalContent.GetLanguageHelper().GetControlText("progressText");
@@ -581,7 +593,11 @@ namespace TemplateFields.Controls
                     if(item.Header.ToString().ToLower().Contains(filtertext.ToLower()))
                     {
                         item.Opacity = 0;
-                        item.IsVisibleChanged += item_IsVisibleChanged;
+                        item.IsVisibleChanged -= item_IsVisibleChanged;
+                        if (item.IsVisible)
+                            item_IsVisibleChanged(item, new DependencyPropertyChangedEventArgs());
+                        else
+                            item.IsVisibleChanged += item_IsVisibleChanged;
                         item.Visibility = Visibility.Visible;
                     }
                     else
