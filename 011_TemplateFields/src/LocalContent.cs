@@ -112,9 +112,9 @@ namespace TemplateFields
         public static bool RemoveDBAccess(bool refreshcontroler = true)
         {
             // Popups are suppressed while releasing access, so the release cannot prompt the user.
-            GetCCManager().NoPopUps = true;
             if (ccontroler == null)
                 return false;
+            GetCCManager().NoPopUps = true;
             bool ret = ccontroler.RemoveDBAccess(AlvaFen.Core.ConnectionControlerBase.AccessTo.Database);
             GetCCManager().NoPopUps = false;
             return ret;
@@ -135,7 +135,8 @@ namespace TemplateFields
                 try
                 {
                     GetDBAccess(instanceId);
-                    currentuserid = GetActiveCControler(instanceId).DataSources.PStorage.GetCurrentOwnerID();
+                    TemplateFields.Core.ConnectionControler controler = GetActiveCControler(instanceId);
+                    currentuserid = controler == null ? null : controler.DataSources.PStorage.GetCurrentOwnerID();
                 }
                 finally
                 {
