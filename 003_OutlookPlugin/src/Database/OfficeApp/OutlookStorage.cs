@@ -69,10 +69,6 @@ namespace OutlookPlugin.Database.OfficeApp
                                                string currentDbID=null,
                                                AlvaFen.Database.Torlevia.TorleviaStorage torleviaStorage = null)
     {
-      // persistedEntityIDs is appended in the same order as mappingsList is scanned, but only for
-      // matching mappings, so index m in it lines up with mappingsList[m] only while every mapping
-      // ahead of the match passes entityTypeCondit.
-      List<string> persistedEntityIDs = new List<string>();
       List<OUT> entitiesList = new List<OUT>();
 
       Folder folder = GetFolder(entryID);
@@ -88,8 +84,6 @@ namespace OutlookPlugin.Database.OfficeApp
           // in the folder.
           if (!mappingsList[i].Deleted.HasValue)
             mappingsList[i].Deleted = fromDateTime.ToUniversalTime();
-
-          persistedEntityIDs.Add(mappingsList[i].OutlookEntityID);
         }
       }
 
