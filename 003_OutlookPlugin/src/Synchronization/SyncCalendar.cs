@@ -61,6 +61,8 @@ namespace OutlookPlugin.Synchronization
             }, TaskCreationOptions.LongRunning);
             try
             {
+                // A failure in either loader is logged and rethrown, so saving never proceeds
+                // with partial lists.
                 Task.WaitAll(new[] { Load_pData, Load_oData });
             }
             catch (AggregateException ae)
@@ -69,6 +71,7 @@ namespace OutlookPlugin.Synchronization
                 {
                     Globals.logHelper.LogIt(e, LogLevel.Error);
                 }
+                throw;
             }
         }
 
