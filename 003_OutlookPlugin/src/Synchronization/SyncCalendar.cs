@@ -193,6 +193,8 @@ namespace OutlookPlugin.Synchronization
                 // The reminder is removed only when the appointment delete succeeds.
                 if (_dataSource.PStorage.SetEntityToDel<MessageAppointment>(item.TorleviaEntityID))
                 {
+                    // The loaded copy is marked deleted too, so SaveOutlookData does not recreate it.
+                    if (x != null) x.isDeleted = true;
                     _dataSource.PStorage.SetReminderToDel(item.TorleviaEntityID, string.Empty, currentOwnerID, item.Deleted.Value);
                 }
             }

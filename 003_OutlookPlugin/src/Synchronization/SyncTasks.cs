@@ -204,6 +204,8 @@ namespace OutlookPlugin.Synchronization
                 // The reminder is removed only when the task itself was marked deleted.
                 if (_dataSource.PStorage.SetEntityToDel<MessageActivity>(mItem.TorleviaEntityID))
                 {
+                    // The loaded copy is marked deleted too, so SaveOutlookData does not recreate it.
+                    if (foundItem != null) foundItem.isDeleted = true;
                     _dataSource.PStorage.SetReminderToDel(string.Empty, mItem.TorleviaEntityID, currentOwnerID, mItem.Deleted.Value);
                 }
             }
