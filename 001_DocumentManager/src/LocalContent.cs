@@ -123,9 +123,9 @@ namespace DocumentManager
         public static bool RemoveDBAccess(bool refreshcontroler = true)
         {
             // Popups are suppressed while releasing access, so the release cannot prompt the user.
-            GetCCManager().NoPopUps = true;
             if (ccontroler == null)
                 return false;
+            GetCCManager().NoPopUps = true;
             bool ret = ccontroler.RemoveDBAccess(AlvaFen.Core.ConnectionControlerBase.AccessTo.Database);
             GetCCManager().NoPopUps = false;
             return ret;

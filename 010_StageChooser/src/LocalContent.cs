@@ -57,9 +57,9 @@ namespace StageChooser
         public static bool RemoveDBAccess()
         {
             // Popups are suppressed while releasing access, so the release cannot prompt the user.
-            GetCCManager().NoPopUps = true;
             if (ccontroler == null)
                 return false;
+            GetCCManager().NoPopUps = true;
             bool ret = ccontroler.RemoveDBAccess(AlvaFen.Core.ConnectionControlerBase.AccessTo.Database);
             GetCCManager().NoPopUps = false;
             return ret;
