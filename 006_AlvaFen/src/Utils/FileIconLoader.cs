@@ -202,6 +202,7 @@ namespace AlvaFen.Utils
             // Throws NullReferenceException if GetFileIcon returned null.
             System.Drawing.Bitmap tmpIcon = this.GetFileIcon(Name, false).ToBitmap();
             tmpIcon.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            ms.Position = 0;
 
             BitmapImage img = new BitmapImage();
             img.BeginInit();

@@ -34,6 +34,7 @@ namespace AlvaFen.Utils
             using (var memory = new System.IO.MemoryStream())
             {
                 bitmapPic.Save(memory, System.Drawing.Imaging.ImageFormat.Png);
+                memory.Position = 0;
 
                 // OnLoad decodes the whole frame before the using block disposes the stream.
                 return BitmapFrame.Create(memory, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
