@@ -28,6 +28,7 @@ namespace AlvaFen.Database.Torlevia
         public string dbPath = String.Empty;
 
         private int accessCounter;
+        private bool commitFailed = false;
 
         /// <summary>
         /// The pipeline database file of dbID: &lt;local store&gt;/&lt;dbID&gt;.db. The desktop
@@ -117,6 +118,7 @@ namespace AlvaFen.Database.Torlevia
             {
                 // Extra releases clamp the count at 0, and the last release ends the transaction
                 // and closes.
+                commitFailed = false;
                 accessCounter -= 1;
                 if (accessCounter <= 0)
                 {
@@ -124,7 +126,7 @@ namespace AlvaFen.Database.Torlevia
                     CloseTransaction(rollback);
                     CloseDB();
                 }
-                return true;
+                return !commitFailed;
             }
         }
 
@@ -149,8 +151,8 @@ namespace AlvaFen.Database.Torlevia
         }
 
         /// <summary>
-        /// Errors are only logged, and the transaction is cleared regardless, so the next access
-        /// starts a fresh one.
+        /// Errors are logged and recorded for AutoDisconnect, and the transaction is cleared
+        /// regardless, so the next access starts a fresh one.
         /// </summary>
         void CloseTransaction(bool rollback)
         {
@@ -166,6 +168,7 @@ namespace AlvaFen.Database.Torlevia
             }
             catch (SQLiteException ex)
             {
+                commitFailed = true;
                 LocalContent.GetLogger().LogIt(ex, LogLevel.Error);
             }
             finally
