@@ -231,12 +231,15 @@ namespace CrmClient.Tests
 				const string member = "INSERT INTO UPTIME_SALES_UNIT_MEMBERS (ID, CLIENT_ID, SALES_UNIT_ID, ROLE, CREATED, MODIFIED) VALUES (@p0, @p1, @p2, 1, julianday('now'), julianday('now'))";
 				ConnectionControlerBase controler = open(desktop,
 					row(unit, "ROOT", null, 0), row(unit, "EAST", "ROOT", 0), row(unit, "OLD", null, 1), row(unit, "WEST", null, 0),
-					row(member, "m1", 7, "EAST"), row(member, "m2", 7, "OLD"), row(member, "m3", 8, "WEST"));
+					row(unit, "C1", "C2", 0), row(unit, "C2", "C3", 0), row(unit, "C3", "C1", 0),
+					row(member, "m1", 7, "EAST"), row(member, "m2", 7, "OLD"), row(member, "m3", 8, "WEST"), row(member, "m4", 10, "C1"));
 				TorleviaStorage storage = controler.DataSources.PStorage;
 				Assert.Equal(new[] { "EAST", "OLD" }, storage.GetSalesUnits(7).Select(x => x.ID).OrderBy(x => x).ToArray());
 				Assert.Equal("EAST", Assert.Single(storage.GetActiveSalesUnits(7)).ID);
 				// The units whose messages the user receives: their own and those above them.
 				Assert.Equal(new[] { "EAST", "OLD", "ROOT" }, storage.GetSalesUnitRecursive(storage.GetSalesUnits(7)).Select(x => x.ID).Distinct().OrderBy(x => x).ToArray());
+				// Units whose parents form a cycle are each taken once.
+				Assert.Equal(new[] { "C1", "C2", "C3" }, storage.GetSalesUnitRecursive(storage.GetSalesUnits(10)).Select(x => x.ID).Distinct().OrderBy(x => x).ToArray());
 				Assert.Empty(storage.GetSalesUnits(9));
 				Assert.True(controler.RemoveDBAccess(AccessTo.DBStorage));
 			}

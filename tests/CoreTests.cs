@@ -114,7 +114,10 @@ namespace CrmClient.Tests
 		[Fact]
 		public void MappingsAndSettingsSavedAndFoundByOAStorage()
 		{
-			var connection = new OAConnectionControler(Guid.NewGuid().ToString());
+			// A file that is not the add-in's database (here an empty one) is made anew.
+			string id = Guid.NewGuid().ToString();
+			File.WriteAllBytes(new OAConnectionControler(id).dbPath, new byte[0]);
+			var connection = new OAConnectionControler(id);
 			var storage = new OAStorage(connection);
 			int contact = (int)OAStorage.EntityType.Contact;
 			Assert.True(connection.AutoConnect());

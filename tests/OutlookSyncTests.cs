@@ -122,6 +122,8 @@ namespace CrmClient.Tests
 				Assert.Equal("Call Acme back", storage.GetTaskById(editedId).Subject);
 				Assert.Equal(1, storage.GetReminder(null, editedId, 7).IsDeleted);
 				Assert.Equal(1, storage.GetTaskById(deletedId).IsDeleted);
+				// Its loaded copy is marked deleted, so it is not made again in Outlook.
+				Assert.True(pipeline.Cast<CrmTask>().Single(x => x.ID == deletedId).isDeleted);
 				Assert.Equal(1, storage.GetReminder(null, deletedId, 7).IsDeleted);
 				Assert.Equal("Mail Gamma today", storage.GetTaskById(conflictingId).Subject);
 				Assert.Equal(0, storage.GetReminder(null, conflictingId, 7).IsDeleted);
@@ -152,7 +154,8 @@ namespace CrmClient.Tests
 				Controler controler = open(desktop, statements(
 					"INSERT INTO UPTIME_CLIENTS (ID, FIRSTNAME, LASTNAME, IS_DELETED) VALUES (8, 'bob', 'Brown', 0)",
 					"INSERT INTO MESSAGE_APPOINTMENT (ID, SUBJECT, OWNER_ID, DELEGATED_CLIENT_ID, START_DATE, END_DATE, IS_DELETED, CREATED, MODIFIED) VALUES ('M8', 'Team meeting', 8, 0, julianday('2030-05-07 09:00'), julianday('2030-05-07 10:00'), 0, julianday('now'), julianday('now'))",
-					"INSERT INTO RECIPIENT_CLIENT (ID, MESSAGE_ID, CLIENTS_ID) VALUES ('r1', 'M8', 7)"));
+					"INSERT INTO RECIPIENT_CLIENT (ID, MESSAGE_ID, CLIENTS_ID) VALUES ('r1', 'M8', 7)",
+					"INSERT INTO RECIPIENTS_RESPONSES (ID, MESSAGE_APPOINTMENT_ID, UPTIME_CLIENT_ID, TYPE) VALUES ('a1', 'M1', 7, 1)"));
 				TorleviaStorage storage = controler.DataSources.PStorage;
 				pass("SyncCalendar", controler, new[] { read() });
 				string id = controler.DataSources.OAStorage.GetTorleviaEntityID(item.EntryID, OAStorage.EntityType.Appointment);
@@ -161,6 +164,8 @@ namespace CrmClient.Tests
 				item.Save();
 				IList pipeline = pass("SyncCalendar", controler, new[] { read() });
 				Assert.Contains(pipeline.Cast<CrmAppointment>(), x => x.ID == "M8");
+				// Alice has answered another appointment, not this one.
+				Assert.Equal("alice ", storage.GetTentativeAttendes("M8"));
 				CrmAppointment saved = pipeline.Cast<CrmAppointment>().Single(x => x.ID == id);
 				Assert.Equal(Tuple.Create("Visit Acme", "Berlin", item.StartUTC, item.EndUTC), Tuple.Create(saved.Subject, saved.Location, saved.StartDate, saved.EndDate));
 				Assert.Equal(item.StartUTC.AddMinutes(-15), saved._Reminder.EndDate);
