@@ -15,7 +15,7 @@ using AccessTo = AlvaFen.Core.ConnectionControlerBase.AccessTo;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// Issue 3: the add-ins' access to the desktop application: its token, its lock and its
+	/// The add-ins' access to the desktop application: its token, its lock and its
 	/// pipeline databases.
 	/// </summary>
 	[Collection(SharedState.Name)]

@@ -25,7 +25,7 @@ using Word = Microsoft.Office.Interop.Word;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// Issue 4: the document add-ins started the way the Office loader starts them, their ribbons,
+	/// The document add-ins started the way the Office loader starts them, their ribbons,
 	/// the copy "Save to Torlevia" takes, and the Word and Excel field templates. Excel's and Word's
 	/// Globals hold WPF types, so their PluginInit and host ribbons' document calls do not run under
 	/// Mono: their templates and document wrappers are driven directly.

@@ -14,7 +14,7 @@ using Desktop;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// Issue 2: the core library and the runtime settings the Office loader reads.
+	/// The core library and the runtime settings the Office loader reads.
 	/// </summary>
 	[Collection(SharedState.Name)]
 	public class CoreTests

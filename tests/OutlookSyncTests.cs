@@ -21,7 +21,7 @@ using Controler = outlook::OutlookPlugin.Core.ConnectionControler;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// Issue 7: what the Outlook add-in's jobs rest on: the conversions between Outlook items and
+	/// What the Outlook add-in's jobs rest on: the conversions between Outlook items and
 	/// pipeline rows, the storage calls of the synchronization, its mappings, and the linked-record
 	/// pages.
 	/// </summary>
