@@ -18,7 +18,7 @@ using DM = DocumentManager.LocalContent;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// The parts of the document manager (001) that run without WPF: its record lists read
+	/// The parts of the document manager (DocumentManager) that run without WPF: its record lists read
 	/// page by page from the active pipeline, their default columns, the file to save and the
 	/// access state.
 	/// </summary>

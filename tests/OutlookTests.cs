@@ -23,7 +23,7 @@ using Globals = outlook::OutlookPlugin.Globals;
 namespace CrmClient.Tests
 {
 	/// <summary>
-	/// Outlook starts the add-in (003) and asks its ribbon; the small add-in (005) reports
+	/// Outlook starts the add-in (OutlookPlugin) and asks its ribbon; the small add-in (Torlevia_Outlook_AddIn_Plugins) reports
 	/// itself incompatible.
 	/// </summary>
 	[Collection(SharedState.Name)]

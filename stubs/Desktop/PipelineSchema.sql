@@ -1,6 +1,6 @@
 -- Stand-in for the desktop application's pipeline database (the SQLite file the desktop CRM
 -- application keeps per team pipeline). Schema only: every table and column that the
--- EntityModel mappings of TorleviaStorageEm and the raw SQL of 006_AlvaFen/src/Database/Torlevia
+-- EntityModel mappings of TorleviaStorageEm and the raw SQL of AlvaFen/src/Database/Torlevia
 -- use, with column types from the mappings' DbType. Dates are stored as Julian day numbers, as
 -- the julianday() comparisons of that SQL expect. Runs in one go and can be run again.
 

@@ -1,4 +1,4 @@
-// Stands in for the PowerPoint interop types (Microsoft.Office.Interop.PowerPoint); 007 declares its own copy of Presentations and the WindowActivate delegate.
+// Stands in for the PowerPoint interop types (Microsoft.Office.Interop.PowerPoint); PowerPointPlugin declares its own copy of Presentations and the WindowActivate delegate.
 using System.Collections;
 using Microsoft.Office.Core;
 

@@ -103,7 +103,7 @@ namespace Microsoft.Office.Interop.Word
 	}
 
 	/// <summary>
-	/// Value 24 is deliberately left without a name (006's OfficeFileTypes maps it by number).
+	/// Value 24 is deliberately left without a name (AlvaFen's OfficeFileTypes maps it by number).
 	/// </summary>
 	public enum WdSaveFormat
 	{

@@ -4,9 +4,9 @@
 // folders hold items. A host (the example host or a test) drives it through the same members the
 // real object model offers (Inspectors.Add).
 // The add-in's own declarations (AddressEntry, Attachment(s), ItemProperties, the event
-// delegates) are the ones in 003_OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
+// delegates) are the ones in OutlookPlugin/src/Microsoft/Office/Interop/Outlook/Outlook.cs;
 // these sources are compiled together with them.
-// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// Compiled into the Outlook add-ins only (their project files include it), together with OutlookPlugin's
 // own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;

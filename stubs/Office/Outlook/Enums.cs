@@ -1,6 +1,6 @@
 // Stand-in for the enumerations of the Outlook object model (Microsoft.Office.Interop.Outlook)
 // that the Outlook add-in reads and writes. Values are the numbers the add-in relies on.
-// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// Compiled into the Outlook add-ins only (their project files include it), together with OutlookPlugin's
 // own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 namespace Microsoft.Office.Interop.Outlook
 {

@@ -1,7 +1,7 @@
 // Stand-in for the Outlook stores and folders (Microsoft.Office.Interop.Outlook): Store,
 // Stores, MAPIFolder/Folder, Folders, Items, kept in memory. A store is created with its root
 // folder and the default folders (Deleted Items, Inbox, Calendar, Contacts, Tasks, Drafts).
-// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// Compiled into the Outlook add-ins only (their project files include it), together with OutlookPlugin's
 // own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;

@@ -3,7 +3,7 @@
 // entries, kept in memory. An item created with Items.Add belongs to its folder once it is saved;
 // saving gives it an EntryID and a new LastModificationTime; deleting moves it to Deleted Items.
 // Dates are kept in local time; 4501-01-01 stands for "no date", as in Outlook.
-// Compiled into the Outlook add-ins only (their project files include it), together with 003's
+// Compiled into the Outlook add-ins only (their project files include it), together with OutlookPlugin's
 // own Outlook declarations; the Office stand-in assembly in the folder above leaves it out.
 using System;
 using System.Collections;
