@@ -221,7 +221,7 @@ namespace OutlookPlugin.Synchronization
             // An empty id makes the mail client create a new item; the matching mapping is then
             // undeleted and pointed at it.
             _id = (_dataSource.OStorage as OutlookStorage).SaveAppointmentItem(pAppointment, folder,string.Empty, currentOwnerID, organizerName, acceptedattenders, rejectedattenders, tentativedattenders, CurrentDbID);
-            (from x in mappingItems.AsParallel() where x.TorleviaEntityID == mAppointment.ID && x.EntityType == 4 select x).ForAll(x => { x.Deleted = null; x.OutlookEntityID = _id; });
+            (from x in mappingItems.AsParallel() where x.TorleviaEntityID == mAppointment.ID && x.EntityType == (int)OAStorage.EntityType.Appointment select x).ForAll(x => { x.Deleted = null; x.OutlookEntityID = _id; });
             return _id;
         }
 
