@@ -30,19 +30,19 @@ namespace AlvaFen.Database.Torlevia
                 using (var cmd = new SQLiteCommand(sql, cControler.GetSqlConnectionSafe))
                 using (var reader = cmd.ExecuteReader())
                 {
-                var result = new List<DroppableField>();
-                while (reader.Read())
-                {
-                    result.Add(new DroppableField()
+                    var result = new List<DroppableField>();
+                    while (reader.Read())
                     {
-                        EntityName = (reader["ENTITY_NAME"] ?? string.Empty).ToString(),
-                        ID = (reader["ID"] ?? string.Empty).ToString(),
-                        Name = (reader["NAME"] ?? string.Empty).ToString(),
-                        Type = (reader["TYPE"] ?? string.Empty).ToString(),
-                        UseLang = (reader["USE_LANG"] ?? string.Empty).ToString() == "1"
-                    });
-                }
-                return result;
+                        result.Add(new DroppableField()
+                        {
+                            EntityName = (reader["ENTITY_NAME"] ?? string.Empty).ToString(),
+                            ID = (reader["ID"] ?? string.Empty).ToString(),
+                            Name = (reader["NAME"] ?? string.Empty).ToString(),
+                            Type = (reader["TYPE"] ?? string.Empty).ToString(),
+                            UseLang = (reader["USE_LANG"] ?? string.Empty).ToString() == "1"
+                        });
+                    }
+                    return result;
                 }
             };
 
