@@ -97,15 +97,7 @@ namespace DocumentManager.Page
             Document item = (Document)SelectedItem;
 
             // A double-click saves at once under the clicked document.
-            try
-            {
-                saveFile();
-            }
-            catch (Exception ex)
-            {
-                LocalContent.GetLogger().LogIt(ex, NLog.LogLevel.Error);
-                LocalContent.GetPopups(mainwindow).ShowMessageCannotDoThisAction();
-            }
+            saveFileOrShowError();
         }
         protected override void SaveColumnSettings()
         {
@@ -130,8 +122,15 @@ namespace DocumentManager.Page
         protected override void OnButtonSave()
         {
             base.OnButtonSave();
-            // Save failures are logged and shown to the user as a generic message instead of being
-            // thrown on.
+            saveFileOrShowError();
+        }
+
+        /// <summary>
+        /// Save failures are logged and shown to the user as a generic message instead of being
+        /// thrown on.
+        /// </summary>
+        private void saveFileOrShowError()
+        {
             try
             {
                 saveFile();
@@ -141,7 +140,6 @@ namespace DocumentManager.Page
                 LocalContent.GetLogger().LogIt(ex, NLog.LogLevel.Error);
                 LocalContent.GetPopups(mainwindow).ShowMessageCannotDoThisAction();
             }
-
         }
 
         protected override void VisualInvalidateOnComplete()
