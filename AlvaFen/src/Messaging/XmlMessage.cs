@@ -67,10 +67,11 @@ namespace AlvaFen.Messaging
             methodName = (from seg in doc.Descendants("invoke").Attributes("name").AsParallel() select seg.Value).FirstOrDefault();
 
             //resultValue
-            string result = doc.Descendants("invoke").Elements("arguments").First().FirstNode.ToString();
-            XElement firstElement = doc.Descendants("invoke").Elements("arguments").First().FirstNode as XElement;
-            // An element with content gives its text; otherwise strips the tag markup so that "<true/>" becomes "true".
-            resultValue = (firstElement != null && !firstElement.IsEmpty) ? firstElement.Value : result.Replace("<", "").Replace("/>", "");
+            XNode firstNode = doc.Descendants("invoke").Elements("arguments").First().FirstNode;
+            XElement firstElement = firstNode as XElement;
+            // An element with content gives its text; otherwise strips the tag markup so that
+            // "<true/>" becomes "true".
+            resultValue = (firstElement != null && !firstElement.IsEmpty) ? firstElement.Value : firstNode.ToString().Replace("<", "").Replace("/>", "");
         }
     }
 }
