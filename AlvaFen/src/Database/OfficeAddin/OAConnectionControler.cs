@@ -160,8 +160,8 @@ namespace AlvaFen.Database.OfficeAddin
         }
 
         /// <summary>
-        /// Commit errors are logged and recorded for AutoDisconnect, and the transaction is cleared regardless, so the next
-        /// access starts a fresh one.
+        /// Commit errors are logged and recorded for AutoDisconnect, and the transaction is cleared
+        /// regardless, so the next access starts a fresh one.
         /// </summary>
         void CloseTransaction()
         {

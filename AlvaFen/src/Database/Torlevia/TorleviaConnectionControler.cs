@@ -28,7 +28,6 @@ namespace AlvaFen.Database.Torlevia
         public string dbPath = String.Empty;
 
         private int accessCounter;
-        private bool commitFailed = false;
 
         /// <summary>
         /// The pipeline database file of dbID: &lt;local store&gt;/&lt;dbID&gt;.db. The desktop
@@ -118,15 +117,15 @@ namespace AlvaFen.Database.Torlevia
             {
                 // Extra releases clamp the count at 0, and the last release ends the transaction
                 // and closes.
-                commitFailed = false;
+                bool closed = true;
                 accessCounter -= 1;
                 if (accessCounter <= 0)
                 {
                     accessCounter = 0;
-                    CloseTransaction(rollback);
+                    closed = CloseTransaction(rollback);
                     CloseDB();
                 }
-                return !commitFailed;
+                return closed;
             }
         }
 
@@ -151,10 +150,10 @@ namespace AlvaFen.Database.Torlevia
         }
 
         /// <summary>
-        /// Errors are logged and recorded for AutoDisconnect, and the transaction is cleared
-        /// regardless, so the next access starts a fresh one.
+        /// Errors are logged and make it return false, and the transaction is cleared regardless,
+        /// so the next access starts a fresh one.
         /// </summary>
-        void CloseTransaction(bool rollback)
+        bool CloseTransaction(bool rollback)
         {
             try
             {
@@ -165,11 +164,12 @@ namespace AlvaFen.Database.Torlevia
                     else
                         sqltransaction.Commit();
                 }
+                return true;
             }
             catch (SQLiteException ex)
             {
-                commitFailed = true;
                 LocalContent.GetLogger().LogIt(ex, LogLevel.Error);
+                return false;
             }
             finally
             {
