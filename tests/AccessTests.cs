@@ -188,6 +188,10 @@ namespace CrmClient.Tests
 				Assert.Equal(taskId, storage.SetTask(new MessageActivity { Subject = "Call back", OwnerID = 7 }, taskId, DateTime.Now));
 				var start = new DateTime(2030, 5, 6, 7, 8, 9);
 				Assert.Equal(appointmentId, storage.SetAppointment(new MessageAppointment { Subject = "Visit", Location = "Berlin", OwnerID = 7, StartDate = start, EndDate = start.AddHours(1) }, appointmentId, DateTime.Now));
+				// A new reminder is stored under the ID it is given and returns.
+				string reminderId = Guid.NewGuid().ToString();
+				Assert.Equal(reminderId, storage.SetReminder(new Reminder { OwnerID = 7, MessageActivityID = taskId, EndDate = start, Created = DateTime.Now, Modified = DateTime.Now }, reminderId, DateTime.Now));
+				Assert.Equal(reminderId, storage.GetReminder(null, taskId, 7).ID);
 
 				Assert.Equal("Call back", storage.GetTaskById(taskId).Subject);
 				Assert.Equal("DV-ACTIVITY-1", storage.GetTaskById(taskId).ActivityTypesID);

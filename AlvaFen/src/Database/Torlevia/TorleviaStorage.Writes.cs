@@ -167,7 +167,6 @@ namespace AlvaFen.Database.Torlevia
                 dbReminder = torleviaSm.Reminder.Where(x => x.ID == entityID).FirstOrDefault();
                 if (dbReminder == null)
                 {
-                    reminder.ID = LocalContent.GetpGuid().NewGuid();
                     torleviaSm.Reminder.InsertOnSubmit(reminder);
                 }
                 else
