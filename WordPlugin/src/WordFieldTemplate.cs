@@ -102,6 +102,7 @@ namespace WordPlugin
             if (!cc.XMLMapping.SetMapping(xpath, string.Format("xmlns:ns='{0}'", xmlNameSpace), MappedXmlPart))
             {
                 LocalContent.GetLogger().LogIt(string.Format("Mapping of field to xml failed. xpath: {0}", xpath), NLog.LogLevel.Error);
+                cc.LockContents = false;
                 cc.Range.Text = string.Empty;
                 cc.Delete(false);
             }
@@ -110,7 +111,8 @@ namespace WordPlugin
         public override void RemoveTemplateFields()
         {
             Range myRange;
-            foreach (ContentControl cc in TorleviaControls)
+            // A copy is enumerated, since deleting from the live collection would skip controls.
+            foreach (ContentControl cc in TorleviaControls.ToList())
             {
                 // Contents are unlocked first; a locked control would reject the text and checkbox
                 // changes.
