@@ -25,6 +25,7 @@ namespace TemplateFields
 
         private static bool accessgranted;
         private static string currentuserid;
+        private static string currentuserdbid;
 
         #region Settings values
         /// <summary>
@@ -127,8 +128,9 @@ namespace TemplateFields
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetCurrentUserID(string instanceId, bool reset = false)
         {
-            // The cached id is returned without locking. reset forces a reload under the lock.
-            if (!string.IsNullOrEmpty(currentuserid) && !reset)
+            // The id cached for the instance's database is returned without locking. reset, or
+            // another database, forces a reload under the lock.
+            if (!string.IsNullOrEmpty(currentuserid) && currentuserdbid == GetActiveDbId(instanceId) && !reset)
                 return currentuserid;
             lock (locker)
             {
@@ -137,6 +139,7 @@ namespace TemplateFields
                     GetDBAccess(instanceId);
                     TemplateFields.Core.ConnectionControler controler = GetActiveCControler(instanceId);
                     currentuserid = controler == null ? null : controler.DataSources.PStorage.GetCurrentOwnerID();
+                    currentuserdbid = GetActiveDbId(instanceId);
                 }
                 finally
                 {
