@@ -96,6 +96,7 @@ namespace CrmClient.Tests
 			edited.UserProperties.Add("AssignedOpptyID", Ol.OlUserPropertyType.olText).Value = "O1";
 			edited.Save();
 			Func<Ol.TaskItem, CrmTask> read = item => (CrmTask)TestHome.Call(outlookToInternal, "ToTask", item, "alice", 7);
+			Assert.False(read(edited)._Reminder.isDeleted);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				Controler controler = open(desktop);
@@ -149,6 +150,7 @@ namespace CrmClient.Tests
 			item.ReminderMinutesBeforeStart = 15;
 			item.Save();
 			Func<CrmAppointment> read = () => (CrmAppointment)TestHome.Call(outlookToInternal, "ToAppointment", item, 7);
+			Assert.False(read()._Reminder.isDeleted);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
 				Controler controler = open(desktop, statements(
@@ -176,12 +178,14 @@ namespace CrmClient.Tests
 
 		/// <summary>
 		/// A contact whose company is an account of the pipeline is linked to it (and remembers the
-		/// link); another company stays the contact's own text.
+		/// link); another company stays the contact's own text, and a link the contact had is
+		/// dropped and saved.
 		/// </summary>
 		[Theory]
-		[InlineData("Acme", "A1")]
-		[InlineData("Unknown Ltd", null)]
-		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId)
+		[InlineData("Acme", "A1", null)]
+		[InlineData("Unknown Ltd", null, null)]
+		[InlineData("Unknown Ltd", null, "A1")]
+		public void OutlookContactSavedToThePipelineAndReadBack(string company, string accountId, string storedLink)
 		{
 			var outlook = new Ol.Application();
 			var item = (Ol.ContactItem)outlook.Session.DefaultStore.GetDefaultFolder(Ol.OlDefaultFolders.olFolderContacts).Items.Add();
@@ -191,7 +195,10 @@ namespace CrmClient.Tests
 			item.Email1Address = "john@acme.test";
 			item.MobileTelephoneNumber = "+49 170";
 			item.HomeTelephoneNumber = "+49 30";
+			if (storedLink != null)
+				item.UserProperties.Add("AssignedAccountID", Ol.OlUserPropertyType.olText).Value = storedLink;
 			item.Save();
+			DateTime modified = item.LastModificationTime;
 			DateTime lastSync = DateTime.UtcNow.AddMinutes(-1);
 			using (var desktop = new DesktopApplication("alice", userId: 7))
 			{
@@ -200,6 +207,7 @@ namespace CrmClient.Tests
 				var contact = (CrmContact)TestHome.Call(outlookToInternal, "ToContact", item, storage, controler.dbID);
 				Assert.Equal(accountId, contact.AccountID);
 				Assert.Equal(accountId ?? "", (string)item.UserProperties["AssignedAccountID"].Value);
+				Assert.Equal(accountId != null || storedLink != null, item.LastModificationTime != modified);
 				string id = Guid.NewGuid().ToString();
 				Assert.Equal(id, storage.SetAddressBook(new InternalToTorlevia().ToContact(contact), id, TorleviaStorage.AddressBookEntityType.Contact, 7, contact.Modified));
 

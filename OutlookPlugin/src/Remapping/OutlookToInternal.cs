@@ -97,8 +97,12 @@ namespace OutlookPlugin.Remapping
                 }
                 else
                 {
-                    // No matching company, so the stored account link on the contact is cleared.
+                    // No matching company, so the stored account link on the contact is cleared,
+                    // and the contact saved only when it had one.
                     OutlookStorage.SetItemProperty(CustomUserPropertyName.AccountID, null, _contact.ItemProperties, OlUserPropertyType.olText);
+                    if (!string.IsNullOrEmpty(_addressBook.AccountID))
+                        _contact.Save();
+                    _addressBook.AccountID = null;
                 }
             }
             
@@ -264,7 +268,7 @@ namespace OutlookPlugin.Remapping
 									  Status = 1,
 									  EndDate = taskItem.ReminderTime.ToUniversalTime(),
 									  MessageActivityID = taskItem.EntryID,
-									  isDeleted = taskItem.ReminderSet,
+									  isDeleted = false,
 									  Created = taskItem.CreationTime.ToUniversalTime(),
 									  Modified = taskItem.LastModificationTime.ToUniversalTime()
 								  };
@@ -308,7 +312,7 @@ namespace OutlookPlugin.Remapping
 					Status = 1,
 					EndDate = appoitmentItem.StartUTC.AddMinutes(appoitmentItem.ReminderMinutesBeforeStart * -1),
 					MessageAppoitmentID = appoitmentItem.EntryID,
-					isDeleted = appoitmentItem.ReminderSet,
+					isDeleted = false,
 					Created = appoitmentItem.CreationTime.ToUniversalTime(),
 					Modified = appoitmentItem.LastModificationTime.ToUniversalTime()
 				};
